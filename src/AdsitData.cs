@@ -1,0 +1,10 @@
+/*
+ * Shape of the JSON parsed from the ad-available callback: a placement name and a request stamp.
+ */
+using UnityEngine;
+
+public class AdsitData
+{
+    public string adSite;
+    public long adReqTime;
+}

@@ -1,0 +1,478 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EnemyControl : MonoBehaviour
+{
+    private int EnemyGroupIndex;
+    private Td_EnemyAction.Param m_TdEnemyAction;
+    private int destoryEnemyCount;
+    private bool isSucess;
+    public float midScore;
+    private float coefficien;
+    private int infiniteCreateNum;
+    private float InfiniteTimer;
+    private bool IsBuild;
+    public List<EnemyItem> m_ListEnemy = new List<EnemyItem>();
+    private List<EnemyItem> m_ListEnemyCatch = new List<EnemyItem>();
+    private List<List<int>> m_ListActionEnemy = new List<List<int>>();
+    private float destoryTimer;
+    private int m_InfiniteActionLevel = 1;
+    private int enemyIndex;
+    public int DestoryEnemyCount
+    {
+        get
+        {
+            return this.destoryEnemyCount;
+        }
+        set
+        {
+            this.destoryEnemyCount = value;
+            if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
+            {
+                if (this.destoryEnemyCount >= this.m_ActionEnemyCount && !this.isSucess)
+                {
+                    this.isSucess = true;
+                    base.Invoke("Sucess", 0.5f);
+                }
+                Singleton.Instance.m_EventMgr.DisEvent(EventName.UpdateActionProgress, null);
+            }
+            else
+            {
+                if (this.destoryEnemyCount >= this.m_TdEnemyAction.Ballnumber)
+                {
+                    this.destoryEnemyCount = 0;
+                    this.m_InfiniteActionLevel++;
+                    this.InitInfiniteData();
+                }
+                if (this.destoryEnemyCount % (this.m_TdEnemyAction.Ballnumber / 4d) == 0d)
+                {
+                    Singleton.Instance.m_GameMgr.m_ItemControl.BuildInfiniteActionItem();
+                }
+            }
+        }
+    }
+    private void Sucess()
+    {
+        this.isSucess = false;
+        Singleton.Instance.m_GameMgr.m_GameState = GameState.Sucess;
+    }
+    public int m_CreateEnemyCount
+    {
+        get;
+        set;
+    }
+    public int m_ActionEnemyCount
+    {
+        get;
+        set;
+    }
+    public float minScore
+    {
+        get;
+        set;
+    }
+    public float maxScore
+    {
+        get;
+        set;
+    }
+    public void Init()
+    {
+        switch (Singleton.Instance.m_GameMgr.m_GameModel)
+        {
+            case GameModel.Action:
+                {
+                    this.InitActionModel();
+                    return;
+                }
+            case GameModel.Infinite:
+                this.InitInfiniteModel();
+                break;
+        }
+    }
+    private void InitActionModel()
+    {
+        m_ActionEnemyCount = (int)(30 + Mathf.Pow(Singleton.Instance.m_GameDataMgr.m_ActionLevel - 1, 1.15f));
+        this.InitAction();
+        this.m_ListActionEnemy.Insert(0, new List<int>
+        {
+            2
+        });
+        this.m_ActionEnemyCount += 2;
+        this.minScore = Mathf.Pow((float)(Singleton.Instance.m_GameDataMgr.m_PowerLevel - 1 + (Singleton.Instance.m_GameDataMgr.m_SpeedLevel - 1) + Singleton.Instance.m_GameDataMgr.m_ActionLevel), this.m_TdEnemyAction.Min);
+        if (this.minScore > this.m_TdEnemyAction.MaxLife * 0.85f)
+        {
+            this.minScore = this.m_TdEnemyAction.MaxLife * 0.85f;
+        }
+        this.maxScore = Mathf.Pow((float)(Singleton.Instance.m_GameDataMgr.m_PowerLevel - 1 + (Singleton.Instance.m_GameDataMgr.m_SpeedLevel - 1) + Singleton.Instance.m_GameDataMgr.m_ActionLevel), this.m_TdEnemyAction.Max);
+        if (this.maxScore > this.m_TdEnemyAction.MaxLife)
+        {
+            this.maxScore = this.m_TdEnemyAction.MaxLife;
+        }
+        this.InitCoefficien();
+    }
+    private void InitAction()
+    {
+        m_ActionEnemyCount = 0;
+        this.m_TdEnemyAction = TableMgr.Instance.getEnemyAction(Singleton.Instance.m_GameDataMgr.m_ActionLevel);
+        List<int> list = new List<int>();
+        list.Add(this.GetGroupId(this.m_TdEnemyAction.Grounp1));
+        list.Add(this.GetGroupId(this.m_TdEnemyAction.Grounp2));
+        list.Add(this.GetGroupId(this.m_TdEnemyAction.Grounp4));
+        list.Add(this.GetGroupId(this.m_TdEnemyAction.Grounp5));
+        for (int i = 0; i < list.Count; i++)
+        {
+            List<List<int>> groupEnemy = this.GetGroupEnemy(list[i]);
+            this.m_ListActionEnemy.AddRange(groupEnemy);
+        }
+    }
+    private int GetGroupId(string group)
+    {
+        string[] array = group.Split(new char[]
+        {
+            ','
+        });
+        int num = UnityEngine.Random.Range(0, array.Length);
+        if (num == group.Length)
+        {
+            num = group.Length - 1;
+        }
+        return int.Parse(array[num]);
+    }
+    private List<List<int>> GetGroupEnemy(int groupId)
+    {
+        List<List<int>> list = new List<List<int>>();
+        Td_EnemyGroup.Param enemyGroup = TableMgr.Instance.GetEnemyGroup(groupId);
+        string[] array = enemyGroup.EnemyGroup.Split(new char[]
+        {
+            ','
+        });
+        for (int i = 0; i < array.Length; i++)
+        {
+            string[] array2 = array[i].Split(new char[]
+            {
+                '|'
+            });
+            List<int> list2 = new List<int>();
+            for (int j = 0; j < array2.Length; j++)
+            {
+                int num = int.Parse(array2[j]);
+                this.m_ActionEnemyCount += (int)Mathf.Pow(2f, (float)(num - 1));
+                list2.Add(num);
+            }
+            list.Add(list2);
+        }
+        return list;
+    }
+    public void RefreshCoefficien()
+    {
+        this.InitCoefficien();
+        this.midScore = this.maxScore * 1.5f * this.coefficien;
+    }
+    private void InitCoefficien()
+    {
+        if (this.m_ActionEnemyCount <= 0)
+        {
+            return;
+        }
+        float num = (float)this.DestoryEnemyCount / (float)this.m_ActionEnemyCount;
+        if (num < 0.25f)
+        {
+            this.coefficien = 0.25f;
+        }
+        else if (num >= 0.25f && num < 0.4f)
+        {
+            this.coefficien = 0.4f;
+        }
+        else if (num > 0.4f)
+        {
+            this.coefficien = 1f;
+        }
+        this.midScore = this.maxScore * 1.5f * this.coefficien;
+    }
+    private void InitInfiniteModel()
+    {
+        Singleton.Instance.m_GameMgr.InfinitePower = 2f;
+        Singleton.Instance.m_GameMgr.InfiniteRepeatTimes = 10f;
+        this.m_InfiniteActionLevel = 1;
+        this.InitAction();
+        this.InitInfiniteData();
+    }
+    private void InitInfiniteData()
+    {
+        this.m_TdEnemyAction = TableMgr.Instance.getEnemyAction(this.m_InfiniteActionLevel);
+        this.minScore = Mathf.Pow(Singleton.Instance.m_GameMgr.InfiniteRepeatTimes - 3f + (Singleton.Instance.m_GameMgr.InfinitePower - 2f) / 0.1f + (float)this.m_InfiniteActionLevel, this.m_TdEnemyAction.Min);
+        if (this.minScore > this.m_TdEnemyAction.MaxLife * 0.85f)
+        {
+            this.minScore = this.m_TdEnemyAction.MaxLife * 0.85f;
+        }
+        this.maxScore = Mathf.Pow(Singleton.Instance.m_GameMgr.InfiniteRepeatTimes - 3f + (Singleton.Instance.m_GameMgr.InfinitePower - 2f) / 0.1f + (float)this.m_InfiniteActionLevel, this.m_TdEnemyAction.Max);
+        if (this.maxScore > this.m_TdEnemyAction.MaxLife)
+        {
+            this.maxScore = this.m_TdEnemyAction.MaxLife;
+        }
+        this.InitCoefficien();
+    }
+    public float GetCurEnmeyNum()
+    {
+        float num = 0f;
+        for (int i = 0; i < this.m_ListEnemy.Count; i++)
+        {
+            num += (float)this.m_ListEnemy[i].m_Life;
+            if (this.m_ListEnemy[i].m_EnemyLevel > 0)
+            {
+                num += (float)((float)this.m_ListEnemy[i].m_EnemyLevel * this.m_ListEnemy[i].m_MaxLife);
+            }
+        }
+        return num;
+    }
+    public int GetCurEnemyCount()
+    {
+        int num = 0;
+        for (int i = 0; i < this.m_ListEnemy.Count; i++)
+        {
+            num += (int)Mathf.Pow(2f, (float)this.m_ListEnemy[i].m_EnemyLevel);
+        }
+        return num;
+    }
+    public void BuildEnmey()
+    {
+        if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action && this.m_CreateEnemyCount >= this.m_ActionEnemyCount)
+        {
+            return;
+        }
+        if (Singleton.Instance.m_GameDataMgr.m_ActionLevel >= 5)
+        {
+            Singleton.Instance.m_GameMgr.m_ItemControl.BuildEnemyItemBall();
+        }
+        List<int> list = this.m_ListActionEnemy[this.EnemyGroupIndex];
+        for (int i = 0; i < list.Count; i++)
+        {
+            EnemyItem enemyItem = this.GetEnemyItem();
+            int num = list[i] - 1;
+            int num2 = (int)Mathf.Pow(2f, (float)num);
+            int num3 = (this.EnemyGroupIndex == 0) ? Singleton.Instance.m_GameDataMgr.m_ActionLevel : this.GetEnemyLife();
+            enemyItem.Init(num, num3, UnityEngine.Random.Range(0f, 1f) > 0.5f, true);
+            this.m_CreateEnemyCount += num2;
+        }
+        this.EnemyGroupIndex++;
+        this.IsBuild = false;
+    }
+    public void BuildInfiniteEnemy()
+    {
+        Singleton.Instance.m_GameMgr.m_ItemControl.BuildEnemyItemBall();
+        List<int> list = this.m_ListActionEnemy[this.EnemyGroupIndex];
+        for (int i = 0; i < list.Count; i++)
+        {
+            EnemyItem enemyItem = this.GetEnemyItem();
+            int num = list[i] - 1;
+            int num2 = (int)Mathf.Pow(2f, (float)num);
+            int num3 = this.GetEnemyLife();
+            enemyItem.Init(num, num3, UnityEngine.Random.Range(0f, 1f) > 0.5f, true);
+            this.m_CreateEnemyCount += num2;
+        }
+        this.EnemyGroupIndex++;
+        if (this.EnemyGroupIndex >= this.m_ListActionEnemy.Count - 1)
+        {
+            this.EnemyGroupIndex = 0;
+        }
+        this.IsBuild = false;
+    }
+    public void BuileSplitEnemy(int level, int life, EnemyItem enemyItem)
+    {
+        if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
+        {
+            if (enemyItem.m_IsClock)
+            {
+                if (enemyItem.transform.localPosition.x < enemyItem.GetMoveOutDis())
+                {
+                    enemyItem.transform.localPosition = new Vector3(enemyItem.GetMoveOutDis(), enemyItem.transform.localPosition.y, enemyItem.transform.localPosition.z);
+                }
+            }
+            else if (enemyItem.transform.localPosition.x > enemyItem.GetMoveOutDis())
+            {
+                enemyItem.transform.localPosition = new Vector3(enemyItem.GetMoveOutDis(), enemyItem.transform.localPosition.y, enemyItem.transform.localPosition.z);
+            }
+        }
+        EnemyItem enemyItem2 = this.GetEnemyItem();
+        enemyItem2.transform.localPosition = enemyItem.transform.localPosition + new Vector3(0.4f, 0.4f);
+        enemyItem2.Init(level, life, true, false);
+        enemyItem2.m_Rigibody2d.AddForce(new Vector2(100f, 200f) / ((float)level * 0.5f + 1f));
+        EnemyItem enemyItem3 = this.GetEnemyItem();
+        enemyItem3.transform.localPosition = enemyItem.transform.localPosition + new Vector3(-0.4f, 0.4f);
+        enemyItem3.Init(level, life, true, false);
+        enemyItem3.m_Rigibody2d.AddForce(new Vector2(-100f, 200f) / ((float)level * 0.5f + 1f));
+    }
+    private int GetEnemyLife()
+    {
+        float num = 0f;
+        float num2 = (float)this.DestoryEnemyCount / (float)this.m_ActionEnemyCount;
+        if (num2 < 0.25f)
+        {
+            num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.minScore);
+        }
+        else if (num2 >= 0.25f && num2 < 0.4f)
+        {
+            num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.maxScore);
+        }
+        else if (num2 > 0.4f)
+        {
+            num = UnityEngine.Random.Range(this.minScore, this.maxScore);
+        }
+        if (num < 1f)
+        {
+            num = 1f;
+        }
+        return (int)num;
+    }
+    public void OnUpdate()
+    {
+        if (this.m_ListEnemy.Count > 0)
+        {
+            for (int i = 0; i < this.m_ListEnemy.Count; i++)
+            {
+                this.m_ListEnemy[i].OnUpdate();
+            }
+        }
+        switch (Singleton.Instance.m_GameMgr.m_GameModel)
+        {
+            case GameModel.Action:
+                {
+                    this.destoryTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
+                    if ((this.m_ListEnemy.Count < 1 || this.IsActionRefresh()) && this.m_CreateEnemyCount < this.m_ActionEnemyCount && !this.IsBuild)
+                    {
+                        this.IsBuild = true;
+                        this.BuildEnmey();
+                    }
+                    return;
+                }
+            case GameModel.Infinite:
+                {
+                    this.InfiniteTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
+                    if ((this.m_ListEnemy.Count < 1 || this.IsActionRefresh()) && !this.IsBuild)
+                    {
+                        this.IsBuild = true;
+                        this.BuildInfiniteEnemy();
+                    }
+                    return;
+                }
+            default:
+                return;
+        }
+    }
+    private bool IsActionRefresh()
+    {
+        int curEnemyCount = this.GetCurEnemyCount();
+        if (curEnemyCount >= 5)
+        {
+            return false;
+        }
+        if (curEnemyCount < 5 && curEnemyCount > 2)
+        {
+            if (this.destoryTimer >= 10f)
+            {
+                return true;
+            }
+            return false;
+        }
+        else
+        {
+            if (this.destoryTimer >= 5f)
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+    public void OnFixedUpdate()
+    {
+        if (this.m_ListEnemy.Count > 0)
+        {
+            for (int i = 0; i < this.m_ListEnemy.Count; i++)
+            {
+                this.m_ListEnemy[i].OnFixedUpdate();
+            }
+        }
+    }
+    public EnemyItem GetEnemyItem()
+    {
+        EnemyItem enemyItem = null;
+        if (this.m_ListEnemyCatch.Count > 0)
+        {
+            enemyItem = this.m_ListEnemyCatch[0];
+            this.m_ListEnemyCatch.RemoveAt(0);
+        }
+        else
+        {
+            GameObject gameObject = Gutil.InstanceGameObject("GameSprite/Enemy/EnemyItem", base.gameObject);
+            enemyItem = gameObject.AddComponent<EnemyItem>();
+            gameObject.name = this.enemyIndex.ToString();
+            this.enemyIndex++;
+            enemyItem.ChangeSortLayer(this.enemyIndex);
+        }
+        enemyItem.gameObject.SetActive(true);
+        if (!this.m_ListEnemy.Contains(enemyItem))
+        {
+            this.m_ListEnemy.Add(enemyItem);
+        }
+        else
+        {
+            UnityEngine.Debug.LogWarning("Enemy Item - " + enemyItem.name);
+        }
+        return enemyItem;
+    }
+    public void RemoveItem(EnemyItem enemyItem)
+    {
+        if (enemyItem.m_EnemyLevel < 1 && this.m_CreateEnemyCount < this.m_ActionEnemyCount && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
+        {
+            this.destoryTimer = 0f;
+            if (this.GetCurEnemyCount() <= 5)
+            {
+                this.BuildEnmey();
+            }
+        }
+        else if (enemyItem.m_EnemyLevel < 1 && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Infinite)
+        {
+            this.destoryTimer = 0f;
+            if (this.GetCurEnemyCount() <= 5)
+            {
+                this.BuildInfiniteEnemy();
+            }
+        }
+        this.m_ListEnemy.Remove(enemyItem);
+        enemyItem.gameObject.SetActive(false);
+        enemyItem.m_Rigibody2d.velocity = Vector2.zero;
+        enemyItem.m_Rigibody2d.isKinematic = true;
+        UnityEngine.Object.Destroy(enemyItem.gameObject);
+    }
+    public void Reset()
+    {
+        for (int i = 0; i < this.m_ListEnemy.Count; i--, i++)
+        {
+            this.RemoveItem(this.m_ListEnemy[i]);
+        }
+        this.m_ListActionEnemy.Clear();
+        this.EnemyGroupIndex = 0;
+        this.m_CreateEnemyCount = 0;
+        this.DestoryEnemyCount = 0;
+        this.m_ActionEnemyCount = 0;
+        this.IsBuild = false;
+        this.destoryTimer = 0f;
+        this.enemyIndex = 0;
+    }
+    public void Pause()
+    {
+        for (int i = 0; i < this.m_ListEnemy.Count; i++)
+        {
+            this.m_ListEnemy[i].Pause();
+        }
+    }
+    public void GoOn()
+    {
+        for (int i = 0; i < this.m_ListEnemy.Count; i++)
+        {
+            this.m_ListEnemy[i].GoOn();
+        }
+    }
+}

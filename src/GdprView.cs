@@ -1,0 +1,104 @@
+using LPWAsset;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class GdprView : ViewBase
+{
+    GameObject m_GdprUI;
+    GameObject m_Page1;
+    Toggle toggle_ProvacyPolicy;
+    Image spr_ProvacyPolicy;
+    Image spr_ProvacyPolicyBg;
+    Button btn_PrivacyPolicy;
+
+    Toggle toggle_Data;
+    Image spr_Data;
+    Image spr_DataBg;
+
+    Button btn_Play;
+
+    GameObject m_Page2;
+    Button btn_Back;
+
+    public override void Init()
+    {
+        m_GdprUI = Gutil.InstanceGameObject("UI/GdprUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
+
+        m_Page1 = Gutil.FindChirdInParent("Page1", m_GdprUI.transform);
+        toggle_ProvacyPolicy = Gutil.FindChirdInParent("toggle_ProvacyPolicy", m_Page1.transform).GetComponent<Toggle>();
+        toggle_ProvacyPolicy.onValueChanged.AddListener(OnProvacyPolicyChange);
+        btn_PrivacyPolicy = Gutil.FindChirdInParent("btn_PrivacyPolicy", m_Page1.transform).GetComponent<Button>();
+        btn_PrivacyPolicy.onClick.AddListener(OnClickPrivacyPolicy);
+        toggle_Data = Gutil.FindChirdInParent("toggle_Data", m_Page1.transform).GetComponent<Toggle>();
+        toggle_Data.onValueChanged.AddListener(OnDataChange);
+        btn_Play = Gutil.FindChirdInParent("btn_Play", m_Page1.transform).GetComponent<Button>();
+        btn_Play.onClick.AddListener(OnClickPlay);
+
+        m_Page2 = Gutil.FindChirdInParent("Page2", m_GdprUI.transform);
+        btn_Back = Gutil.FindChirdInParent("btn_Back", m_GdprUI.transform).GetComponent<Button>();
+        btn_Back.onClick.AddListener(OnClickBack);
+    }
+
+
+
+
+    public override void Exit()
+    {
+        Object.Destroy(m_GdprUI);
+    }
+
+    void OnProvacyPolicyChange(bool state)
+    {
+        if (toggle_ProvacyPolicy.isOn && toggle_Data.isOn)
+        {
+            btn_Play.interactable = true;
+            btn_Play.GetComponent<Image>().material = null;
+        }
+        else
+        {
+            btn_Play.interactable = false;
+            Gutil.SetColorGrey(btn_Play.GetComponent<Image>());
+        }
+    }
+    void OnDataChange(bool state)
+    {
+        if (toggle_ProvacyPolicy.isOn && toggle_Data.isOn)
+        {
+            btn_Play.interactable = true;
+            btn_Play.GetComponent<Image>().material = null;
+        }
+        else
+        {
+            btn_Play.interactable = false;
+            Gutil.SetColorGrey(btn_Play.GetComponent<Image>());
+        }
+    }
+    void OnClickBack()
+    {
+        Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
+        m_Page2.SetActive(false);
+        m_Page1.SetActive(true);
+    }
+    void OnClickPlay()
+    {
+        Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
+        Singleton.Instance.m_UIMgr.CloseView(ViewName.Gdpr);
+
+
+        if (Singleton.Instance.m_GameDataMgr.m_IsGdpr == false)
+        {
+            Singleton.Instance.InitLaunch();
+        }
+        Singleton.Instance.m_GameDataMgr.m_IsGdpr = true;
+    }
+    void OnClickPrivacyPolicy()
+    {
+        Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
+        m_Page2.SetActive(true);
+        m_Page1.SetActive(false);
+
+    }
+
+
+}

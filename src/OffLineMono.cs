@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using CnControls;
+
+public class OffLineMono : MonoBehaviour
+{
+    OffLineUI m_OffLineUI;
+    public void Init(OffLineUI offLineUI)
+    {
+        m_OffLineUI = offLineUI;
+    }
+    private void Start()
+    {
+        InvokeRepeating("GetAds", 5f, 5f);
+    }
+
+    private void OnDestroy()
+    {
+        CancelInvoke("GetAds");
+    }
+
+    private void GetAds()
+    {
+        Singleton.Instance.m_GSdk.AdAvailable("DoubleOffline", 0);
+    }
+}
