@@ -28,9 +28,9 @@ public class GameMgr : MonoBehaviour
     public float m_SingleGameScore { get { return singleGameScore; } set { singleGameScore = value; m_EnemyControl.RefreshCoefficien(); } }
     public float m_GameCoin { get { return gameCoin; } set { gameCoin = value; Singleton.Instance.m_EventMgr.DisEvent(EventName.UpdateGameCoin, null); } }
 
-    public float m_BulletRepeatTimes { get { return m_GameModel == GameModel.Normal? bulletRepeatTimes : InfiniteRepeatTimes; } set { bulletRepeatTimes = value; } }
+    public float m_BulletRepeatTimes { get { return m_GameModel == GameModel.Action? bulletRepeatTimes : InfiniteRepeatTimes; } set { bulletRepeatTimes = value; } }
     public float m_BulletSpeed { get { return bulletSpeed; } set { bulletSpeed = value; } }
-    public float m_BulletPower { get { return m_GameModel == GameModel.Normal ? bulletPower : InfinitePower; } set { bulletPower = value; } }
+    public float m_BulletPower { get { return m_GameModel == GameModel.Action ? bulletPower : InfinitePower; } set { bulletPower = value; } }
     public float m_MaxCoinNum { get { return maxCoinNum; } set { maxCoinNum = value; } }
 
     public GameState m_GameState
@@ -69,7 +69,7 @@ public class GameMgr : MonoBehaviour
                 case GameState.Result:
                     Time.timeScale = 1f;
                     Singleton.Instance.m_UIMgr.CloseView(ViewName.GamePlay);
-                    if (m_GameModel == GameModel.Normal)
+                    if (m_GameModel == GameModel.Action)
                         Singleton.Instance.m_UIMgr.Show(ViewName.Result, new ResultView());
                     else
                         Singleton.Instance.m_UIMgr.Show(ViewName.InfiniteResult, new InfiniteResultView());

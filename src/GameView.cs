@@ -1,4 +1,3 @@
-using LPWAsset;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.Events;

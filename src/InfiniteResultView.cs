@@ -152,7 +152,7 @@ public class InfiniteResultView : ViewBase
 
     public override void Exit()
     {
-        Destroy(m_ResultUI);
+        GameObject.Destroy(m_ResultUI);
     }
 
     void AdMoiveEndCallBack(int id, object param)

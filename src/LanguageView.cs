@@ -1,4 +1,3 @@
-using LPWAsset;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

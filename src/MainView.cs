@@ -2,7 +2,6 @@
 
 using System;
 using EventSystems = UnityEngine.EventSystems;
-using Logic.Table;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -348,7 +347,7 @@ public class MainView : ViewBase{
             spr_Free.color = bgColors [2];
             spr_Bg.color = bgDiColors [2];
             lbl_AttributeUpgradeTitle.text = Singleton.Instance.m_GameLanguage.GetInfo (10009, lbl_AttributeUpgradeTitle);
-			lbl_AttributeUpgrade.text = ((Gutil.GetItemTime()/10f)*100).ToString ("f0")+"%";
+			lbl_AttributeUpgrade.text = ((Gutil.GetItemTime(10f)/10f)*100).ToString ("f0")+"%";
             lbl_Cost.text =Gutil.ConvertNum(GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_TimeLevel));
             break;
         case UpgradeType.Coin:

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CnControls;
 
 public class OffLineMono : MonoBehaviour
 {

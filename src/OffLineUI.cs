@@ -62,7 +62,7 @@ public class OffLineUI : ViewBase
 
     public override void Exit()
     {
-        Destroy(m_OffLineUI.gameObject);
+        GameObject.Destroy(m_OffLineUI.gameObject);
     }
 
     void AdMoiveEndCallBack(int id, object param)

@@ -15,7 +15,7 @@ public class PauseView : ViewBase
 
     public override void Exit()
     {
-        Destroy(m_PauseUI);
+        GameObject.Destroy(m_PauseUI);
     }
 
     void OnClickTap()

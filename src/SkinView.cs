@@ -98,7 +98,7 @@ public class SkinView : ViewBase
 
 	public override void Exit ()
 	{
-		Destroy (m_SkinUI);
+		GameObject.Destroy (m_SkinUI);
 	}
 
 	private void OnCenter(GameObject obj)

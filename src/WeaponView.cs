@@ -112,7 +112,7 @@ public class WeaponView : ViewBase
 
 	public override void Exit ()
 	{
-		Destroy (m_WeaponUI);
+		GameObject.Destroy (m_WeaponUI);
 	}
 
 	private void OnCenter(GameObject obj)

@@ -1,0 +1,11 @@
+/*
+ * Colours of the coins that balls drop.
+ */
+public enum CoinColor
+{
+    Yellow,
+    Green,
+    Blue,
+    Purpl,
+    Red,
+}

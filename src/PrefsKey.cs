@@ -1,0 +1,29 @@
+/*
+ * Keys of the values PlayerPrefsMgr keeps; each is stored under its own name.
+ */
+public enum PrefsKey
+{
+    Coin,
+    HeartNum,
+    HighScore,
+    HighDistance,
+    GameTimes,
+    SpeedLevel,
+    PowerLevel,
+    CoinLevel,
+    OffLineLevel,
+    TimeLevel,
+    ActionLevel,
+    Music,
+    Sound,
+    MobelShake,
+    IsGdpr,
+    IsNoAds,
+    NoAdsRewardData,
+    Skin,
+    Weapon,
+    loginDays,
+    LoginData,
+    PlayAction,
+    SingleScore,
+}

@@ -1,0 +1,195 @@
+// Stand-in for UnityEngine.UI: Graphic, Text, Image, Selectable, Button, Toggle with ToggleGroup,
+// Slider, InputField, ScrollRect, GridLayoutGroup, and the mesh-effect parts (BaseMeshEffect,
+// VertexHelper, UIVertex). Nothing is drawn; the controls keep their state and fire their events.
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public bool raycastTarget = true;
+        public virtual void SetVerticesDirty() { }
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+        public TextAnchor alignment;
+        public FontStyle fontStyle;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+        public void SetNativeSize() { }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public Image image { get { return GetComponent<Image>(); } }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>Host: a click, as a pointer click reaches an interactable button.</summary>
+        public bool Click()
+        {
+            if (!interactable || !isActiveAndEnabled) return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+        readonly List<Toggle> m_Toggles = new List<Toggle>();
+        internal void Register(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
+        internal void Unregister(Toggle t) { m_Toggles.Remove(t); }
+        internal void NotifyToggleOn(Toggle on)
+        {
+            foreach (Toggle t in m_Toggles.ToArray()) if (t != on && t.isOn) t.isOn = false;
+        }
+        public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool m_IsOn;
+        ToggleGroup m_Group;
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                if (m_Group != null) m_Group.Unregister(this);
+                m_Group = value;
+                if (m_Group != null) { m_Group.Register(this); if (m_IsOn) m_Group.NotifyToggleOn(this); }
+            }
+        }
+
+        void Awake() { if (m_Group != null) m_Group.Register(this); }
+
+        /// <summary>Setting a new value fires onValueChanged; a ToggleGroup turns the others off.</summary>
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (value && m_Group != null) m_Group.NotifyToggleOn(this);
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        /// <summary>Host: a click switches on, or flips a toggle that has no group.</summary>
+        public bool Click()
+        {
+            if (!interactable || !isActiveAndEnabled) return false;
+            if (m_Group == null || m_Group.allowSwitchOff) isOn = !isOn; else isOn = true;
+            return true;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue;
+        public float maxValue = 1f;
+        float m_Value;
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public class OnChangeEvent : UnityEvent<string> { }
+        public class SubmitEvent : UnityEvent<string> { }
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        string m_Text = "";
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                if (m_Text == value) return;
+                m_Text = value ?? "";
+                onValueChanged.Invoke(m_Text);
+            }
+        }
+        /// <summary>Host: typing ends with the edit's end.</summary>
+        public void Type(string value) { text = value; onEndEdit.Invoke(m_Text); }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        public RectTransform content;
+        public RectTransform viewport;
+        public bool horizontal = true;
+        public bool vertical = true;
+        public Vector2 velocity;
+    }
+
+    public class LayoutGroup : UIBehaviour { }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public Vector2 cellSize = new Vector2(100f, 100f);
+        public Vector2 spacing;
+    }
+
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public Color32 color;
+        public Vector2 uv0;
+    }
+
+    public class VertexHelper
+    {
+        readonly List<UIVertex> m_Vertices = new List<UIVertex>();
+        public int currentVertCount { get { return m_Vertices.Count; } }
+        public void AddVert(UIVertex v) { m_Vertices.Add(v); }
+        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Vertices[i]; }
+        public void SetUIVertex(UIVertex vertex, int i) { m_Vertices[i] = vertex; }
+    }
+
+    public abstract class BaseMeshEffect : UIBehaviour
+    {
+        public abstract void ModifyMesh(VertexHelper vh);
+    }
+}

@@ -1,0 +1,163 @@
+// Stand-in for UnityEngine's drawing, animation and audio parts. Nothing is drawn: Camera, Canvas,
+// renderers, materials and text keep their values so that the host can print them; Animation
+// records the clip it plays (a clip's length is 0); AudioSource logs what it plays and how loud.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Shader : Object { }
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+        public Color color = Color.white;
+        public Material() { }
+        public Material(Material source) { color = source.color; }
+        public void SetColor(string property, Color value) { m_Values[property] = value; }
+        public Color GetColor(string property) { return m_Values.TryGetValue(property, out object v) ? (Color)v : Color.white; }
+        public void SetFloat(string property, float value) { m_Values[property] = value; }
+        public void SetTexture(string property, Texture value) { m_Values[property] = value; }
+        public float GetFloat(string property) { return m_Values.TryGetValue(property, out object v) ? (float)v : 0f; }
+    }
+
+    public class Sprite : Object { }
+
+    public class Font : Object
+    {
+        public Material material = new Material();
+    }
+
+    public class Renderer : Component
+    {
+        Material m_Material;
+        public Material sharedMaterial;
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        /// <summary>As in Unity, reading material gives this renderer its own copy.</summary>
+        public Material material
+        {
+            get
+            {
+                if (m_Material == null) m_Material = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
+                return m_Material;
+            }
+            set { m_Material = value; sharedMaterial = value; }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+        public bool emitting = true;
+        public void Clear() { }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize;
+        public TextAnchor anchor;
+        public Color color = Color.white;
+        /// <summary>A TextMesh draws through the MeshRenderer beside it.</summary>
+        internal override void OnAdded() { if (GetComponent<Renderer>() == null) gameObject.AddComponentRaw(typeof(MeshRenderer)); }
+    }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+        public Color backgroundColor = Color.black;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject g in StandInEngine.AllObjects(false))
+                    if (g.tag == "MainCamera" && g.GetComponent<Camera>() is Camera c && c.enabled) return c;
+                return null;
+            }
+        }
+
+        /// <summary>Orthographic projection onto the 1080 x 1920 screen.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float unitsToPixels = Screen.height / (2f * orthographicSize);
+            return new Vector3(Screen.width / 2f + local.x * unitsToPixels, Screen.height / 2f + local.y * unitsToPixels, local.z);
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public int sortingOrder;
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length { get { return 0f; } }
+    }
+
+    public class AnimationState
+    {
+        public float length { get { return 0f; } }
+    }
+
+    public class Animation : Behaviour
+    {
+        public AnimationState this[string name] { get { return new AnimationState(); } }
+        /// <summary>The clips played, newest last.</summary>
+        public readonly List<string> m_Played = new List<string>();
+        public AnimationClip clip;
+        public bool Play() { return Play(clip != null ? clip.name : ""); }
+        public bool Play(string animation)
+        {
+            m_Played.Add(animation);
+            return true;
+        }
+        public bool isPlaying { get { return false; } }
+        public void Stop() { }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get { return 0f; } }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool playOnAwake = true;
+        public bool mute;
+        public bool isPlaying { get; private set; }
+        public void Play()
+        {
+            isPlaying = clip != null;
+            Debug.Log("Audio: play " + (clip != null ? clip.name : "nothing") + " at volume " + volume + (loop ? " (loop)" : ""));
+        }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f)
+        {
+            Debug.Log("Audio: play " + (c != null ? c.name : "nothing") + " at volume " + volume * volumeScale);
+        }
+    }
+}

@@ -1,0 +1,167 @@
+// Stand-in for UnityEngine's PlayerPrefs (one JSON file; its path comes from the setting
+// PLAYERPREFS_FILE, default playerprefs.json in the working folder), JsonUtility (public fields,
+// lists and nested classes as plain JSON) and ScriptableObject.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SerializeField : Attribute { }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> s_Values;
+
+        public static string FilePath
+        {
+            get { return Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.json"; }
+        }
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (s_Values != null) return s_Values;
+                s_Values = new Dictionary<string, object>();
+                if (File.Exists(FilePath))
+                {
+                    JsonObject file = JsonNode.Parse(File.ReadAllText(FilePath)).AsObject();
+                    foreach (var pair in file["int"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<int>();
+                    foreach (var pair in file["float"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<float>();
+                    foreach (var pair in file["string"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<string>();
+                }
+                return s_Values;
+            }
+        }
+
+        /// <summary>Forgets what was loaded, so that the next read loads the file again.</summary>
+        public static void Reload() { s_Values = null; }
+
+        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+        public static void SetInt(string key, int value) { Values[key] = value; }
+        public static void SetFloat(string key, float value) { Values[key] = value; }
+        public static void SetString(string key, string value) { Values[key] = value; }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
+        public static void DeleteAll() { Values.Clear(); }
+
+        public static void Save()
+        {
+            var o = new JsonObject { ["int"] = new JsonObject(), ["float"] = new JsonObject(), ["string"] = new JsonObject() };
+            foreach (var pair in Values)
+            {
+                if (pair.Value is int i) o["int"][pair.Key] = i;
+                else if (pair.Value is float f) o["float"][pair.Key] = f;
+                else o["string"][pair.Key] = (string)pair.Value;
+            }
+            File.WriteAllText(FilePath, o.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
+        }
+    }
+
+    public static class JsonUtility
+    {
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+        public static object FromJson(string json, Type type)
+        {
+            if (string.IsNullOrEmpty(json)) return null;
+            object target = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Activator.CreateInstance(type, true);
+            Fill(target, JsonNode.Parse(json).AsObject());
+            return target;
+        }
+        public static void FromJsonOverwrite(string json, object target) { Fill(target, JsonNode.Parse(json).AsObject()); }
+
+        internal static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            var chain = new List<Type>();
+            for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(ScriptableObject); t = t.BaseType) chain.Insert(0, t);
+            foreach (Type t in chain)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly) yield return f;
+        }
+
+        static void Fill(object target, JsonObject o)
+        {
+            foreach (FieldInfo f in Fields(target.GetType()))
+                if (o.TryGetPropertyValue(f.Name, out JsonNode n)) f.SetValue(target, Read(n, f.FieldType));
+        }
+
+        static object Read(JsonNode n, Type type)
+        {
+            if (n == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (type == typeof(string)) return n.AsValue().TryGetValue(out string s) ? s : n.ToJsonString();
+            if (type == typeof(bool)) return n.AsValue().TryGetValue(out bool b) ? b : n.GetValue<double>() != 0;
+            if (type.IsEnum) return Enum.ToObject(type, (long)n.GetValue<double>());
+            if (type.IsPrimitive) return Convert.ChangeType(n.GetValue<double>(), type, CultureInfo.InvariantCulture);
+            if (type.IsArray)
+            {
+                JsonArray a = n.AsArray();
+                Array arr = Array.CreateInstance(type.GetElementType(), a.Count);
+                for (int i = 0; i < a.Count; i++) arr.SetValue(Read(a[i], type.GetElementType()), i);
+                return arr;
+            }
+            if (typeof(IList).IsAssignableFrom(type))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                Type e = type.GetGenericArguments()[0];
+                foreach (JsonNode item in n.AsArray()) list.Add(Read(item, e));
+                return list;
+            }
+            object obj = Activator.CreateInstance(type, true);
+            Fill(obj, n.AsObject());
+            return obj;
+        }
+
+        public static string ToJson(object obj, bool prettyPrint = false)
+        {
+            var sb = new StringBuilder();
+            Write(sb, obj);
+            return sb.ToString();
+        }
+
+        static void Write(StringBuilder sb, object v)
+        {
+            switch (v)
+            {
+                case null: sb.Append("null"); return;
+                case string s: sb.Append(JsonValue.Create(s).ToJsonString()); return;
+                case bool b: sb.Append(b ? "true" : "false"); return;
+                case Enum e: sb.Append(Convert.ToInt64(e)); return;
+                case float f: sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return;
+                case double d: sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return;
+                case IFormattable p when v.GetType().IsPrimitive: sb.Append(p.ToString(null, CultureInfo.InvariantCulture)); return;
+                case IEnumerable list:
+                    sb.Append('[');
+                    bool firstItem = true;
+                    foreach (object item in list) { if (!firstItem) sb.Append(','); firstItem = false; Write(sb, item); }
+                    sb.Append(']');
+                    return;
+            }
+            sb.Append('{');
+            bool first = true;
+            foreach (FieldInfo f in Fields(v.GetType()))
+            {
+                if (!first) sb.Append(',');
+                first = false;
+                sb.Append('"').Append(f.Name).Append("\":");
+                Write(sb, f.GetValue(v));
+            }
+            sb.Append('}');
+        }
+    }
+}
