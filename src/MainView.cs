@@ -158,6 +158,8 @@ public class MainView : ViewBase{
         btn_Sound.onClick.AddListener (OnClickSound);
         btn_Music = Gutil.FindChirdInParent ("btn_Music", m_MainUI.transform).GetComponent<Button> ();
         btn_Music.onClick.AddListener (OnClickMusic);
+        btn_Restore = Gutil.FindChirdInParent ("btn_Restore", m_MainUI.transform).GetComponent<Button> ();
+        btn_Restore.onClick.AddListener (OnClickRestore);
         m_Setting = Gutil.FindChirdInParent ("Setting", m_MainUI.transform).GetComponent<TweenPosition> ();
 
 

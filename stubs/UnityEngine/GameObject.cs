@@ -11,6 +11,9 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal bool m_Template;
+        /// <summary>Creation order: a higher number is a newer object.</summary>
+        internal readonly int m_Serial = ++s_Serials;
+        static int s_Serials;
         Transform m_Transform;
 
         public string tag = "Untagged";

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's 2D physics components: Rigidbody2D, Collider2D, BoxCollider2D,
-// CircleCollider2D and Collision2D.
+// CircleCollider2D and Collision2D; Physics2DWorld (next file) simulates them each fixed step.
 namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
@@ -11,7 +11,13 @@ namespace UnityEngine
         public bool isKinematic;
         public bool simulated = true;
         public float mass = 1f;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { }
+
+        /// <summary>Force: in newtons over the next fixed step. Impulse: changes the velocity now.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Force) Physics2DWorld.AddForce(this, force);
+            else if (!isKinematic && simulated) velocity += force / Mathf.Max(mass, 1e-4f);
+        }
     }
 
     public class Collider2D : Behaviour
@@ -32,8 +38,11 @@ namespace UnityEngine
 
     public class Collision2D
     {
+        internal Rigidbody2D m_Rigidbody;
+        /// <summary>The other collider.</summary>
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
+        /// <summary>As in Unity: the other side's rigidbody object if it has one, else the collider's.</summary>
+        public GameObject gameObject { get { return m_Rigidbody != null ? m_Rigidbody.gameObject : collider.gameObject; } }
+        public Transform transform { get { return gameObject.transform; } }
     }
 }

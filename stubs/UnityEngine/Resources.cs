@@ -85,10 +85,12 @@ namespace UnityEngine
         static readonly Regex s_Line = new Regex(@"^(?<indent> *)(?<name>[^\[:]+?)\s*(?<opts>(\[[^\]]*\]\s*)*):(?<comps>.*)$");
         static readonly Regex s_Comp = new Regex(@"(?<type>\w+)(\((?<args>[^)]*)\))?");
 
-        /// <summary>One line a GameObject, two spaces of indent a level.</summary>
+        /// <summary>One line a GameObject, two spaces of indent a level. A value for a field that
+        /// holds an object names an object of the layout (its component of the field's type).</summary>
         static GameObject ParsePrefab(string[] lines)
         {
             var stack = new List<GameObject>();
+            var links = new List<Action<GameObject>>();
             GameObject root = null;
             foreach (string raw in lines)
             {
@@ -104,17 +106,18 @@ namespace UnityEngine
                 foreach (Match c in s_Comp.Matches(m.Groups["comps"].Value))
                 {
                     Component comp = go.AddComponentRaw(FindType(c.Groups["type"].Value));
-                    if (c.Groups["args"].Success) SetFields(comp, c.Groups["args"].Value);
+                    if (c.Groups["args"].Success) SetFields(comp, c.Groups["args"].Value, links);
                 }
                 if (depth == 0) root = go;
                 else go.transform.SetParent(stack[depth - 1].transform, false);
                 if (stack.Count > depth) stack.RemoveRange(depth, stack.Count - depth);
                 stack.Add(go);
             }
+            foreach (Action<GameObject> link in links) link(root);
             return root;
         }
 
-        static void SetFields(Component comp, string args)
+        static void SetFields(Component comp, string args, List<Action<GameObject>> links)
         {
             string key = null;
             var values = new List<KeyValuePair<string, string>>();
@@ -136,9 +139,18 @@ namespace UnityEngine
                 }
                 if (f == null && p == null) throw new FormatException(type.Name + " has no member " + pair.Key);
                 Type target = f != null ? f.FieldType : p.PropertyType;
-                object value = Convert(pair.Value, target);
-                if (f != null) f.SetValue(comp, value); else p.SetValue(comp, value);
+                Action<object> set = value => { if (f != null) f.SetValue(comp, value); else p.SetValue(comp, value); };
+                if (typeof(Object).IsAssignableFrom(target))
+                    links.Add(root => set(Link(root, pair.Value, target)));
+                else set(Convert(pair.Value, target));
             }
+        }
+
+        static Object Link(GameObject root, string name, Type type)
+        {
+            GameObject g = root.SelfAndDescendants().FirstOrDefault(o => o.name == name);
+            if (g == null) throw new FormatException("No object " + name + " in the layout " + root.name);
+            return type == typeof(GameObject) ? g : g.GetComponent(type);
         }
 
         static object Convert(string text, Type type)

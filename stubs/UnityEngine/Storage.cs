@@ -70,7 +70,7 @@ namespace UnityEngine
                 else if (pair.Value is float f) o["float"][pair.Key] = f;
                 else o["string"][pair.Key] = (string)pair.Value;
             }
-            File.WriteAllText(FilePath, o.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(FilePath, o.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         }
     }
 
