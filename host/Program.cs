@@ -21,7 +21,7 @@ public static class Program
         StandInEngine.Quit();
     }
 
-    static void BuildScene()
+    public static void BuildScene()
     {
         var canvas = new GameObject("Canvas");
         canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         /// <summary>Exceptions that scripts threw; Unity logs them and goes on.</summary>
         public static int ErrorCount;
-        /// <summary>Runs after each fixed step's FixedUpdate (2D physics hooks in here).</summary>
-        public static event Action PhysicsStep;
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
 
@@ -170,7 +168,7 @@ namespace UnityEngine
             {
                 s_FixedTime -= Time.fixedDeltaTime;
                 Phase("FixedUpdate");
-                if (PhysicsStep != null) Guard(PhysicsStep);
+                Guard(Physics2DWorld.Step);
             }
 
             Phase("Update");
