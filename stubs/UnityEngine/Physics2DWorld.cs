@@ -133,9 +133,10 @@ namespace UnityEngine
             foreach (Component owner in owners)
             {
                 if (!(owner is Rigidbody2D)) continue;
+                ATransform xf = s_Bodies[owner].GetTransform();
                 foreach (Fixture f in s_Bodies[owner].FixtureList)
                 {
-                    f.GetAABB(out AABB box, 0);
+                    f.Shape.ComputeAABB(out AABB box, ref xf, 0);
                     s_World.QueryAABB(other =>
                     {
                         if (other.Body == f.Body || !(f.IsSensor || other.IsSensor) || !Overlap(f, other)) return true;

@@ -163,13 +163,17 @@ namespace UnityEngine
                 SendMessageTo(m, "Start");
             }
 
-            s_FixedTime += Time.deltaTime;
+            // As in Unity, deltaTime is the fixed step inside FixedUpdate and the physics messages.
+            float frameDelta = Time.deltaTime;
+            s_FixedTime += frameDelta;
+            Time.deltaTime = Time.fixedDeltaTime;
             while (s_FixedTime >= Time.fixedDeltaTime - 1e-6f)
             {
                 s_FixedTime -= Time.fixedDeltaTime;
                 Phase("FixedUpdate");
                 Guard(Physics2DWorld.Step);
             }
+            Time.deltaTime = frameDelta;
 
             Phase("Update");
             foreach (InvokeTimer t in s_Invokes.ToArray())
