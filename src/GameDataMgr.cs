@@ -653,7 +653,7 @@ public class GameDataMgr
 
                     break;
                 case 2:
-                    if (Singleton.Instance.m_GameDataMgr.playAction >= skins[i].Num)
+                    if (Singleton.Instance.m_GameDataMgr.m_PlayAction >= skins[i].Num)
                     {
                         Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         this.SetSkinUnLock(skins[i].SkinId);
@@ -757,7 +757,7 @@ public class GameDataMgr
         {
             if (target <= list[i].Score && target > list[i + 1].Score)
             {
-                return i;
+                return i + 2;
             }
         }
        return 0;

@@ -19,6 +19,7 @@ public class GameTimeBar : MonoBehaviour
 
 	public void Init (string sprName)
 	{
+		spr_Item.sprite = Gutil.GetUISpriteByPath (sprName);
 	}
 	public void RefreshTime (float cur, float max)
 	{

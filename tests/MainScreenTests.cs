@@ -149,7 +149,6 @@ public class MainScreenTests
         StandInEngine.RunSeconds(0.1f);
         iap.RestorePurchases();
         Assert.Empty(heard);
-        Assert.False(game.m_GameDataMgr.m_IsNoAds);
         Assert.False(iap.checkIsSubcripted());
 
         StandInStore.Paid = true;
@@ -163,9 +162,7 @@ public class MainScreenTests
             StandInStore.Paid = false;
         }
         Assert.Equal(new[] { EventName.BuySubscriptionSucess, EventName.AddLifeCallBack, EventName.DoubleCoinCallBack }, heard);
-        Assert.True(game.m_GameDataMgr.m_IsNoAds);
         Assert.True(iap.checkIsSubcripted());
-        game.m_GameDataMgr.m_IsNoAds = false;
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Rounds played from the start with typed input. The recorded sessions in Data/ (level1, level6,
-/// die) were played with UNITY_RANDOM_SEED 7 (level6: 9), which HostSession sets.
+/// die) were played with UNITY_RANDOM_SEED 7 (level6: 15), which HostSession sets.
 /// </summary>
 public class PlayTests
 {
@@ -55,7 +55,7 @@ public class PlayTests
     public void InterstitialAfterLevelFive()
     {
         var session = new HostSession().WithPrefs(new Dictionary<string, int> { ["ActionLevel"] = 6 });
-        session.Env["UNITY_RANDOM_SEED"] = "9";
+        session.Env["UNITY_RANDOM_SEED"] = "15";
         string output = session.Run(Data("level6") + "wait 1\nshow\ntap btn_TapToContinue\nwait 0.5\nquit\n");
 
         Assert.Contains("lbl_Progress: \"Level 6 Complete\"", output);

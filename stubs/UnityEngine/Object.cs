@@ -62,16 +62,6 @@ namespace UnityEngine
             int index = source.m_Components.IndexOf((Component)original);
             return copy.m_Components[index];
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject g in StandInEngine.AllObjects(false))
-            {
-                T c = g.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return null;
-        }
     }
 
     /// <summary>Copies a GameObject tree with its components and their field values.</summary>

@@ -42,7 +42,8 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Each active object under the Canvas, then each active world text, that shows something.</summary>
+        /// <summary>Each active object under the Canvas, and each active world text, that shows something:
+        /// a text, a button, toggle, slider or input field, or an image filled in part (a time bar).</summary>
         public static string Screen()
         {
             var sb = new StringBuilder();
@@ -66,6 +67,7 @@ namespace UnityEngine
             if (g.GetComponent<Toggle>() is Toggle t) sb.Append(t.isOn ? " [toggle on]" : " [toggle off]");
             if (g.GetComponent<Slider>() is Slider s) sb.Append(" [slider ").Append(s.value.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
             if (g.GetComponent<InputField>() is InputField i) sb.Append(" [input \"").Append(i.text).Append("\"]");
+            if (g.GetComponent<Image>() is Image fill && fill.fillAmount < 1f) sb.Append(" [fill ").Append(fill.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)).Append(']');
             return sb.Length > 0 ? sb.ToString() : null;
         }
     }

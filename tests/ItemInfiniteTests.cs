@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Items and the Infinite mode. Data/infinite.txt was played with UNITY_RANDOM_SEED 18 from a
+/// player at level 12: the unlock popup, the switch to Infinite, a round in which a Magnet is taken
+/// at touch 85 and runs out at touch 135, then death.
+/// </summary>
+public class ItemInfiniteTests
+{
+    static readonly string[] Recording = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "infinite.txt")).Trim().Split('\n');
+
+    static HostSession Level12()
+    {
+        var session = new HostSession().WithPrefs(new Dictionary<string, int>
+        {
+            ["ActionLevel"] = 12, ["Skin1002"] = 1, ["Skin1006"] = 1, ["Skin1010"] = 1,
+        });
+        session.Env["UNITY_RANDOM_SEED"] = "18";
+        return session;
+    }
+
+    static int Count<T>()
+    {
+        return StandInEngine.AllObjects(false).Count(g => g.GetComponent<T>() != null);
+    }
+
+    static string Lines(int from, int to)
+    {
+        return string.Join("\n", Recording.Skip(from).Take(to - from)) + "\n";
+    }
+
+    [Fact]
+    public void ItemBallBreaksAndItsItemRunsForItsTimeWithATimeBar()
+    {
+        var session = Level12();
+        string[] screens = session.Run(Lines(0, 95) + "show\n" + Lines(95, 138) + "show\n" + Lines(138, 141) + "show\n").Split("--- screen");
+
+        Assert.Contains("Item: Magnet", session.Errors);
+        Assert.Matches("spr_Time: \\[fill 0\\.[89]\\d?\\]", screens[1]);
+        Assert.Matches("spr_Time: \\[fill 0\\.0\\d?\\]", screens[2]);
+        Assert.DoesNotContain("spr_Time", screens[3]);
+        Assert.Contains("btn_Pause: [button]", screens[3]);
+    }
+
+    [Fact]
+    public void InfiniteModeFromTheSwitchToItsResultAndTheLeaderboard()
+    {
+        var session = Level12();
+        string[] screens = session.Run(Lines(0, 1) + "show\n" + Lines(1, 40) + "show\n" + Lines(40, Recording.Length) +
+                                       "wait 2.5\ntap btn_ReStart\nwait 0.5\nshow\ntap btn_DoubleReward\nwait 0.5\n" +
+                                       "tap btn_TapToContinue\nwait 0.5\nshow\nquit\n").Split("--- screen");
+
+        Assert.Contains("lbl_UnLock: \"Infinite mode unlocked!\"", screens[1]);
+        Assert.Contains("btn_Up: [button]", screens[1]);
+        Assert.Contains("btn_Pause: [button]", screens[2]);
+        Assert.DoesNotContain("Slider_Progress", screens[2]);
+        Assert.Contains("lbl_Score: \"26\"", screens[3]);
+        Assert.Contains("lbl_BestScore: \"Best 26\"", screens[3]);
+        Assert.Contains("lbl_Rank: \"New record! Rank 94\"", screens[3]);
+        Assert.Contains("lbl_Reward: \"5\"", screens[3]);
+        Assert.Contains("lbl_Coin: \"25\"", screens[4]);
+        Assert.Equal(26, session.PrefInt("infiniteHighScore"));
+
+        string again = session.Run("wait 1\nshow\nquit\n");
+        Assert.DoesNotContain("lbl_UnLock", again);
+        Assert.Contains("lbl_InfiniteModel", again);
+    }
+
+    [Fact]
+    public void InfiniteWavesGrowAndBringItemBallsEachQuarter()
+    {
+        Singleton game = GameBoot.Ensure();
+        GameMgr gm = game.m_GameMgr;
+        gm.m_GameModel = GameModel.Infinite;
+        gm.m_EnemyControl.Init();
+        gm.m_EnemyControl.DestoryEnemyCount = 0;
+        int itemBalls = Count<EnemyItemBall>();
+        float firstMax = gm.m_EnemyControl.maxScore;
+        int wave = (int)TableMgr.Instance.getEnemyAction(1).Ballnumber;
+
+        for (int i = 0; i < wave; i++) gm.m_EnemyControl.DestoryEnemyCount++;
+
+        Assert.Equal(0, gm.m_EnemyControl.DestoryEnemyCount);
+        Assert.True(gm.m_EnemyControl.maxScore > firstMax);
+        Assert.Equal(itemBalls + 4, Count<EnemyItemBall>());
+        gm.m_ItemControl.Reset();
+        gm.m_GameModel = GameModel.Action;
+    }
+
+    [Fact]
+    public void ItemBallsComeByTheChanceOfTheLevelsBallCreatRow()
+    {
+        Singleton game = GameBoot.Ensure();
+        ItemControl control = game.m_GameMgr.m_ItemControl;
+        Td_BallCreat.Param row = TableMgr.Instance.GetBallCreatList().First(p => p.Action == game.m_GameDataMgr.m_ActionLevel);
+        int persent = row.Persent;
+        try
+        {
+            int before = Count<EnemyItemBall>();
+            row.Persent = 0;
+            for (int i = 0; i < 20; i++) control.BuildEnemyItemBall();
+            Assert.Equal(before, Count<EnemyItemBall>());
+            row.Persent = 100;
+            for (int i = 0; i < 3; i++) control.BuildEnemyItemBall();
+            Assert.Equal(before + 3, Count<EnemyItemBall>());
+        }
+        finally
+        {
+            row.Persent = persent;
+            control.Reset();
+        }
+    }
+
+    [Fact]
+    public void EachItemKindDoesWhatItsHookDoesAndResetUndoesIt()
+    {
+        Singleton game = GameBoot.Ensure();
+        GameMgr gm = game.m_GameMgr;
+        ItemControl control = gm.m_ItemControl;
+        List<Td_Item.Param> items = TableMgr.Instance.GetItemList();
+        int[] weights = items.Select(p => p.weight).ToArray();
+        Time.timeScale = 1;
+        try
+        {
+            foreach (Td_Item.Param kind in items)
+            {
+                foreach (Td_Item.Param p in items) p.weight = p == kind ? 1 : 0;
+                EnemyItem enemy = gm.m_EnemyControl.GetEnemyItem();
+                enemy.Init(1, 5, true, false);
+                enemy.transform.localPosition = new Vector3(0, 6);
+                float score = gm.m_GameScore;
+                GameObject coinPos = new GameObject("CoinPos");
+                coinPos.transform.SetParent(gm.m_CoinControl.transform, false);
+                coinPos.transform.localPosition = new Vector3(4.5f, 8);
+
+                control.BuildInfiniteActionItem();
+                EnemyItemBall ball = StandInEngine.AllObjects(false).Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
+                control.BuildItem(ball);
+                control.RemoveItemBall(ball);
+                GameObject item = GameObject.Find(kind.name);
+                item.transform.position = gm.m_Player.playerSkin.transform.position;
+                StandInEngine.RunSeconds(0.05f);
+                Assert.Null(GameObject.Find(kind.name));
+
+                switch (kind.name)
+                {
+                    case "Wingman":
+                        Assert.Equal(ItemType.Wingman, control.m_ItemType);
+                        Assert.NotNull(gm.m_Player.leftSkin);
+                        break;
+                    case "Ice":
+                        Assert.True(gm.m_EnemyIceState);
+                        break;
+                    case "Bomb":
+                        Assert.DoesNotContain(enemy, gm.m_EnemyControl.m_ListEnemy);
+                        Assert.True(gm.m_GameScore >= score + 5 + 5);
+                        break;
+                    case "Meteor":
+                        Assert.Equal(1, enemy.m_Life);
+                        break;
+                    case "Magnet":
+                        int coins = game.m_GameDataMgr.m_Coin;
+                        gm.m_CoinControl.BuildCoin(coinPos);
+                        StandInEngine.RunSeconds(1f);
+                        Assert.True(game.m_GameDataMgr.m_Coin > coins);
+                        break;
+                    case "Small":
+                        Assert.Equal(0.6f, gm.m_Player.transform.localScale.x);
+                        break;
+                    case "Scatter":
+                        Assert.Equal(BulletType.Scattering, gm.m_BulletControl.m_BulletType);
+                        break;
+                    case "Follow":
+                        Assert.Equal(BulletType.Follow, gm.m_BulletControl.m_BulletType);
+                        break;
+                }
+                bool timed = kind.name != "Bomb" && kind.name != "Meteor";
+                Assert.Equal(timed ? kind.name : "None", control.m_ItemType.ToString().Replace("Scattering", "Scatter"));
+
+                control.Reset();
+                if (gm.m_EnemyControl.m_ListEnemy.Contains(enemy)) gm.m_EnemyControl.RemoveItem(enemy);
+                gm.m_CoinControl.Reset();
+                UnityEngine.Object.Destroy(coinPos);
+                Assert.Equal(ItemType.None, control.m_ItemType);
+                Assert.False(gm.m_EnemyIceState);
+                Assert.Equal(BulletType.Normal, gm.m_BulletControl.m_BulletType);
+                if (kind.name == "Small") Assert.Equal(0.8f, gm.m_Player.transform.localScale.x);
+            }
+        }
+        finally
+        {
+            for (int i = 0; i < items.Count; i++) items[i].weight = weights[i];
+        }
+    }
+}
