@@ -182,6 +182,10 @@ public class PlayTests
         Input.PressKey(KeyCode.Alpha5);
         StandInEngine.RunFrame();
         Assert.Equal(1f, Time.timeScale);
+
+        game.m_UIMgr.CloseView(ViewName.GamePlay);
+        game.m_GameMgr.m_GameState = GameState.Begin;
+        game.m_UIMgr.Show(ViewName.Main, new MainView(false));
     }
 
     [Fact]
