@@ -25,6 +25,7 @@ public class MainScreenTests
         Assert.Contains("lbl_AttributeUpgrade: \"3 shots/s\"", screen);
         Assert.Contains("Audio: play bg2", session.Errors);
         Assert.Contains("IAP: Initialized successfully", session.Errors);
+        Assert.Contains("Analytics: GameAction GameAction", session.Errors);
         Assert.Equal(1, session.PrefInt("loginDays"));
 
         session.Run("wait 0.1\nquit\n");
@@ -57,13 +58,14 @@ public class MainScreenTests
     {
         var session = new HostSession();
         string[] screens = session.Run("wait 0.5\ntap btn_Setting\nwait 1\nshow\ntap btn_Setting\nwait 1\nshow\n" +
-                                       "tap btn_Music\ntap btn_Sound\ntap btn_MobleShake\nquit\n").Split("--- screen");
+                                       "tap btn_Music\ntap btn_Sound\ntap btn_MobleShake\ntap btn_Restore\nquit\n").Split("--- screen");
 
         Assert.DoesNotContain("btn_SettingOut", screens[1]);
         Assert.Contains("btn_SettingOut: [button]", screens[2]);
         Assert.Equal(0, session.PrefInt("Music"));
         Assert.Equal(0, session.PrefInt("Sound"));
         Assert.Equal(1, session.PrefInt("MobelShake"));
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform", session.Errors);
         Assert.Contains("volume 0 (loop)", session.Run("wait 0.5\nquit\n") + session.Errors);
     }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         public JavaClassAttribute(string name) { Name = name; }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly object m_Instance;
         internal AndroidJavaObject(object instance) { m_Instance = instance; }
@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Invoke(m_Instance.GetType(), m_Instance, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Wrap<T>(Invoke(m_Instance.GetType(), m_Instance, methodName, args)); }
-        public void Dispose() { }
         public override string ToString() { return m_Instance.GetType().GetCustomAttribute<JavaClassAttribute>().Name + "@" + m_Instance.GetHashCode().ToString("x"); }
     }
 

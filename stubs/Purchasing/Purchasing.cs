@@ -29,7 +29,6 @@ namespace UnityEngine.Purchasing
     {
         public string id;
         public string storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -37,14 +36,12 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition;
         public bool availableToPurchase = true;
         public string receipt;
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
     {
         internal readonly List<Product> m_Products = new List<Product>();
         public Product WithID(string id) { return m_Products.FirstOrDefault(p => p.definition.id == id); }
-        public Product[] all { get { return m_Products.ToArray(); } }
     }
 
     public class ConfigurationBuilder
@@ -53,7 +50,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            m_Products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            m_Products.Add(new ProductDefinition { id = id, storeSpecificId = id });
             return this;
         }
     }
@@ -138,15 +135,11 @@ namespace UnityEngine.Purchasing.Security
     public interface IPurchaseReceipt
     {
         string productID { get; }
-        string transactionID { get; }
-        DateTime purchaseDate { get; }
     }
 
     public class GooglePlayReceipt : IPurchaseReceipt
     {
         public string productID { get; internal set; }
-        public string transactionID { get; internal set; }
-        public DateTime purchaseDate { get; internal set; }
         public GooglePurchaseState purchaseState { get; internal set; }
     }
 
@@ -179,8 +172,6 @@ namespace UnityEngine.Purchasing.Security
                     new GooglePlayReceipt
                     {
                         productID = (string)o["productId"],
-                        transactionID = (string)o["TransactionID"],
-                        purchaseDate = DateTime.Now,
                         purchaseState = (GooglePurchaseState)(int)o["purchaseState"],
                     }
                 };

@@ -7,10 +7,7 @@ namespace UnityEngine.EventSystems
 {
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
 
-    public class BaseEventData
-    {
-        public GameObject selectedObject;
-    }
+    public class BaseEventData { }
 
     public class EventSystem : MonoBehaviour { }
 
@@ -33,7 +30,7 @@ namespace UnityEngine.EventSystems
         public void Raise(EventTriggerType type)
         {
             foreach (Entry e in triggers.ToArray())
-                if (e.eventID == type) e.callback.Invoke(new BaseEventData { selectedObject = gameObject });
+                if (e.eventID == type) e.callback.Invoke(new BaseEventData());
         }
     }
 }

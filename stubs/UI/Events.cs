@@ -11,16 +11,12 @@ namespace UnityEngine.Events
     {
         /// <summary>Instantiate gives the copy its own event; run-time listeners are not copied.</summary>
         internal UnityEventBase CopyForClone() { return (UnityEventBase)Activator.CreateInstance(GetType()); }
-        public abstract int GetListenerCount();
     }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-        public override int GetListenerCount() { return m_Calls.Count; }
         public void Invoke() { foreach (UnityAction a in m_Calls.ToArray()) a(); }
     }
 
@@ -28,9 +24,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-        public override int GetListenerCount() { return m_Calls.Count; }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg0); }
     }
 }

@@ -11,21 +11,14 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
-        public virtual void SetVerticesDirty() { }
     }
 
     public class MaskableGraphic : Graphic { }
-
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
         public Font font;
-        public int fontSize = 14;
-        public TextAnchor alignment;
-        public FontStyle fontStyle;
     }
 
     public class Image : MaskableGraphic
@@ -38,8 +31,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable
@@ -66,7 +57,6 @@ namespace UnityEngine.UI
         {
             foreach (Toggle t in m_Toggles.ToArray()) if (t != on && t.isOn) t.isOn = false;
         }
-        public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
     }
 
     public class Toggle : Selectable
@@ -154,29 +144,20 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public RectTransform content;
         public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public Vector2 velocity;
     }
 
     public class LayoutGroup : UIBehaviour { }
 
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public Vector2 cellSize = new Vector2(100f, 100f);
-        public Vector2 spacing;
-    }
+    public class GridLayoutGroup : LayoutGroup { }
 
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
-        public Vector2 uv0;
     }
 
     public class VertexHelper

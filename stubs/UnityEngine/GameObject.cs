@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: name, tag, layer, active state, components looked up by
+// Stand-in for UnityEngine.GameObject: name, tag, active state, components looked up by
 // base type, Find of active objects by name or path, and SendMessage by method name.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
         Transform m_Transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false)
@@ -40,7 +39,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
         }
-        internal bool InScene { get { return !m_Template && !m_Destroyed; } }
 
         public void SetActive(bool value)
         {
@@ -127,8 +125,6 @@ namespace UnityEngine
             foreach (Transform child in m_Transform.m_Children) child.gameObject.Collect(list, includeInactive);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in m_Components.ToArray())
@@ -142,15 +138,6 @@ namespace UnityEngine
                 if (!name.Contains("/") ? g.name == name : g.PathEndsWith(name)) return g;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return StandInEngine.AllObjects(false).FirstOrDefault(g => g.tag == tag);
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return StandInEngine.AllObjects(false).Where(g => g.tag == tag).ToArray();
         }
 
         bool PathEndsWith(string path)

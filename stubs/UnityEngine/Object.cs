@@ -23,7 +23,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -42,16 +41,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Instantiate((Object)original, null);
-            Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
 
         public static Object Instantiate(Object original, Transform parent)
         {
@@ -88,7 +78,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, true);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.m_ActiveSelf = source.m_ActiveSelf;
             map[source] = copy;
             foreach (Component c in source.m_Components)
@@ -142,12 +131,7 @@ namespace UnityEngine
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
-        public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -176,7 +160,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { StandInEngine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { StandInEngine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { StandInEngine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return StandInEngine.IsInvoking(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
-    public class Shader : Object { }
     public class Texture : Object { }
     public class Texture2D : Texture { }
 
@@ -18,11 +17,7 @@ namespace UnityEngine
         public Color color = Color.white;
         public Material() { }
         public Material(Material source) { color = source.color; }
-        public void SetColor(string property, Color value) { m_Values[property] = value; }
-        public Color GetColor(string property) { return m_Values.TryGetValue(property, out object v) ? (Color)v : Color.white; }
-        public void SetFloat(string property, float value) { m_Values[property] = value; }
         public void SetTexture(string property, Texture value) { m_Values[property] = value; }
-        public float GetFloat(string property) { return m_Values.TryGetValue(property, out object v) ? (float)v : 0f; }
     }
 
     public class Sprite : Object { }
@@ -36,9 +31,7 @@ namespace UnityEngine
     {
         Material m_Material;
         public Material sharedMaterial;
-        public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         /// <summary>As in Unity, reading material gives this renderer its own copy.</summary>
         public Material material
         {
@@ -55,15 +48,9 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
-    public class TrailRenderer : Renderer
-    {
-        public float time = 5f;
-        public bool emitting = true;
-        public void Clear() { }
-    }
+    public class TrailRenderer : Renderer { }
 
     public class MeshRenderer : Renderer { }
 
@@ -106,13 +93,7 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public RenderMode renderMode;
-        public Camera worldCamera;
         public int sortingOrder;
-    }
-
-    public class AnimationClip : Object
-    {
-        public float length { get { return 0f; } }
     }
 
     public class AnimationState
@@ -125,14 +106,11 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return new AnimationState(); } }
         /// <summary>The clips played, newest last.</summary>
         public readonly List<string> m_Played = new List<string>();
-        public AnimationClip clip;
-        public bool Play() { return Play(clip != null ? clip.name : ""); }
         public bool Play(string animation)
         {
             m_Played.Add(animation);
             return true;
         }
-        public bool isPlaying { get { return false; } }
         public void Stop() { }
     }
 
@@ -146,18 +124,10 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool playOnAwake = true;
-        public bool mute;
-        public bool isPlaying { get; private set; }
         public void Play()
         {
-            isPlaying = clip != null;
             Debug.Log("Audio: play " + (clip != null ? clip.name : "nothing") + " at volume " + volume + (loop ? " (loop)" : ""));
         }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f)
-        {
-            Debug.Log("Audio: play " + (c != null ? c.name : "nothing") + " at volume " + volume * volumeScale);
-        }
+        public void Stop() { }
     }
 }

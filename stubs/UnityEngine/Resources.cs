@@ -15,8 +15,6 @@ namespace UnityEngine
     public class ResourceRequest
     {
         public Object asset;
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
     }
 
     public static class Resources
@@ -38,7 +36,6 @@ namespace UnityEngine
             return asset != null && type.IsInstanceOfType(asset) ? asset : null;
         }
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
         public static void UnloadUnusedAssets() { }
 
         static Object Read(string path)

@@ -18,8 +18,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static float s_FixedTime;
 
-        /// <summary>Exceptions that scripts threw; Unity logs them and goes on.</summary>
-        public static int ErrorCount;
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
 
@@ -86,7 +84,6 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ErrorCount++;
                 Debug.LogException(e.InnerException);
             }
             return true;
@@ -102,10 +99,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour m, string method)
         {
             s_Invokes.RemoveAll(t => t.target == m && (method == null || t.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour m, string method)
-        {
-            return s_Invokes.Any(t => t.target == m && t.method == method);
         }
 
         internal static void ScheduleDestroy(Object obj, float delay)
@@ -149,8 +142,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += FrameTime;
-            Time.frameCount++;
 
             Action[] pending = s_NextFrame.ToArray();
             s_NextFrame.Clear();
@@ -202,7 +193,7 @@ namespace UnityEngine
         static void Guard(Action a)
         {
             try { a(); }
-            catch (Exception e) { ErrorCount++; Debug.LogException(e); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         /// <summary>Runs frames for the given seconds of game (unscaled) time.</summary>
@@ -231,8 +222,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = StandInEngine.FrameTime;
         public static float unscaledDeltaTime { get; internal set; } = StandInEngine.FrameTime;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
     }

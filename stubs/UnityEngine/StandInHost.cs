@@ -1,6 +1,5 @@
 // Stand-in for what the Unity player does for a user: taps, typing, and reading the screen. The
 // host (host/) calls these between frames.
-using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
