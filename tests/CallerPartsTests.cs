@@ -55,13 +55,13 @@ public class CallerPartsTests
         StandInEngine.RunFrame();
 
         var texts = new List<string>();
-        foreach (GameObject g in StandInEngine.AllObjects(false))
+        foreach (GameObject g in StandInEngine.AllObjects())
         {
             if (spawnType == 0 && g.GetComponent<TextMeshPro>() is TextMeshPro tmp) texts.Add(tmp.text);
             if (spawnType != 0 && g.GetComponent<TextMesh>() is TextMesh tm && tm.GetComponent<Renderer>().sharedMaterial == bench.TheFont.material) texts.Add(tm.text);
         }
         Assert.Equal(new[] { "@", "@", "@", "@", "@" }, texts);
-        foreach (GameObject g in StandInEngine.AllObjects(false))
+        foreach (GameObject g in StandInEngine.AllObjects())
             if (g.GetComponent<TextMeshPro>() != null || g.GetComponent<TextMesh>() != null) Object.DestroyImmediate(g);
         Object.DestroyImmediate(go);
     }

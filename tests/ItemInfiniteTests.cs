@@ -26,7 +26,7 @@ public class ItemInfiniteTests
 
     static int Count<T>()
     {
-        return StandInEngine.AllObjects(false).Count(g => g.GetComponent<T>() != null);
+        return StandInEngine.AllObjects().Count(g => g.GetComponent<T>() != null);
     }
 
     static string Lines(int from, int to)
@@ -139,7 +139,7 @@ public class ItemInfiniteTests
                 coinPos.transform.localPosition = new Vector3(4.5f, 8);
 
                 control.BuildInfiniteActionItem();
-                EnemyItemBall ball = StandInEngine.AllObjects(false).Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
+                EnemyItemBall ball = StandInEngine.AllObjects().Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
                 control.BuildItem(ball);
                 control.RemoveItemBall(ball);
                 GameObject item = GameObject.Find(kind.name);

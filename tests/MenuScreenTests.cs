@@ -19,7 +19,7 @@ public class MenuScreenTests
     /// <summary>A tap on the one cell of a picker that the test means (the cells share a name).</summary>
     static void TapCell<T>(Func<T, bool> which) where T : Component
     {
-        T cell = StandInEngine.AllObjects(false).Select(g => g.GetComponent<T>()).First(c => c != null && which(c));
+        T cell = StandInEngine.AllObjects().Select(g => g.GetComponent<T>()).First(c => c != null && which(c));
         Assert.True(cell.GetComponent<Button>().Click());
         StandInEngine.RunFrame();
     }

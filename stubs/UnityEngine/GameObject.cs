@@ -133,7 +133,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject g in StandInEngine.AllObjects(false))
+            foreach (GameObject g in StandInEngine.AllObjects())
             {
                 if (!name.Contains("/") ? g.name == name : g.PathEndsWith(name)) return g;
             }

@@ -40,7 +40,7 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             var owners = new List<Component>();
             var colliders = new List<KeyValuePair<Collider2D, Component>>();
-            foreach (GameObject g in StandInEngine.AllObjects(false))
+            foreach (GameObject g in StandInEngine.AllObjects())
                 foreach (Component c in g.m_Components)
                 {
                     if (c.m_Destroyed) continue;

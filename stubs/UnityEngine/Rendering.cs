@@ -75,7 +75,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject g in StandInEngine.AllObjects(false))
+                foreach (GameObject g in StandInEngine.AllObjects())
                     if (g.tag == "MainCamera" && g.GetComponent<Camera>() is Camera c && c.enabled) return c;
                 return null;
             }

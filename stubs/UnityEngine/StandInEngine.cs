@@ -29,24 +29,24 @@ namespace UnityEngine
         internal static void AddRoot(GameObject g) { if (!s_Roots.Contains(g)) s_Roots.Add(g); }
         internal static void RemoveRoot(GameObject g) { s_Roots.Remove(g); }
 
-        /// <summary>Every live object of the scene, depth first; with activeOnly, the active ones.</summary>
-        public static IEnumerable<GameObject> AllObjects(bool includeInactive)
+        /// <summary>Every live, active object of the scene, depth first.</summary>
+        public static IEnumerable<GameObject> AllObjects()
         {
             foreach (GameObject root in s_Roots.ToArray())
-                foreach (GameObject g in Walk(root, includeInactive)) yield return g;
+                foreach (GameObject g in Walk(root)) yield return g;
         }
-        static IEnumerable<GameObject> Walk(GameObject g, bool includeInactive)
+        static IEnumerable<GameObject> Walk(GameObject g)
         {
-            if (g.m_Destroyed || (!includeInactive && !g.m_ActiveSelf)) yield break;
+            if (g.m_Destroyed || !g.m_ActiveSelf) yield break;
             yield return g;
             foreach (Transform c in g.transform.m_Children.ToArray())
-                foreach (GameObject d in Walk(c.gameObject, includeInactive)) yield return d;
+                foreach (GameObject d in Walk(c.gameObject)) yield return d;
         }
 
         static List<MonoBehaviour> ActiveBehaviours()
         {
             var list = new List<MonoBehaviour>();
-            foreach (GameObject g in AllObjects(false))
+            foreach (GameObject g in AllObjects())
                 foreach (Component c in g.m_Components)
                     if (c is MonoBehaviour m && m.enabled && !m.m_Destroyed) list.Add(m);
             return list;

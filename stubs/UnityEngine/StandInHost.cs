@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         static GameObject Newest(string name)
         {
-            return StandInEngine.AllObjects(false).Where(g => g.name == name && g.activeInHierarchy)
+            return StandInEngine.AllObjects().Where(g => g.name == name && g.activeInHierarchy)
                                                   .OrderBy(g => g.m_Serial).LastOrDefault();
         }
 
@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             var sb = new StringBuilder();
             GameObject canvas = GameObject.Find("Canvas");
-            foreach (GameObject g in StandInEngine.AllObjects(false))
+            foreach (GameObject g in StandInEngine.AllObjects())
             {
                 bool underCanvas = canvas != null && g.transform.IsChildOf(canvas.transform);
                 string line = Describe(g, !underCanvas);
