@@ -21,4 +21,14 @@ public static class GameBoot
         }
         return Singleton.Instance;
     }
+
+    /// <summary>What the game logs (to standard error) while the action runs.</summary>
+    public static string Logged(Action action)
+    {
+        var log = new StringWriter();
+        TextWriter before = Console.Error;
+        Console.SetError(log);
+        try { action(); } finally { Console.SetError(before); }
+        return log.ToString();
+    }
 }

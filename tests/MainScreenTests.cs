@@ -171,19 +171,12 @@ public class MainScreenTests
     public void AndroidMobleSharesAndShakesThroughTheActivity()
     {
         Singleton game = GameBoot.Ensure();
-        var log = new StringWriter();
-        TextWriter before = Console.Error;
-        Console.SetError(log);
-        try
+        string log = GameBoot.Logged(() =>
         {
             game.m_AndroidMoble.Share("score");
             game.m_AndroidMoble.Shake(30, 2);
-        }
-        finally
-        {
-            Console.SetError(before);
-        }
-        Assert.Contains("Share: this is my title / this is my content", log.ToString());
-        Assert.Contains("Vibrate: 30 ms, power 2", log.ToString());
+        });
+        Assert.Contains("Share: this is my title / this is my content", log);
+        Assert.Contains("Vibrate: 30 ms, power 2", log);
     }
 }

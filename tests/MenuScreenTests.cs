@@ -31,15 +31,6 @@ public class MenuScreenTests
         StandInEngine.RunFrame();
     }
 
-    static string Logged(Action action)
-    {
-        var log = new StringWriter();
-        TextWriter before = Console.Error;
-        Console.SetError(log);
-        try { action(); } finally { Console.SetError(before); }
-        return log.ToString();
-    }
-
     // Themes and cannons run in the test process: their cells share one name, so the host cannot
     // tap the one meant, and the background colour and the player's cannon are not on the printed
     // screen. The views open as btn_Skin and btn_Weapon open them, whatever screen the shared boot
@@ -227,11 +218,11 @@ public class MenuScreenTests
         var demo = new GameObject("Demo").AddComponent<UILoopListEzample>();
         demo.uiList = list;
 
-        string first = Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });
+        string first = GameBoot.Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });
         scrollRect.content.anchoredPosition = new Vector2(0, 500 * 100 + 30);
-        string middle = Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });
+        string middle = GameBoot.Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });
         scrollRect.content.anchoredPosition = new Vector2(0, 2000 * 100);
-        string end = Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });
+        string end = GameBoot.Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });
 
         Assert.Contains("选择的单元数据为:5", first);
         Assert.Contains("选择的单元数据为:505", middle);
