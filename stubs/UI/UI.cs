@@ -123,23 +123,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        string m_Text = "";
-        public string text
-        {
-            get { return m_Text; }
-            set
-            {
-                if (m_Text == value) return;
-                m_Text = value ?? "";
-                onValueChanged.Invoke(m_Text);
-            }
-        }
-        /// <summary>Host: typing ends with the edit's end.</summary>
-        public void Type(string value) { text = value; onEndEdit.Invoke(m_Text); }
+        public string text = "";
     }
 
     public class ScrollRect : UIBehaviour

@@ -68,7 +68,6 @@ namespace UnityEngine
             }
             if (parent != null) copy.transform.SetParent(parent, false);
             else StandInEngine.AddRoot(copy);
-            copy.m_Template = false;
             foreach (GameObject g in copy.SelfAndDescendants()) g.m_Template = false;
             copy.WakeTree();
             return copy;

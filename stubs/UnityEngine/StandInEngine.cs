@@ -74,10 +74,10 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message method by name, private or public; an exception is logged.</summary>
-        public static bool SendMessageTo(Component c, string name, object arg = null)
+        public static void SendMessageTo(Component c, string name, object arg = null)
         {
             MethodInfo mi = FindMethod(c.GetType(), name);
-            if (mi == null) return false;
+            if (mi == null) return;
             try
             {
                 mi.Invoke(c, mi.GetParameters().Length == 1 ? new[] { arg } : null);
@@ -86,7 +86,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
             }
-            return true;
         }
 
         /// <summary>Runs an action on the next frame, before Update (native callbacks arrive so).</summary>

@@ -37,7 +37,7 @@ namespace UnityEngine
         {
             InputField field = Newest(name)?.GetComponent<InputField>();
             if (field == null || !field.interactable) return false;
-            field.Type(text);
+            field.text = text;
             return true;
         }
 
