@@ -166,7 +166,8 @@ public class ItemInfiniteTests
                     case "Magnet":
                         int coins = game.m_GameDataMgr.m_Coin;
                         gm.m_CoinControl.BuildCoin(coinPos);
-                        StandInEngine.RunSeconds(1f);
+                        // the cannon patrols on the menu, so the coins may chase it a while
+                        for (int t = 0; t < 30 && game.m_GameDataMgr.m_Coin == coins; t++) StandInEngine.RunSeconds(0.1f);
                         Assert.True(game.m_GameDataMgr.m_Coin > coins);
                         break;
                     case "Small":
