@@ -125,6 +125,7 @@ public class ItemInfiniteTests
         List<Td_Item.Param> items = TableMgr.Instance.GetItemList();
         int[] weights = items.Select(p => p.weight).ToArray();
         Time.timeScale = 1;
+        gm.m_EnemyControl.Init(); // as a round's start does: coins are counted by the round's balls
         try
         {
             foreach (Td_Item.Param kind in items)
