@@ -26,6 +26,7 @@ public class MainScreenTests
         Assert.Contains("Audio: play bg2", session.Errors);
         Assert.Contains("IAP: Initialized successfully", session.Errors);
         Assert.Contains("Analytics: GameAction GameAction", session.Errors);
+        Assert.DoesNotContain("Not Found", session.Errors);
         Assert.Equal(1, session.PrefInt("loginDays"));
 
         session.Run("wait 0.1\nquit\n");

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources: Load and LoadAsync read Resources/<path>.* beside the build
 // output. A .prefab (the layout format of shared/DESIGN.md) gives a GameObject template outside
-// the scene, an .asset (JSON naming its ScriptableObject type) a table, a .wav an AudioClip; a
-// missing asset is null.
+// the scene, an .asset (JSON naming its ScriptableObject type) a table, a .wav an AudioClip, a
+// .png (a blank placeholder) a Texture2D, or its Sprite where that type is asked for, as in Unity,
+// and a .mat a Material; a missing asset is null.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,17 +29,18 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
-            if (!s_Cache.TryGetValue(path, out Object asset))
+            string key = type == typeof(Sprite) ? path + " (Sprite)" : path;
+            if (!s_Cache.TryGetValue(key, out Object asset))
             {
-                asset = Read(path);
-                if (asset != null) s_Cache[path] = asset;
+                asset = Read(path, type);
+                if (asset != null) s_Cache[key] = asset;
             }
             return asset != null && type.IsInstanceOfType(asset) ? asset : null;
         }
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
         public static void UnloadUnusedAssets() { }
 
-        static Object Read(string path)
+        static Object Read(string path, Type type)
         {
             string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;
@@ -50,6 +52,8 @@ namespace UnityEngine
                 case ".prefab": asset = ParsePrefab(File.ReadAllLines(file)); break;
                 case ".asset": asset = ParseAsset(File.ReadAllText(file)); break;
                 case ".wav": asset = new AudioClip(); break;
+                case ".png": asset = type == typeof(Sprite) ? new Sprite() : new Texture2D(); break;
+                case ".mat": asset = new Material(); break;
                 default: return null;
             }
             asset.name = Path.GetFileName(path);
