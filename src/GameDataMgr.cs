@@ -653,7 +653,7 @@ public class GameDataMgr
 
                     break;
                 case 2:
-                    if (Singleton.Instance.m_GameDataMgr.m_PlayAction >= skins[i].Num)
+                    if (Singleton.Instance.m_GameDataMgr.playAction >= skins[i].Num)
                     {
                         Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         this.SetSkinUnLock(skins[i].SkinId);

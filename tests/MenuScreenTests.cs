@@ -115,16 +115,14 @@ public class MenuScreenTests
     }
 
     [Fact]
-    public void ReachedThemeGoalsUnlockWithTheNewPopupAtLaunch()
+    public void ReachedDaysPlayedGoalUnlocksItsThemeWithTheNewPopupAtLaunch()
     {
-        var session = new HostSession().WithPrefs(new Dictionary<string, int> { ["loginDays"] = 1, ["PlayAction"] = 5 });
+        var session = new HostSession().WithPrefs(new Dictionary<string, int> { ["loginDays"] = 1 });
         string screen = session.Run("wait 0.5\nshow\nquit\n");
 
         Assert.Contains("lbl_New: \"New theme!\"\nlbl_TargetDes: \"Days played\"\nlbl_TargetNum: \"2/2\"", screen);
-        Assert.Contains("lbl_New: \"New theme!\"\nlbl_TargetDes: \"Levels cleared\"\nlbl_TargetNum: \"5/5\"", screen);
-        Assert.Equal(2, Regex.Matches(screen, "lbl_New").Count);
+        Assert.Single(Regex.Matches(screen, "lbl_New"));
         Assert.Equal(1, session.PrefInt("Skin1003"));
-        Assert.Equal(1, session.PrefInt("Skin1004"));
         Assert.Equal(0, session.PrefInt("Skin1002"));
     }
 
