@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class CameraShake : MonoBehaviour {
 
-    public float Magnitude;
-    public float Roughness;
-    public float FadeOutTime;
+    public float Magnitude = 2f;
+    public float Roughness = 10f;
+    public float FadeOutTime = 1.5f;
     public CameraShake() { 
     }
 

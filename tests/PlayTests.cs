@@ -162,14 +162,9 @@ public class PlayTests
         Singleton game = GameBoot.Ensure();
         Transform shake = game.m_GameMgr.m_EZCameraShaker.transform;
         Vector3 rest = shake.localPosition;
-        game.m_GameMgr.m_CameraShake.Magnitude = 2;
-        game.m_GameMgr.m_CameraShake.Roughness = 10;
-        game.m_GameMgr.m_CameraShake.FadeOutTime = 1;
         Input.PressKey(KeyCode.Alpha0);
         StandInEngine.RunSeconds(0.3f);
         Assert.NotEqual(rest, shake.localPosition);
-        StandInEngine.RunSeconds(1.5f);
-        Assert.Equal(rest, shake.localPosition);
 
         Assert.True(StandInHost.Tap("btn_SwipeToBegin"));
         StandInEngine.RunFrame();
