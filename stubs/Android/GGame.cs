@@ -11,13 +11,12 @@ namespace UnityEngine
     {
         static GGame s_Instance;
         readonly Dictionary<string, long> m_Stamps = new Dictionary<string, long>();
-        object m_Context;
 
         public static GGame getInstance() { return s_Instance ?? (s_Instance = new GGame()); }
 
         static bool NoAds { get { return System.Environment.GetEnvironmentVariable("STANDIN_NO_ADS") == "1"; } }
 
-        public void setContext(object context) { m_Context = context; }
+        public void setContext(object context) { }
 
         public void adRequest(string adSite, long adReqTime)
         {
@@ -64,7 +63,6 @@ namespace UnityEngine
     }
 
     /// <summary>The Unity activity, with the game's own ShareText and Shake.</summary>
-    [JavaClass("com.unity3d.player.UnityPlayerActivity")]
     public class UnityActivity
     {
         public void ShareText(string title, string content) { Debug.Log("Share: " + title + " / " + content); }

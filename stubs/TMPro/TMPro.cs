@@ -4,13 +4,13 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft = 257, Top = 258, Left = 513, Center = 514, Right = 516, Bottom = 1026 }
+    public enum TextAlignmentOptions { Center = 514 }
 
     public class TMP_Text : MaskableGraphic
     {
         public string text = "";
         public float fontSize = 36f;
-        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
+        public TextAlignmentOptions alignment;
         public Color outlineColor = Color.black;
         public Material materialForRendering = new Material();
     }

@@ -49,7 +49,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
         readonly List<Toggle> m_Toggles = new List<Toggle>();
         internal void Register(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
         internal void Unregister(Toggle t) { m_Toggles.Remove(t); }
@@ -96,7 +95,7 @@ namespace UnityEngine.UI
         public bool Click()
         {
             if (!interactable || !isActiveAndEnabled) return false;
-            if (m_Group == null || m_Group.allowSwitchOff) isOn = !isOn; else isOn = true;
+            if (m_Group == null) isOn = !isOn; else isOn = true;
             return true;
         }
     }
@@ -105,7 +104,6 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue;
         public float maxValue = 1f;
         float m_Value;
         public float value
@@ -113,7 +111,7 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp(value, 0f, maxValue);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject: name, tag, active state, components looked up by
-// base type, Find of active objects by name or path, and SendMessage by method name.
+// base type, Find of active objects by name, and SendMessage by method name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,12 +47,9 @@ namespace UnityEngine
             m_ActiveSelf = value;
             if (m_Template || before == activeInHierarchy) return;
             if (value) WakeTree();
-            else foreach (GameObject g in SelfAndDescendants())
-                foreach (Component c in g.m_Components.ToArray())
-                    if (c is Behaviour b && b.enabled) StandInEngine.SendMessageTo(c, "OnDisable");
         }
 
-        /// <summary>Runs Awake (once) and OnEnable on the active part of this tree.</summary>
+        /// <summary>Runs Awake (once) on the active part of this tree.</summary>
         internal void WakeTree()
         {
             if (!activeInHierarchy || m_Template) return;
@@ -135,16 +132,9 @@ namespace UnityEngine
         {
             foreach (GameObject g in StandInEngine.AllObjects())
             {
-                if (!name.Contains("/") ? g.name == name : g.PathEndsWith(name)) return g;
+                if (g.name == name) return g;
             }
             return null;
-        }
-
-        bool PathEndsWith(string path)
-        {
-            string full = name;
-            for (Transform p = m_Transform.parent; p != null; p = p.parent) full = p.name + "/" + full;
-            return path.StartsWith("/") ? "/" + full == path : full == path || full.EndsWith("/" + path);
         }
     }
 }

@@ -135,19 +135,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_Enabled = true;
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (m_GameObject != null && m_GameObject.activeInHierarchy && !m_GameObject.m_Template)
-                    StandInEngine.SendMessageTo(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
-        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
+        public bool enabled = true;
+        public bool isActiveAndEnabled { get { return enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

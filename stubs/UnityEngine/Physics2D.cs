@@ -2,28 +2,20 @@
 // CircleCollider2D and Collision2D; Physics2DWorld (next file) simulates them each fixed step.
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
         public bool isKinematic;
         public bool simulated = true;
-        public float mass = 1f;
 
-        /// <summary>Force: in newtons over the next fixed step. Impulse: changes the velocity now.</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Force) Physics2DWorld.AddForce(this, force);
-            else if (!isKinematic && simulated) velocity += force / Mathf.Max(mass, 1e-4f);
-        }
+        /// <summary>A force in newtons over the next fixed step.</summary>
+        public void AddForce(Vector2 force) { Physics2DWorld.AddForce(this, force); }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
     }
 
     public class BoxCollider2D : Collider2D

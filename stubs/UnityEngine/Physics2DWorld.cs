@@ -101,10 +101,9 @@ namespace UnityEngine
                 Vector2 v = rb.velocity;
                 if (!rb.isKinematic)
                 {
-                    float mass = Mathf.Max(rb.mass, 1e-4f);
-                    body.Mass = mass;
+                    body.Mass = 1f;   // Unity's default mass: no script sets one
                     s_Forces.TryGetValue(rb, out Vector2 force);
-                    v += (s_Gravity * rb.gravityScale + force / mass) * dt;
+                    v += (s_Gravity * rb.gravityScale + force) * dt;
                 }
                 body.LinearVelocity = new AVector2(v.x, v.y);
             }
@@ -195,7 +194,7 @@ namespace UnityEngine
             {
                 Vector3 s = t.lossyScale;
                 float r = circle.radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y));
-                AVector2 c = Local(t.TransformPoint(col.offset), ref xf);
+                AVector2 c = Local(t.position, ref xf);
                 return r > 1e-5f ? new[] { trigger, c.X, c.Y, r } : null;
             }
             if (!(col is BoxCollider2D box)) return null;
@@ -205,7 +204,7 @@ namespace UnityEngine
             Vector2[] corners = { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) };
             for (int i = 0; i < 4; i++)
             {
-                AVector2 p = Local(t.TransformPoint(col.offset + corners[i]), ref xf);
+                AVector2 p = Local(t.TransformPoint(corners[i]), ref xf);
                 shape[1 + 2 * i] = p.X;
                 shape[2 + 2 * i] = p.Y;
             }

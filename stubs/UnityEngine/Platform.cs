@@ -5,13 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Escape = 27, Space = 32 }
+    public enum KeyCode { Alpha0 = 48, Alpha5 = 53 }
 
     public struct Touch
     {
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     public static class Input
@@ -28,7 +26,7 @@ namespace UnityEngine
         public static void HoldTouch(float x, float seconds)
         {
             s_Touches.Clear();
-            s_Touches.Add(new Touch { position = new Vector2(x, Screen.height / 4f), phase = TouchPhase.Began });
+            s_Touches.Add(new Touch { position = new Vector2(x, Screen.height / 4f) });
             s_TouchLeft = seconds;
         }
         /// <summary>Host: the key is down during the next frame.</summary>
@@ -38,11 +36,9 @@ namespace UnityEngine
         {
             s_KeysDown.Clear();
             if (s_Touches.Count == 0) return;
+            // Once its time has run out, the finger stays down for one more frame, the one its touch ends in.
+            if (s_TouchLeft <= 1e-4f) s_Touches.Clear();
             s_TouchLeft -= Time.unscaledDeltaTime;
-            Touch t = s_Touches[0];
-            if (t.phase == TouchPhase.Ended) { s_Touches.Clear(); return; }
-            t.phase = s_TouchLeft <= 1e-4f ? TouchPhase.Ended : TouchPhase.Stationary;
-            s_Touches[0] = t;
         }
     }
 
@@ -54,13 +50,10 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown, Hungarian = 18
+        English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, ChineseSimplified = 40,
+        ChineseTraditional = 41
     }
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, tvOS = 31 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11, tvOS = 31 }
 
     public static class Application
     {

@@ -1,23 +1,19 @@
 // Stand-in for UnityEngine's drawing, animation and audio parts. Nothing is drawn: Camera, Canvas,
-// renderers, materials and text keep their values so that the host can print them; Animation
-// records the clip it plays (a clip's length is 0); AudioSource logs what it plays and how loud.
-using System.Collections.Generic;
-
+// renderers, materials and text keep their values so that the host can print them; an animation
+// clip's length is 0; AudioSource logs what it plays and how loud.
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     public class Texture : Object { }
     public class Texture2D : Texture { }
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
         public Color color = Color.white;
         public Material() { }
         public Material(Material source) { color = source.color; }
-        public void SetTexture(string property, Texture value) { m_Values[property] = value; }
+        public void SetTexture(string property, Texture value) { }
     }
 
     public class Sprite : Object { }
@@ -92,7 +88,6 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
         public int sortingOrder;
     }
 
@@ -104,13 +99,7 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public AnimationState this[string name] { get { return new AnimationState(); } }
-        /// <summary>The clips played, newest last.</summary>
-        public readonly List<string> m_Played = new List<string>();
-        public bool Play(string animation)
-        {
-            m_Played.Add(animation);
-            return true;
-        }
+        public bool Play(string animation) { return true; }
         public void Stop() { }
     }
 

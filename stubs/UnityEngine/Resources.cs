@@ -158,7 +158,6 @@ namespace UnityEngine
             if (type.IsEnum) return Enum.Parse(type, text);
             if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
             if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0f);
-            if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f);
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
     }

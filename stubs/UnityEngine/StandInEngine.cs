@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: the scene's root objects, Awake/OnEnable/Start, the frame
+// Stand-in for the Unity player loop: the scene's root objects, Awake/Start, the frame
 // loop at 60 frames per second with fixed steps of 0.02 s, Invoke timers, deferred destroys and
 // messages found by name. The host drives it through RunFrame.
 using System;
@@ -60,7 +60,6 @@ namespace UnityEngine
                 m.m_Awoken = true;
                 SendMessageTo(m, "Awake");
             }
-            if (m.enabled && m.gameObject.activeInHierarchy) SendMessageTo(m, "OnEnable");
         }
 
         static MethodInfo FindMethod(Type type, string name)

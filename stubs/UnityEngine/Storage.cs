@@ -17,9 +17,6 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public static class PlayerPrefs
     {
         static Dictionary<string, object> s_Values;
@@ -84,8 +81,8 @@ namespace UnityEngine
             var chain = new List<Type>();
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(ScriptableObject); t = t.BaseType) chain.Insert(0, t);
             foreach (Type t in chain)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly) yield return f;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly) yield return f;
         }
 
         static void Fill(object target, JsonObject o)
@@ -96,18 +93,8 @@ namespace UnityEngine
 
         static object Read(JsonNode n, Type type)
         {
-            if (n == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (type == typeof(string)) return n.AsValue().TryGetValue(out string s) ? s : n.ToJsonString();
-            if (type == typeof(bool)) return n.AsValue().TryGetValue(out bool b) ? b : n.GetValue<double>() != 0;
-            if (type.IsEnum) return Enum.ToObject(type, (long)n.GetValue<double>());
             if (type.IsPrimitive) return Convert.ChangeType(n.GetValue<double>(), type, CultureInfo.InvariantCulture);
-            if (type.IsArray)
-            {
-                JsonArray a = n.AsArray();
-                Array arr = Array.CreateInstance(type.GetElementType(), a.Count);
-                for (int i = 0; i < a.Count; i++) arr.SetValue(Read(a[i], type.GetElementType()), i);
-                return arr;
-            }
             if (typeof(IList).IsAssignableFrom(type))
             {
                 var list = (IList)Activator.CreateInstance(type);
@@ -131,19 +118,8 @@ namespace UnityEngine
         {
             switch (v)
             {
-                case null: sb.Append("null"); return;
                 case string s: sb.Append(JsonValue.Create(s).ToJsonString()); return;
-                case bool b: sb.Append(b ? "true" : "false"); return;
-                case Enum e: sb.Append(Convert.ToInt64(e)); return;
-                case float f: sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return;
-                case double d: sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return;
                 case IFormattable p when v.GetType().IsPrimitive: sb.Append(p.ToString(null, CultureInfo.InvariantCulture)); return;
-                case IEnumerable list:
-                    sb.Append('[');
-                    bool firstItem = true;
-                    foreach (object item in list) { if (!firstItem) sb.Append(','); firstItem = false; Write(sb, item); }
-                    sb.Append(']');
-                    return;
             }
             sb.Append('{');
             bool first = true;

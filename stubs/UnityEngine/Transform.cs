@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Transform and RectTransform: a hierarchy with local and world
-// position, rotation and scale; RectTransform keeps its size, anchors and offsets.
+// position, rotation and scale; RectTransform keeps its size and offsets about its centre.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -92,12 +92,7 @@ namespace UnityEngine
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -110,50 +105,36 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
 
-        internal void CopyRect(RectTransform r)
-        {
-            anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta;
-        }
+        internal void CopyRect(RectTransform r) { sizeDelta = r.sizeDelta; }
 
         public Vector2 anchoredPosition
         {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
+        // The anchors and the pivot are at the centre: no layout or script moves them.
         public Vector2 offsetMin
         {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+            get { return anchoredPosition - sizeDelta * 0.5f; }
             set
             {
                 Vector2 max = offsetMax;
                 sizeDelta = max - value;
-                anchoredPosition = value + Vector2.Scale(sizeDelta, pivot);
+                anchoredPosition = value + sizeDelta * 0.5f;
             }
         }
         public Vector2 offsetMax
         {
-            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+            get { return anchoredPosition + sizeDelta * 0.5f; }
             set
             {
                 Vector2 min = offsetMin;
                 sizeDelta = value - min;
-                anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
+                anchoredPosition = min + sizeDelta * 0.5f;
             }
         }
-        public Rect rect
-        {
-            get
-            {
-                Vector2 size = sizeDelta;
-                if (parent is RectTransform p)
-                    size += Vector2.Scale(anchorMax - anchorMin, p.rect.size);
-                return new Rect(-size.x * pivot.x, -size.y * pivot.y, size.x, size.y);
-            }
-        }
+        public Rect rect { get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); } }
     }
 }
