@@ -51,9 +51,8 @@ public static class Program
             case "wait": StandInEngine.RunSeconds(Number(words[1])); return true;
             case "tap": bool tapped = StandInHost.Tap(words[1]); StandInEngine.RunFrame(); return tapped;
             case "touch":
-                string[] touch = (words[1] + " " + words[2]).Split(' ');
-                Input.HoldTouch(Number(touch[0]), Number(touch[1]));
-                StandInEngine.RunSeconds(Number(touch[1]));
+                Input.HoldTouch(Number(words[1]), Number(words[2]));
+                StandInEngine.RunSeconds(Number(words[2]));
                 return true;
             case "type": bool typed = StandInHost.Type(words[1], words.Length > 2 ? words[2] : ""); StandInEngine.RunFrame(); return typed;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); StandInEngine.RunFrame(); return true;
