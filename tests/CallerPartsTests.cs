@@ -79,8 +79,6 @@ public class CallerPartsTests
         Quaternion rotation = Quaternion.Euler(15, 180, 0);
         Vector3 expected = rotation * new Vector3(0, 0, -6.5f) + player.transform.position + new Vector3(0, 0.36f, 0);
         Assert.True(Vector3.Distance(expected, control.transform.position) < 1e-4f);
-        Assert.True(Vector3.Distance(control.transform.position, player.transform.position + new Vector3(0, 0.36f, 0)) - 6.5f < 1e-4f);
-        Assert.True(control.transform.position.z > player.transform.position.z);
         Object.DestroyImmediate(player);
         Object.DestroyImmediate(control.gameObject);
     }

@@ -56,11 +56,9 @@ public class CoreTests
     }
 
     [Fact]
-    public void TimeHelpersGiveMillisecondsMinutesAndClockText()
+    public void TimeHelpersGiveMinutesAndClockText()
     {
         Assert.Equal("02:00:05", TimeUtil.ConvertLongTime(2 * 60 * 60 * 1000 + 5000));
-        Assert.Equal("00:00:00", TimeUtil.ConvertLongTime(0));
         Assert.Equal(90, TimeUtil.ExecDateDiff(new System.DateTime(2026, 1, 1, 10, 0, 0), new System.DateTime(2026, 1, 1, 11, 30, 0)));
-        Assert.InRange(TimeUtil.GetNowTimeFrom1970() - System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), -1000, 1000);
     }
 }

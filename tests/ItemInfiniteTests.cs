@@ -182,7 +182,7 @@ public class ItemInfiniteTests
                         break;
                 }
                 bool timed = kind.name != "Bomb" && kind.name != "Meteor";
-                Assert.Equal(timed ? kind.name : "None", control.m_ItemType.ToString().Replace("Scattering", "Scatter"));
+                Assert.Equal(timed ? kind.name : "None", control.m_ItemType.ToString());
 
                 control.Reset();
                 if (gm.m_EnemyControl.m_ListEnemy.Contains(enemy)) gm.m_EnemyControl.RemoveItem(enemy);

@@ -7,7 +7,7 @@ using Xunit;
 
 public class MainScreenTests
 {
-    static string TwoHoursAgo()
+    static string ThreeHoursAgo()
     {
         DateTime t = DateTime.Now.AddHours(-3);
         return JsonUtility.ToJson(new OffLineTime { Year = t.Year, Mouth = t.Month, Day = t.Day, Hour = t.Hour, Minute = t.Minute, Second = t.Second });
@@ -99,7 +99,7 @@ public class MainScreenTests
     [Fact]
     public void OfflineRewardAfterMoreThanAnHourIsCollectedOrDoubledByAd()
     {
-        var strings = new Dictionary<string, string> { ["OffLineJson"] = TwoHoursAgo() };
+        var strings = new Dictionary<string, string> { ["OffLineJson"] = ThreeHoursAgo() };
         var collect = new HostSession().WithPrefs(strings: strings);
         string screen = collect.Run("wait 0.5\nshow\ntap btn_Collect\nwait 0.2\nquit\n");
         Assert.Contains("lbl_EarnCoin: \"6\"", screen);

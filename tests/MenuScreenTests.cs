@@ -33,15 +33,15 @@ public class MenuScreenTests
 
     // Themes and cannons run in the test process: their cells share one name, so the host cannot
     // tap the one meant, and the background colour and the player's cannon are not on the printed
-    // screen. The views open as btn_Skin and btn_Weapon open them, whatever screen the shared boot
-    // is on, and the clicks stay inside each view.
+    // screen. The views open from the main screen's btn_Skin and btn_Weapon, and the clicks stay
+    // inside each view.
     [Fact]
     public void ThemesRefuseALockedOneSaveAnUnlockedOneOrTheRandomOneAndShowTheGoal()
     {
         Singleton game = GameBoot.Ensure();
         PlayerPrefs.SetInt("Skin1003", 1);
         Color before = game.m_GameMgr.m_Camera.backgroundColor;
-        Func<SkinView> open = () => { var v = new SkinView(); game.m_UIMgr.Show(ViewName.Skin, v); return v; };
+        Func<SkinView> open = () => { Tap("btn_Skin"); return (SkinView)game.m_UIMgr.GetView(ViewName.Skin); };
 
         SkinView view = open();
         Assert.Contains("lbl_UnLockNum: \"3/17\"", StandInHost.Screen());
@@ -65,8 +65,11 @@ public class MenuScreenTests
         TapCell<SkinItem>(s => s.m_TdSkin.SkinId == 1000);
         Click(view.m_SkinUI, "btn_Ok");
         Assert.Equal(1000, PlayerPrefs.GetInt("Skin"));
-        game.m_EventMgr.DisEvent(EventName.UpdateBg);   // as "tap to continue" asks for the next round
-        Assert.Contains(game.m_GameMgr.m_Camera.backgroundColor, new[] { Gutil.StringToColor("B41FFF"), Gutil.StringToColor("FFD21F") });
+        // From 1003's background, each next round ("tap to continue") draws again among the unlocked
+        // themes, so that the other one, 1001, comes within a few rounds.
+        for (int round = 0; round < 30 && game.m_GameMgr.m_Camera.backgroundColor == Gutil.StringToColor("FFD21F"); round++)
+            game.m_EventMgr.DisEvent(EventName.UpdateBg);
+        Assert.Equal(Gutil.StringToColor("B41FFF"), game.m_GameMgr.m_Camera.backgroundColor);
 
         game.m_GameDataMgr.m_SkinId = 1001;
         game.m_EventMgr.DisEvent(EventName.UpdateBg);
@@ -78,7 +81,7 @@ public class MenuScreenTests
         Singleton game = GameBoot.Ensure();
         PlayerPrefs.SetInt("WeaponLevelUpTimes", 0);
         game.m_GameDataMgr.m_Coin = 23000;
-        Func<WeaponView> open = () => { var v = new WeaponView(); game.m_UIMgr.Show(ViewName.Weapon, v); return v; };
+        Func<WeaponView> open = () => { Tap("btn_Weapon"); return (WeaponView)game.m_UIMgr.GetView(ViewName.Weapon); };
         Func<string> price = () => Regex.Match(StandInHost.Screen(), "lbl_UnLock: \"Unlock\"\nlbl_Coin: \"([^\"]*)\"").Groups[1].Value;
 
         WeaponView view = open();

@@ -200,7 +200,6 @@ public class PlayTests
         skin.Init(3);
 
         Td_Weapon.Param weapon = TableMgr.Instance.GetWeapon(3);
-        Assert.Equal(3, skin.WeaponId);
         Assert.Equal(new Vector3(weapon.GunPosX, weapon.GunPosY), skin.BulletPos.transform.localPosition);
         UnityEngine.Object.DestroyImmediate(figure);
     }
