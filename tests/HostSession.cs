@@ -42,12 +42,14 @@ public class HostSession
         foreach (var pair in Env) info.Environment[pair.Key] = pair.Value;
         using Process p = Process.Start(info);
         var errors = p.StandardError.ReadToEndAsync();
+        var output = p.StandardOutput.ReadToEndAsync();
         p.StandardInput.Write(input.Replace("\r", ""));
         p.StandardInput.Close();
-        string output = p.StandardOutput.ReadToEnd();
-        p.WaitForExit();
+        bool ended = p.WaitForExit(60000);
+        if (!ended) p.Kill(true);
         Errors = errors.Result;
-        return output;
+        Xunit.Assert.True(ended, "the host did not end within a minute");
+        return output.Result;
     }
 
     public int PrefInt(string key, int fallback = 0)

@@ -6,9 +6,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Items and the Infinite mode. Data/infinite.txt was played with UNITY_RANDOM_SEED 18 from a
-/// player at level 12: the unlock popup, the switch to Infinite, a round in which a Magnet is taken
-/// at touch 85 and runs out at touch 135, then death.
+/// Items and the Infinite mode. Data/infinite.txt was played with UNITY_RANDOM_SEED 5 from a
+/// player at level 12: the unlock popup, the switch to Infinite, a round in which a Small is taken
+/// at line 148 and runs out at line 198, then death. With this seed every wave that the Infinite
+/// cycle repeats is drawn from group 5, so the reset after the result ends only while those waves
+/// are not all level-0 balls.
 /// </summary>
 public class ItemInfiniteTests
 {
@@ -20,7 +22,7 @@ public class ItemInfiniteTests
         {
             ["ActionLevel"] = 12, ["Skin1002"] = 1, ["Skin1006"] = 1, ["Skin1010"] = 1,
         });
-        session.Env["UNITY_RANDOM_SEED"] = "18";
+        session.Env["UNITY_RANDOM_SEED"] = "5";
         return session;
     }
 
@@ -38,10 +40,10 @@ public class ItemInfiniteTests
     public void ItemBallBreaksAndItsItemRunsForItsTimeWithATimeBar()
     {
         var session = Level12();
-        string[] screens = session.Run(Lines(0, 95) + "show\n" + Lines(95, 138) + "show\n" + Lines(138, 141) + "show\n").Split("--- screen");
+        string[] screens = session.Run(Lines(0, 155) + "show\n" + Lines(155, 196) + "show\n" + Lines(196, 200) + "show\n").Split("--- screen");
 
-        Assert.Contains("Item: Magnet", session.Errors);
-        Assert.Matches("spr_Time: \\[fill 0\\.[89]\\d?\\]", screens[1]);
+        Assert.Contains("Item: Small", session.Errors);
+        Assert.Matches("spr_Time: \\[fill 0\\.8\\d?\\]", screens[1]);
         Assert.Matches("spr_Time: \\[fill 0\\.0\\d?\\]", screens[2]);
         Assert.DoesNotContain("spr_Time", screens[3]);
         Assert.Contains("btn_Pause: [button]", screens[3]);
@@ -59,12 +61,12 @@ public class ItemInfiniteTests
         Assert.Contains("btn_Up: [button]", screens[1]);
         Assert.Contains("btn_Pause: [button]", screens[2]);
         Assert.DoesNotContain("Slider_Progress", screens[2]);
-        Assert.Contains("lbl_Score: \"26\"", screens[3]);
-        Assert.Contains("lbl_BestScore: \"Best 26\"", screens[3]);
-        Assert.Contains("lbl_Rank: \"New record! Rank 94\"", screens[3]);
-        Assert.Contains("lbl_Reward: \"5\"", screens[3]);
-        Assert.Contains("lbl_Coin: \"25\"", screens[4]);
-        Assert.Equal(26, session.PrefInt("infiniteHighScore"));
+        Assert.Contains("lbl_Score: \"146\"", screens[3]);
+        Assert.Contains("lbl_BestScore: \"Best 146\"", screens[3]);
+        Assert.Contains("lbl_Rank: \"New record! Rank 60\"", screens[3]);
+        Assert.Contains("lbl_Reward: \"26\"", screens[3]);
+        Assert.Contains("lbl_Coin: \"130\"", screens[4]);
+        Assert.Equal(146, session.PrefInt("infiniteHighScore"));
 
         string again = session.Run("wait 1\nshow\nquit\n");
         Assert.DoesNotContain("lbl_UnLock", again);
@@ -152,7 +154,17 @@ public class ItemInfiniteTests
                 {
                     case "Wingman":
                         Assert.Equal(ItemType.Wingman, control.m_ItemType);
-                        Assert.NotNull(gm.m_Player.leftSkin);
+                        // in play (with no balls, none to come) the wingmen slide to their places and fire beside the cannon
+                        gm.m_EnemyControl.RemoveItem(enemy);
+                        gm.m_EnemyControl.m_CreateEnemyCount = gm.m_EnemyControl.m_ActionEnemyCount;
+                        gm.m_GameState = GameState.Gaming;
+                        Input.HoldTouch(540, 0.7f);
+                        StandInEngine.RunSeconds(0.8f);
+                        gm.m_GameState = GameState.Wait;
+                        float x = gm.m_Player.transform.position.x;
+                        Assert.Equal(x - 1.2f, gm.m_Player.leftSkin.BulletPos.transform.position.x, 0.05f);
+                        Assert.Equal(x + 1.2f, gm.m_Player.rightSkin.BulletPos.transform.position.x, 0.05f);
+                        Assert.Contains(StandInEngine.AllObjects(), g => g.GetComponent<BulletItem>()?.m_IsWingmanBullet == true);
                         break;
                     case "Ice":
                         Assert.True(gm.m_EnemyIceState);
@@ -197,6 +209,7 @@ public class ItemInfiniteTests
         finally
         {
             for (int i = 0; i < items.Count; i++) items[i].weight = weights[i];
+            gm.m_GameState = GameState.Begin;
         }
     }
 }

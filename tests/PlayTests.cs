@@ -22,20 +22,21 @@ public class PlayTests
     {
         var session = new HostSession();
         string[] lines = Data("level1").Split('\n');
-        string output = session.Run(string.Join("\n", lines, 0, 60) + "\nshow\n" + string.Join("\n", lines, 60, lines.Length - 60) +
+        string output = session.Run(string.Join("\n", lines, 0, 70) + "\nshow\n" + string.Join("\n", lines, 70, lines.Length - 70) +
                                     "wait 1\nshow\ntap btn_TapToContinue\nwait 1\nshow\nquit\n");
         string[] screens = output.Split("--- screen");
 
         Assert.Contains("world lbl_EnemyLife: \"1\"", screens[1]);
         Assert.Contains("world lbl_Coin: \"$", screens[1]);
         Assert.Contains("lbl_Progress: \"Level 1 Complete\"", screens[2]);
-        Assert.Contains("lbl_Score: \"22\"", screens[2]);
+        Assert.Contains("lbl_Score: \"24\"", screens[2]);
         Assert.Contains("lbl_Coin: \"22\"", screens[2]);
         Assert.Contains("btn_TapToContinue: [button]", screens[2]);
         Assert.Contains("lbl_CurLevel: \"2\"", screens[3]);
         Assert.Contains("btn_Pause: [button]", screens[3]);
         Assert.Equal(2, session.PrefInt("ActionLevel"));
         Assert.Equal(22, session.PrefInt("Coin"));
+        Assert.DoesNotContain("Error -- ", session.Errors); // no ball left the field
     }
 
     [Fact]
@@ -121,15 +122,15 @@ public class PlayTests
         string[] screens = session.Run(Data("die") + Restart + "show\ntap btn_DoubleReward\nwait 0.5\n" +
                                        "tap btn_TapToContinue\nwait 0.5\nshow\nquit\n").Split("--- screen");
 
-        Assert.Contains("lbl_Score: \"18\"", screens[1]);
-        Assert.Contains("lbl_BestScore: \"Best 18\"", screens[1]);
-        Assert.Contains("lbl_Progress: \"66.7% completed\"", screens[1]);
-        Assert.Contains("lbl_Reward: \"19\"", screens[1]);
+        Assert.Contains("lbl_Score: \"20\"", screens[1]);
+        Assert.Contains("lbl_BestScore: \"Best 20\"", screens[1]);
+        Assert.Contains("lbl_Progress: \"77.8% completed\"", screens[1]);
+        Assert.Contains("lbl_Reward: \"13\"", screens[1]);
         Assert.Contains("lbl_DoubleCount: \"x4\"", screens[1]);
         Assert.Contains("lbl_New: \"New theme!\"", screens[1]);
         Assert.Contains("lbl_SwipeToBegin: \"Tap to start\"", screens[2]);
-        Assert.Equal(19 + 4 * 19, session.PrefInt("Coin"));
-        Assert.Equal(18, session.PrefInt("HighScore"));
+        Assert.Equal(13 + 4 * 13, session.PrefInt("Coin"));
+        Assert.Equal(20, session.PrefInt("HighScore"));
         Assert.Equal(1, session.PrefInt("Skin1004"));
     }
 
@@ -140,7 +141,7 @@ public class PlayTests
         session.Env["STANDIN_NO_ADS"] = "1";
         string screen = session.Run(Data("die") + "wait 0.5\nshow\n");
         Assert.DoesNotContain("btn_Revive", screen);
-        Assert.Contains("lbl_BestScore: \"Best 18\"", screen);
+        Assert.Contains("lbl_BestScore: \"Best 20\"", screen);
     }
 
     [Fact]
