@@ -158,7 +158,7 @@ public class ItemInfiniteTests
                         gm.m_EnemyControl.RemoveItem(enemy);
                         gm.m_EnemyControl.m_CreateEnemyCount = gm.m_EnemyControl.m_ActionEnemyCount;
                         gm.m_GameState = GameState.Gaming;
-                        Input.HoldTouch(540, 0.7f);
+                        Input.HoldTouch(540, 0.7f); // lifted before the run ends, so that Wait does not start play again
                         StandInEngine.RunSeconds(0.8f);
                         gm.m_GameState = GameState.Wait;
                         float x = gm.m_Player.transform.position.x;
