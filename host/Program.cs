@@ -39,24 +39,28 @@ public static class Program
         root.AddComponent<Singleton>();
     }
 
-    static float Number(string word)
+    /// <summary>Reads the number at words[at]; false when it is missing or not a number.</summary>
+    static bool Number(string[] words, int at, out float value)
     {
-        return float.Parse(word, CultureInfo.InvariantCulture);
+        value = 0;
+        return words.Length > at && float.TryParse(words[at], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
     static bool Run(string[] words)
     {
+        string word = words.Length > 1 ? words[1] : null;
         switch (words[0])
         {
-            case "wait": StandInEngine.RunSeconds(Number(words[1])); return true;
-            case "tap": bool tapped = StandInHost.Tap(words[1]); StandInEngine.RunFrame(); return tapped;
+            case "wait": if (!Number(words, 1, out float seconds)) return false; StandInEngine.RunSeconds(seconds); return true;
+            case "tap": if (word == null) return false; bool tapped = StandInHost.Tap(word); StandInEngine.RunFrame(); return tapped;
             case "touch":
-                Input.HoldTouch(Number(words[1]), Number(words[2]));
-                StandInEngine.RunSeconds(Number(words[2]));
+                if (!Number(words, 1, out float x) || !Number(words, 2, out float time)) return false;
+                Input.HoldTouch(x, time);
+                StandInEngine.RunSeconds(time);
                 return true;
-            case "type": bool typed = StandInHost.Type(words[1], words.Length > 2 ? words[2] : ""); StandInEngine.RunFrame(); return typed;
-            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); StandInEngine.RunFrame(); return true;
-            case "focus": StandInEngine.Focus(words[1] == "true"); StandInEngine.RunFrame(); return true;
+            case "type": if (word == null) return false; bool typed = StandInHost.Type(word, words.Length > 2 ? words[2] : ""); StandInEngine.RunFrame(); return typed;
+            case "key": if (!Enum.TryParse(word, out KeyCode key)) return false; Input.PressKey(key); StandInEngine.RunFrame(); return true;
+            case "focus": if (!bool.TryParse(word, out bool focus)) return false; StandInEngine.Focus(focus); StandInEngine.RunFrame(); return true;
             case "show": Console.Write("--- screen\n" + StandInHost.Screen()); return true;
             case "quit": StandInEngine.QuitRequested = true; return true;
         }

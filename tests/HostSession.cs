@@ -13,6 +13,7 @@ public class HostSession
     public readonly string PrefsFile;
     public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
     public string Errors { get; private set; }
+    public int ExitCode { get; private set; }
 
     public HostSession(string prefsFile = null)
     {
@@ -49,6 +50,7 @@ public class HostSession
         if (!ended) p.Kill(true);
         Errors = errors.Result;
         Xunit.Assert.True(ended, "the host did not end within a minute");
+        ExitCode = p.ExitCode;
         return output.Result;
     }
 

@@ -71,6 +71,18 @@ public class MainScreenTests
     }
 
     [Fact]
+    public void TypingSlipsAreAnsweredAndTheSessionGoesOn()
+    {
+        var session = new HostSession();
+        string screen = session.Run("wait 1\nkey Alpha9\nwait x\ntouch 5\ntap btn_Setting\ntap btn_Music\nshow\nquit\n");
+
+        Assert.Equal(3, session.Errors.Split("host: cannot do: ").Length - 1);
+        Assert.Contains("btn_Music: [button]", screen);
+        Assert.Equal(0, session.ExitCode);
+        Assert.Equal(0, session.PrefInt("Music"));
+    }
+
+    [Fact]
     public void LanguagePickerPreviewsAndOkAppliesEverywhere()
     {
         var session = new HostSession();
