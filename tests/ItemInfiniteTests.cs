@@ -7,8 +7,8 @@ using Xunit;
 
 /// <summary>
 /// Items and the Infinite mode. Data/infinite.txt was played with UNITY_RANDOM_SEED 5 from a
-/// player at level 12: the unlock popup, the switch to Infinite, a round in which a Small is taken
-/// at line 148 and runs out at line 198, then death. With this seed every wave that the Infinite
+/// player at level 12: the unlock popup, the switch to Infinite, a round in which a Follow is taken
+/// at line 151 and runs out at line 201; then the cannon stands still, not firing, until a ball hits it. With this seed every wave that the Infinite
 /// cycle repeats is drawn from group 5, so the reset after the result ends only while those waves
 /// are not all level-0 balls.
 /// </summary>
@@ -40,9 +40,9 @@ public class ItemInfiniteTests
     public void ItemBallBreaksAndItsItemRunsForItsTimeWithATimeBar()
     {
         var session = Level12();
-        string[] screens = session.Run(Lines(0, 155) + "show\n" + Lines(155, 196) + "show\n" + Lines(196, 200) + "show\n").Split("--- screen");
+        string[] screens = session.Run(Lines(0, 158) + "show\n" + Lines(158, 199) + "show\n" + Lines(199, 203) + "show\n").Split("--- screen");
 
-        Assert.Contains("Item: Small", session.Errors);
+        Assert.Contains("Item: Follow", session.Errors);
         Assert.Matches("spr_Time: \\[fill 0\\.8\\d?\\]", screens[1]);
         Assert.Matches("spr_Time: \\[fill 0\\.0\\d?\\]", screens[2]);
         Assert.DoesNotContain("spr_Time", screens[3]);
@@ -61,12 +61,12 @@ public class ItemInfiniteTests
         Assert.Contains("btn_Up: [button]", screens[1]);
         Assert.Contains("btn_Pause: [button]", screens[2]);
         Assert.DoesNotContain("Slider_Progress", screens[2]);
-        Assert.Contains("lbl_Score: \"146\"", screens[3]);
-        Assert.Contains("lbl_BestScore: \"Best 146\"", screens[3]);
-        Assert.Contains("lbl_Rank: \"New record! Rank 60\"", screens[3]);
-        Assert.Contains("lbl_Reward: \"26\"", screens[3]);
-        Assert.Contains("lbl_Coin: \"130\"", screens[4]);
-        Assert.Equal(146, session.PrefInt("infiniteHighScore"));
+        Assert.Contains("lbl_Score: \"236\"", screens[3]);
+        Assert.Contains("lbl_BestScore: \"Best 236\"", screens[3]);
+        Assert.Contains("lbl_Rank: \"New record! Rank 51\"", screens[3]);
+        Assert.Contains("lbl_Reward: \"55\"", screens[3]);
+        Assert.Contains("lbl_Coin: \"275\"", screens[4]);
+        Assert.Equal(236, session.PrefInt("infiniteHighScore"));
 
         string again = session.Run("wait 1\nshow\nquit\n");
         Assert.DoesNotContain("lbl_UnLock", again);

@@ -6,7 +6,8 @@ using Xunit;
 
 /// <summary>
 /// Rounds played from the start with typed input. The recorded sessions in Data/ (level1, level6,
-/// die) were played with UNITY_RANDOM_SEED 7 (level6: 15), which HostSession sets.
+/// die) were played with UNITY_RANDOM_SEED 7 (level6: 15), which HostSession sets; die ends with
+/// the cannon standing still, not firing, until a ball comes down on it.
 /// </summary>
 public class PlayTests
 {
@@ -22,7 +23,7 @@ public class PlayTests
     {
         var session = new HostSession();
         string[] lines = Data("level1").Split('\n');
-        string output = session.Run(string.Join("\n", lines, 0, 70) + "\nshow\n" + string.Join("\n", lines, 70, lines.Length - 70) +
+        string output = session.Run(string.Join("\n", lines, 0, 56) + "\nshow\n" + string.Join("\n", lines, 56, lines.Length - 56) +
                                     "wait 1\nshow\ntap btn_TapToContinue\nwait 1\nshow\nquit\n");
         string[] screens = output.Split("--- screen");
 
@@ -30,13 +31,14 @@ public class PlayTests
         Assert.Contains("world lbl_Coin: \"$", screens[1]);
         Assert.Contains("lbl_Progress: \"Level 1 Complete\"", screens[2]);
         Assert.Contains("lbl_Score: \"24\"", screens[2]);
-        Assert.Contains("lbl_Coin: \"22\"", screens[2]);
+        Assert.Contains("lbl_Coin: \"12\"", screens[2]);
         Assert.Contains("btn_TapToContinue: [button]", screens[2]);
         Assert.Contains("lbl_CurLevel: \"2\"", screens[3]);
         Assert.Contains("btn_Pause: [button]", screens[3]);
         Assert.Equal(2, session.PrefInt("ActionLevel"));
-        Assert.Equal(22, session.PrefInt("Coin"));
+        Assert.Equal(12, session.PrefInt("Coin"));
         Assert.DoesNotContain("Error -- ", session.Errors); // no ball left the field
+        Assert.DoesNotContain("OnFixedUpdate --", session.Errors); // every bounce was FloorPush's, none the catch below it
     }
 
     [Fact]
@@ -49,7 +51,7 @@ public class PlayTests
         Assert.Contains("lbl_AttributeUpgrade: \"4 shots/s\"", HostSession.LastScreen(output));
         Assert.DoesNotContain("btn_Free", HostSession.LastScreen(output));
         Assert.Equal(2, session.PrefInt("SpeedLevel"));
-        Assert.Equal(22, session.PrefInt("Coin"));
+        Assert.Equal(12, session.PrefInt("Coin"));
     }
 
     [Fact]
@@ -68,7 +70,7 @@ public class PlayTests
     {
         var session = new HostSession().WithPrefs(new Dictionary<string, int> { ["isInfiniteDoubleCoin"] = 1 });
         session.Run(Data("level1") + "wait 1\nquit\n");
-        Assert.Equal(44, session.PrefInt("Coin"));
+        Assert.Equal(24, session.PrefInt("Coin"));
     }
 
     [Fact]
@@ -122,15 +124,15 @@ public class PlayTests
         string[] screens = session.Run(Data("die") + Restart + "show\ntap btn_DoubleReward\nwait 0.5\n" +
                                        "tap btn_TapToContinue\nwait 0.5\nshow\nquit\n").Split("--- screen");
 
-        Assert.Contains("lbl_Score: \"20\"", screens[1]);
-        Assert.Contains("lbl_BestScore: \"Best 20\"", screens[1]);
-        Assert.Contains("lbl_Progress: \"77.8% completed\"", screens[1]);
-        Assert.Contains("lbl_Reward: \"13\"", screens[1]);
+        Assert.Contains("lbl_Score: \"14\"", screens[1]);
+        Assert.Contains("lbl_BestScore: \"Best 14\"", screens[1]);
+        Assert.Contains("lbl_Progress: \"55.6% completed\"", screens[1]);
+        Assert.Contains("lbl_Reward: \"5\"", screens[1]);
         Assert.Contains("lbl_DoubleCount: \"x4\"", screens[1]);
         Assert.Contains("lbl_New: \"New theme!\"", screens[1]);
         Assert.Contains("lbl_SwipeToBegin: \"Tap to start\"", screens[2]);
-        Assert.Equal(13 + 4 * 13, session.PrefInt("Coin"));
-        Assert.Equal(20, session.PrefInt("HighScore"));
+        Assert.Equal(5 + 4 * 5, session.PrefInt("Coin"));
+        Assert.Equal(14, session.PrefInt("HighScore"));
         Assert.Equal(1, session.PrefInt("Skin1004"));
     }
 
@@ -141,7 +143,7 @@ public class PlayTests
         session.Env["STANDIN_NO_ADS"] = "1";
         string screen = session.Run(Data("die") + "wait 0.5\nshow\n");
         Assert.DoesNotContain("btn_Revive", screen);
-        Assert.Contains("lbl_BestScore: \"Best 20\"", screen);
+        Assert.Contains("lbl_BestScore: \"Best 14\"", screen);
     }
 
     [Fact]
