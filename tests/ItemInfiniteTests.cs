@@ -8,9 +8,9 @@ using Xunit;
 /// <summary>
 /// Items and the Infinite mode. Data/infinite.txt was played with UNITY_RANDOM_SEED 5 from a
 /// player at level 12: the unlock popup, the switch to Infinite, a round in which a Follow is taken
-/// at line 151 and runs out at line 201; then the cannon stands still, not firing, until a ball hits it. With this seed every wave that the Infinite
-/// cycle repeats is drawn from group 5, so the reset after the result ends only while those waves
-/// are not all level-0 balls.
+/// at line 151 and runs out at line 201; then the cannon stands still, not firing, until a ball
+/// hits it. With this seed every wave that the Infinite cycle repeats is drawn from group 5, so the
+/// reset after the result ends only while those waves are not all level-0 balls.
 /// </summary>
 public class ItemInfiniteTests
 {
