@@ -147,7 +147,10 @@ public class ItemInfiniteTests
                 control.RemoveItemBall(ball);
                 GameObject item = GameObject.Find(kind.name);
                 item.transform.position = gm.m_Player.playerSkin.transform.position;
+                gm.m_EnemyControl.m_CreateEnemyCount = gm.m_EnemyControl.m_ActionEnemyCount; // no balls come in play
+                gm.m_GameState = GameState.Gaming; // an item is taken only in play
                 StandInEngine.RunSeconds(0.05f);
+                gm.m_GameState = GameState.Wait;
                 Assert.Null(GameObject.Find(kind.name));
 
                 switch (kind.name)
@@ -156,7 +159,6 @@ public class ItemInfiniteTests
                         Assert.Equal(ItemType.Wingman, control.m_ItemType);
                         // in play (with no balls, none to come) the wingmen slide to their places and fire beside the cannon
                         gm.m_EnemyControl.RemoveItem(enemy);
-                        gm.m_EnemyControl.m_CreateEnemyCount = gm.m_EnemyControl.m_ActionEnemyCount;
                         gm.m_GameState = GameState.Gaming;
                         Input.HoldTouch(540, 0.7f); // lifted before the run ends, so that Wait does not start play again
                         StandInEngine.RunSeconds(0.8f);
@@ -211,5 +213,42 @@ public class ItemInfiniteTests
             for (int i = 0; i < items.Count; i++) items[i].weight = weights[i];
             gm.m_GameState = GameState.Begin;
         }
+    }
+
+    [Fact]
+    public void AnItemThatFallsOnTheCannonBehindTheResultScreenIsLeft()
+    {
+        Singleton game = GameBoot.Ensure();
+        GameMgr gm = game.m_GameMgr;
+        ItemControl control = gm.m_ItemControl;
+        Assert.True(StandInHost.Tap("btn_SwipeToBegin"));
+        StandInEngine.RunFrame();
+        Input.HoldTouch(540, 0.5f);
+        StandInEngine.RunSeconds(0.5f);
+        Assert.Equal(GameState.Gaming, gm.m_GameState);
+        gm.m_GameState = GameState.Result; // as the round's end sets it: the game screen closes
+        control.BuildInfiniteActionItem();
+        EnemyItemBall ball = StandInEngine.AllObjects().Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
+        control.BuildItem(ball);
+        control.RemoveItemBall(ball);
+        GameObject item = TableMgr.Instance.GetItemList().Select(p => GameObject.Find(p.name)).First(g => g != null);
+        item.transform.position = gm.m_Player.playerSkin.transform.position;
+
+        try
+        {
+            string log = GameBoot.Logged(() => StandInEngine.RunSeconds(0.05f));
+
+            Assert.DoesNotContain("Exception", log);
+            Assert.NotNull(GameObject.Find(item.name));
+            Assert.Equal(ItemType.None, control.m_ItemType);
+        }
+        finally
+        {
+            game.m_UIMgr.CloseView(ViewName.Result);
+            gm.m_GameState = GameState.Begin;
+            game.m_UIMgr.Show(ViewName.Main, new MainView(false));
+            StandInEngine.RunFrame();
+        }
+        Assert.Null(GameObject.Find(item.name)); // the next round's Reset clears it
     }
 }
