@@ -2,8 +2,9 @@
  * Runs the item balls and the timed items of a round. Item balls come in from the sides (by the
  * chance of the level's BallCreat row, or each quarter wave in Infinite mode); a broken ball drops
  * an item chosen by weight from the Item table, which falls and is taken when it touches the
- * player's cannon while the round is played. A timed item runs for Gutil.GetItemTime(10f) seconds with a time bar in the game
- * screen, and its effect is undone when it ends; Bomb and Meteor act at once.
+ * player's cannon while the round is played. A timed item runs for Gutil.GetItemTime(10f) seconds
+ * with a time bar in the game screen, and its effect is undone when it ends; Bomb and Meteor act at
+ * once.
  */
 using System.Collections.Generic;
 using UnityEngine;
