@@ -22,6 +22,16 @@ public static class GameBoot
         return Singleton.Instance;
     }
 
+    /// <summary>Starts a round as the player does: "Tap to start", then a touch.</summary>
+    public static void StartPlaying()
+    {
+        Xunit.Assert.True(StandInHost.Tap("btn_SwipeToBegin"));
+        StandInEngine.RunFrame();
+        Input.HoldTouch(540, 0.5f);
+        StandInEngine.RunSeconds(0.5f);
+        Xunit.Assert.Equal(GameState.Gaming, Singleton.Instance.m_GameMgr.m_GameState);
+    }
+
     /// <summary>What the game logs (to standard error) while the action runs.</summary>
     public static string Logged(Action action)
     {

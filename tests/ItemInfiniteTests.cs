@@ -36,6 +36,18 @@ public class ItemInfiniteTests
         return string.Join("\n", Recording.Skip(from).Take(to - from)) + "\n";
     }
 
+    /// <summary>An item that a broken item ball drops, put right on the cannon.</summary>
+    static GameObject DropItemOnCannon(GameMgr gm)
+    {
+        gm.m_ItemControl.BuildInfiniteActionItem();
+        EnemyItemBall ball = StandInEngine.AllObjects().Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
+        gm.m_ItemControl.BuildItem(ball);
+        gm.m_ItemControl.RemoveItemBall(ball);
+        GameObject item = TableMgr.Instance.GetItemList().Select(p => GameObject.Find(p.name)).First(g => g != null);
+        item.transform.position = gm.m_Player.playerSkin.transform.position;
+        return item;
+    }
+
     [Fact]
     public void ItemBallBreaksAndItsItemRunsForItsTimeWithATimeBar()
     {
@@ -141,12 +153,7 @@ public class ItemInfiniteTests
                 coinPos.transform.SetParent(gm.m_CoinControl.transform, false);
                 coinPos.transform.localPosition = new Vector3(4.5f, 8);
 
-                control.BuildInfiniteActionItem();
-                EnemyItemBall ball = StandInEngine.AllObjects().Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
-                control.BuildItem(ball);
-                control.RemoveItemBall(ball);
-                GameObject item = GameObject.Find(kind.name);
-                item.transform.position = gm.m_Player.playerSkin.transform.position;
+                DropItemOnCannon(gm);
                 gm.m_EnemyControl.m_CreateEnemyCount = gm.m_EnemyControl.m_ActionEnemyCount; // no balls come in play
                 gm.m_GameState = GameState.Gaming; // an item is taken only in play
                 StandInEngine.RunSeconds(0.05f);
@@ -220,19 +227,9 @@ public class ItemInfiniteTests
     {
         Singleton game = GameBoot.Ensure();
         GameMgr gm = game.m_GameMgr;
-        ItemControl control = gm.m_ItemControl;
-        Assert.True(StandInHost.Tap("btn_SwipeToBegin"));
-        StandInEngine.RunFrame();
-        Input.HoldTouch(540, 0.5f);
-        StandInEngine.RunSeconds(0.5f);
-        Assert.Equal(GameState.Gaming, gm.m_GameState);
+        GameBoot.StartPlaying();
         gm.m_GameState = GameState.Result; // as the round's end sets it: the game screen closes
-        control.BuildInfiniteActionItem();
-        EnemyItemBall ball = StandInEngine.AllObjects().Select(g => g.GetComponent<EnemyItemBall>()).First(c => c != null);
-        control.BuildItem(ball);
-        control.RemoveItemBall(ball);
-        GameObject item = TableMgr.Instance.GetItemList().Select(p => GameObject.Find(p.name)).First(g => g != null);
-        item.transform.position = gm.m_Player.playerSkin.transform.position;
+        GameObject item = DropItemOnCannon(gm);
 
         try
         {
@@ -240,7 +237,7 @@ public class ItemInfiniteTests
 
             Assert.DoesNotContain("Exception", log);
             Assert.NotNull(GameObject.Find(item.name));
-            Assert.Equal(ItemType.None, control.m_ItemType);
+            Assert.Equal(ItemType.None, gm.m_ItemControl.m_ItemType);
         }
         finally
         {

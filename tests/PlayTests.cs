@@ -169,11 +169,7 @@ public class PlayTests
         StandInEngine.RunSeconds(0.3f);
         Assert.NotEqual(rest, shake.localPosition);
 
-        Assert.True(StandInHost.Tap("btn_SwipeToBegin"));
-        StandInEngine.RunFrame();
-        Input.HoldTouch(540, 0.5f);
-        StandInEngine.RunSeconds(0.5f);
-        Assert.Equal(GameState.Gaming, game.m_GameMgr.m_GameState);
+        GameBoot.StartPlaying();
         Input.PressKey(KeyCode.Alpha5);
         StandInEngine.RunFrame();
         Assert.Equal(0.3f, Time.timeScale);
