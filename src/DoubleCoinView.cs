@@ -102,7 +102,7 @@ public class DoubleCoinView : ViewBase {
     {
         string jsonStr = (string)param;
         AdsitData data = JsonUtility.FromJson<AdsitData>(jsonStr);
-        if (data != null && data.adSite == "DoubleReward")
+        if (data != null && data.adSite == "DoubleCoin")
         {
             btn_DoubleCoinAd.interactable = true;
             btn_DoubleCoinAd.GetComponent<Image>().material = null;

@@ -653,7 +653,7 @@ public class GameDataMgr
 
                     break;
                 case 2:
-                    if (Singleton.Instance.m_GameDataMgr.playAction >= skins[i].Num)
+                    if (Singleton.Instance.m_GameDataMgr.m_PlayAction >= skins[i].Num)
                     {
                         Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         this.SetSkinUnLock(skins[i].SkinId);
@@ -667,7 +667,7 @@ public class GameDataMgr
                     }
                     break;
                 case 4:
-                    if (Singleton.Instance.m_GameDataMgr.loginDays >= skins[i].Num)
+                    if (Singleton.Instance.m_GameDataMgr.m_LoginDays >= skins[i].Num)
                     {
                         Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         SetSkinUnLock(skins[i].SkinId);
@@ -680,12 +680,12 @@ public class GameDataMgr
     public int GetWeaponLevelUpCoins()
     {
         int times = PlayerPrefs.GetInt("WeaponLevelUpTimes", 0);
-        int coins = (int)(GameDefine.coinCardinalNumber * 10 * Mathf.Pow(2, times));
+        float coins = GameDefine.coinCardinalNumber * 10 * Mathf.Pow(2, times);
         if (coins > 10000)
         {
             coins = 10000;
         }
-        return coins;
+        return (int)coins;
     }
     //购买武器
     public void BuyWeapon()
@@ -804,7 +804,7 @@ public class GameDataMgr
             {
                 return true;
             }
-            return doubleCoinAdEndTime >= TimeUtil.GetNowTimeFrom1970();
+            return m_DoubleCoinAdEndTime >= TimeUtil.GetNowTimeFrom1970();
         }
     }
 }

@@ -112,6 +112,8 @@ public class MainUI : MonoBehaviour
             }
             else
             {
+                m_ActionModel.transform.localPosition = actionTargent;
+                m_InfiniteModel.transform.localPosition = infiniteTargent;
                 IsMove = false;
             }
         }

@@ -344,10 +344,10 @@ public class MainView : ViewBase{
             lbl_Cost.text = Gutil.ConvertNum(GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_PowerLevel));
             break;
         case UpgradeType.Time:
-            spr_BgTitle.color = bgColors [2];
-            spr_Upgrade.color = bgColors [2];
-            spr_Free.color = bgColors [2];
-            spr_Bg.color = bgDiColors [2];
+            spr_BgTitle.color = bgColors [1];
+            spr_Upgrade.color = bgColors [1];
+            spr_Free.color = bgColors [1];
+            spr_Bg.color = bgDiColors [1];
             lbl_AttributeUpgradeTitle.text = Singleton.Instance.m_GameLanguage.GetInfo (10009, lbl_AttributeUpgradeTitle);
 			lbl_AttributeUpgrade.text = ((Gutil.GetItemTime(10f)/10f)*100).ToString ("f0")+"%";
             lbl_Cost.text =Gutil.ConvertNum(GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_TimeLevel));
@@ -381,6 +381,7 @@ public class MainView : ViewBase{
     void InitBtnState(){
         if (AdIndex != -1 && m_UpgradeType == (UpgradeType)AdIndex) {
             btn_Free.gameObject.SetActive (true);
+            btn_Free.interactable = true;
             btn_Upgrade.gameObject.SetActive (false);
         } else {
             btn_Free.gameObject.SetActive (false);
@@ -770,8 +771,8 @@ public class MainView : ViewBase{
     void OnClickFree(){
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal ();
         UpgradeTimer=TimeUtil.GetNowTimeFrom1970();
-        btn_Free.interactable = false;
             if (Singleton.Instance.m_GSdk.AdAvailable ("Upgrade",UpgradeTimer)) {
+                btn_Free.interactable = false;
                 Singleton.Instance.m_GSdk.DisplayAd ("Upgrade",UpgradeTimer);
             }
     }

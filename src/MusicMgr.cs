@@ -107,6 +107,7 @@ public class MusicMgr : MonoBehaviour
         if (ac == null)
         {
             Debug.Log("<color=#0037FF>Clip</color>" + sound + " Not found");
+            Destroy(SoundObj);
             return;
         }
         soundPlayer.volume = soundValue;

@@ -23,7 +23,7 @@ public class OffLineCoin : MonoBehaviour
     private void Awake()
     {
         spr_Coin = Gutil.FindChirdInParent("spr_Coin", transform).GetComponent<Image>();
-        int index = Random.Range(0, colorIndex.Length - 1);
+        int index = Random.Range(0, colorIndex.Length);
 
         spr_Coin.sprite = Gutil.GetUISpriteByPath("Sprite/Coin/" + dicCoinSpr[colorIndex[index]]);
         ContinueTime = Random.Range(0.1f, 1f);

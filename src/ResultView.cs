@@ -28,6 +28,7 @@ public class ResultView : ViewBase
 
     private long doubleRewardTimer = -1;
     private long perLevelTimer = -1;
+    private bool isDoubleRewarded = false;
 
 
 
@@ -111,7 +112,7 @@ public class ResultView : ViewBase
         }
         lbl_Progress.text= (((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount)*100).ToString("f1") + "% "+Singleton.Instance.m_GameLanguage.GetInfo(10010, lbl_Progress);
         lbl_Score.text = Gutil.ConvertNum( Singleton.Instance.m_GameMgr.m_GameScore);
-        lbl_BestScore.text =Singleton.Instance.m_GameLanguage.GetInfo(10008,lbl_Progress)+" "+ Gutil.ConvertNum(Singleton.Instance.m_GameDataMgr.m_HighScore);
+        lbl_BestScore.text =Singleton.Instance.m_GameLanguage.GetInfo(10008,lbl_BestScore)+" "+ Gutil.ConvertNum(Singleton.Instance.m_GameDataMgr.m_HighScore);
         lbl_CurLevel.text = Singleton.Instance.m_GameDataMgr.m_ActionLevel.ToString();
         lbl_NextLevel.text = (Singleton.Instance.m_GameDataMgr.m_ActionLevel + 1).ToString() ;
         Slider_Progress.value = ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount);
@@ -196,9 +197,10 @@ public class ResultView : ViewBase
     {
         string json = (string)param;
         AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null && adsitData.adSite == "DoubleReward")
+        if (adsitData != null && adsitData.adSite == "DoubleReward" && !isDoubleRewarded)
         {
             Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * 4;
+            isDoubleRewarded = true;
             RewardCoin.Play("ResultMoveOut");
         }
     }
@@ -210,7 +212,7 @@ public class ResultView : ViewBase
         AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
         if (adsitData != null)
         {
-            if (adsitData.adSite == "DoubleReward")
+            if (adsitData.adSite == "DoubleReward" && !isDoubleRewarded)
             {
                 RewardCoin.Play("ResultLeftRight");
                 btn_DoubleReward.interactable = true;

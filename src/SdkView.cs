@@ -34,7 +34,7 @@ public class SdkView : ViewBase
         btn_Close = Gutil.FindChirdInParent("btn_Close", m_SdkView.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
         lbl_Param = Gutil.FindChirdInParent("lbl_Ads", m_SdkView.transform).GetComponent<Text>();
-        // Matched by the RemoveEvent call in OnClickClose.
+        // Matched by the RemoveEvent call in Exit, which OnClickClose also runs.
         Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMoiveEnd, SdkCallBack);
 
     }
@@ -57,7 +57,7 @@ public class SdkView : ViewBase
 
     void OnClickClose()
     {
-        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMoiveEnd, SdkCallBack);
+        Exit();
     }
     //是否有可用广告
     void OnClickIsHaveAds()
@@ -70,6 +70,7 @@ public class SdkView : ViewBase
 
     public override void Exit()
     {
+        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.AdMoiveEnd, SdkCallBack);
         GameObject.Destroy(m_SdkView);
     }
 

@@ -59,6 +59,7 @@ public class SkinItem : MonoBehaviour
 
     public void ShowSelect(bool state)
     {
+        spr_Select.gameObject.SetActive(state);
         if (state&& Singleton.Instance.m_GameDataMgr.IsUnLockSkin(m_TdSkin.SkinId))
         {
             Singleton.Instance.m_GameDataMgr.SetSkinNew(m_TdSkin.SkinId);

@@ -22,11 +22,24 @@ public static class GameBoot
         return Singleton.Instance;
     }
 
+    /// <summary>A tap as the host does it: the click, then one frame.</summary>
+    public static void Tap(string name)
+    {
+        Xunit.Assert.True(StandInHost.Tap(name), "cannot tap " + name);
+        StandInEngine.RunFrame();
+    }
+
+    /// <summary>Runs the action while the stand-in ad module says that no ad is ready.</summary>
+    public static void WithNoAds(Action action)
+    {
+        Environment.SetEnvironmentVariable("STANDIN_NO_ADS", "1");
+        try { action(); } finally { Environment.SetEnvironmentVariable("STANDIN_NO_ADS", null); }
+    }
+
     /// <summary>Starts a round as the player does: "Tap to start", then a touch.</summary>
     public static void StartPlaying()
     {
-        Xunit.Assert.True(StandInHost.Tap("btn_SwipeToBegin"));
-        StandInEngine.RunFrame();
+        Tap("btn_SwipeToBegin");
         Input.HoldTouch(540, 0.5f);
         StandInEngine.RunSeconds(0.5f);
         Xunit.Assert.Equal(GameState.Gaming, Singleton.Instance.m_GameMgr.m_GameState);

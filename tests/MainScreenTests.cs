@@ -110,6 +110,23 @@ public class MainScreenTests
     }
 
     [Fact]
+    public void DoubleCoinsAdButtonWakesWhenItsAdComesAndAStoredBonusCountsAtOnce()
+    {
+        Singleton game = GameBoot.Ensure();
+        GameBoot.WithNoAds(() => GameBoot.Tap("btn_DoubleCoin"));
+        Assert.Contains("btn_DoubleCoinAd: [button, grey]", StandInHost.Screen());
+        game.m_GSdk.AdRequest("DoubleCoin");
+        StandInEngine.RunFrame();
+        Assert.Contains("btn_DoubleCoinAd: [button]", StandInHost.Screen());
+        GameBoot.Tap("btn_Close");
+
+        // A bonus still running when the game starts again counts before anything reads its end.
+        PlayerPrefs.SetString("doubleCoinAdEndTime", (TimeUtil.GetNowTimeFrom1970() + 3600 * 1000).ToString());
+        try { Assert.True(new GameDataMgr().IsDoubleCoin); }
+        finally { PlayerPrefs.SetString("doubleCoinAdEndTime", "0"); }
+    }
+
+    [Fact]
     public void OfflineRewardAfterMoreThanAnHourIsCollectedOrDoubledByAd()
     {
         var strings = new Dictionary<string, string> { ["OffLineJson"] = ThreeHoursAgo() };

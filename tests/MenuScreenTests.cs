@@ -6,16 +6,10 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameBoot;
 
 public class MenuScreenTests
 {
-    /// <summary>A tap as the host does it: the click, then one frame.</summary>
-    static void Tap(string name)
-    {
-        Assert.True(StandInHost.Tap(name), "cannot tap " + name);
-        StandInEngine.RunFrame();
-    }
-
     /// <summary>A tap on the one cell of a picker that the test means (the cells share a name).</summary>
     static void TapCell<T>(Func<T, bool> which) where T : Component
     {

@@ -55,6 +55,34 @@ public class PlayTests
     }
 
     [Fact]
+    public void FreeUpgradeButtonWorksAgainAfterATapWithNoAdAndForTheNextOffer()
+    {
+        Singleton game = GameBoot.Ensure();
+        int speed = game.m_GameDataMgr.m_SpeedLevel, power = game.m_GameDataMgr.m_PowerLevel;
+        Func<string> offer = () =>
+        {
+            game.m_GSdk.AdRequest("Upgrade");   // an Upgrade ad comes: the offer is Speed or Power
+            StandInEngine.RunFrame();
+            GameBoot.Tap("toggle_Power");
+            if (!StandInHost.Screen().Contains("btn_Free")) GameBoot.Tap("toggle_Speed");
+            return StandInHost.Screen();
+        };
+
+        offer();
+        GameBoot.WithNoAds(() => GameBoot.Tap("btn_Free"));
+        Assert.Contains("btn_Free: [button]", StandInHost.Screen());
+        GameBoot.Tap("btn_Free");
+        StandInEngine.RunFrame();
+        Assert.DoesNotContain("btn_Free", StandInHost.Screen());
+        Assert.Equal(speed + power + 1, game.m_GameDataMgr.m_SpeedLevel + game.m_GameDataMgr.m_PowerLevel);
+        Assert.Contains("btn_Free: [button]", offer());
+
+        game.m_GameDataMgr.m_SpeedLevel = speed;
+        game.m_GameDataMgr.m_PowerLevel = power;
+        GameBoot.Tap("toggle_Speed");
+    }
+
+    [Fact]
     public void InterstitialAfterLevelFive()
     {
         var session = new HostSession().WithPrefs(new Dictionary<string, int> { ["ActionLevel"] = 6 });
@@ -134,6 +162,25 @@ public class PlayTests
         Assert.Equal(5 + 4 * 5, session.PrefInt("Coin"));
         Assert.Equal(14, session.PrefInt("HighScore"));
         Assert.Equal(1, session.PrefInt("Skin1004"));
+    }
+
+    [Fact]
+    public void ALaterDoubleRewardAdLeavesTheClaimedRewardClaimed()
+    {
+        Singleton game = GameBoot.Ensure();
+        game.m_UIMgr.Show(ViewName.Result, new ResultView());
+        game.m_GameMgr.m_GameCoin = 5;
+        int coins = game.m_GameDataMgr.m_Coin;
+        GameBoot.Tap("btn_DoubleReward");
+        StandInEngine.RunFrame();
+        game.m_GSdk.AdRequest("DoubleReward");
+        StandInEngine.RunFrame();
+
+        Assert.Equal(coins + 4 * 5, game.m_GameDataMgr.m_Coin);
+        Assert.Contains("btn_DoubleReward: [button, grey]", StandInHost.Screen());
+        game.m_UIMgr.CloseView(ViewName.Result);
+        game.m_GameMgr.m_GameCoin = 0;
+        game.m_GameDataMgr.m_Coin = coins;
     }
 
     [Fact]
