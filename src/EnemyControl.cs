@@ -432,7 +432,7 @@ public class EnemyControl : MonoBehaviour
                 this.BuildEnmey();
             }
         }
-        else if (enemyItem.m_EnemyLevel < 1 && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Infinite)
+        else if (enemyItem.m_EnemyLevel < 1 && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Infinite && Singleton.Instance.m_GameMgr.m_GameState == GameState.Gaming)
         {
             this.destoryTimer = 0f;
             if (this.GetCurEnemyCount() <= 5)

@@ -58,7 +58,7 @@ public class Gutil : MonoBehaviour
     /// <param name="tran"></param>
     public static void ClearList(Transform tran)
     {
-        for (int i = 0; i < tran.childCount; i++)
+        for (int i = tran.childCount - 1; i >= 0; i--)
         {
             DestroyImmediate(tran.GetChild(i).gameObject);
         }

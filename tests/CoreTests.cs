@@ -56,6 +56,16 @@ public class CoreTests
     }
 
     [Fact]
+    public void ClearListEmptiesAListOfSeveralChildren()
+    {
+        var list = new GameObject("List");
+        for (int i = 0; i < 3; i++) new GameObject("Item" + i).transform.SetParent(list.transform);
+        Gutil.ClearList(list.transform);
+        Assert.Equal(0, list.transform.childCount);
+        Object.DestroyImmediate(list);
+    }
+
+    [Fact]
     public void TimeHelpersGiveMinutesAndClockText()
     {
         Assert.Equal("02:00:05", TimeUtil.ConvertLongTime(2 * 60 * 60 * 1000 + 5000));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +10,7 @@ using Xunit;
 /// Items and the Infinite mode. Data/infinite.txt was played with UNITY_RANDOM_SEED 5 from a
 /// player at level 12: the unlock popup, the switch to Infinite, a round in which a Follow is taken
 /// at line 151 and runs out at line 201; then the cannon stands still, not firing, until a ball
-/// hits it. With this seed every wave that the Infinite cycle repeats is drawn from group 5, so the
-/// reset after the result ends only while those waves are not all level-0 balls.
+/// hits it.
 /// </summary>
 public class ItemInfiniteTests
 {
@@ -104,6 +104,34 @@ public class ItemInfiniteTests
         Assert.Equal(itemBalls + 4, Count<EnemyItemBall>());
         gm.m_ItemControl.Reset();
         gm.m_GameModel = GameModel.Action;
+    }
+
+    [Fact]
+    public void TheResetAfterAnInfiniteRoundEndsWithSmallBallsLeftAndSmallWavesToCome()
+    {
+        Singleton game = GameBoot.Ensure();
+        GameMgr gm = game.m_GameMgr;
+        Td_EnemyAction.Param row = TableMgr.Instance.getEnemyAction(game.m_GameDataMgr.m_ActionLevel);
+        string[] groups = { row.Grounp1, row.Grounp2, row.Grounp4, row.Grounp5 };
+        row.Grounp1 = row.Grounp2 = row.Grounp4 = row.Grounp5 = "1"; // each wave one level-0 ball
+        try
+        {
+            gm.m_GameModel = GameModel.Infinite;
+            gm.m_EnemyControl.Init();
+            gm.m_EnemyControl.GetEnemyItem().Init(0, 5, true);
+            gm.m_GameState = GameState.Gaming;
+            // the next round's Begin resets the field; on a thread of its own, so that a reset that
+            // does not end fails the test
+            var reset = new Thread(() => gm.m_GameState = GameState.Begin) { IsBackground = true };
+            reset.Start();
+            Assert.True(reset.Join(10000), "the reset did not end");
+            Assert.Empty(gm.m_EnemyControl.m_ListEnemy);
+        }
+        finally
+        {
+            (row.Grounp1, row.Grounp2, row.Grounp4, row.Grounp5) = (groups[0], groups[1], groups[2], groups[3]);
+            gm.m_GameModel = GameModel.Action;
+        }
     }
 
     [Fact]
