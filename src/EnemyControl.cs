@@ -185,7 +185,7 @@ public class EnemyControl : MonoBehaviour
         {
             this.coefficien = 0.4f;
         }
-        else if (num > 0.4f)
+        else if (num >= 0.4f)
         {
             this.coefficien = 1f;
         }
@@ -316,7 +316,7 @@ public class EnemyControl : MonoBehaviour
         {
             num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.maxScore);
         }
-        else if (num2 > 0.4f)
+        else if (num2 >= 0.4f)
         {
             num = UnityEngine.Random.Range(this.minScore, this.maxScore);
         }
@@ -455,7 +455,7 @@ public class EnemyControl : MonoBehaviour
         this.m_ListActionEnemy.Clear();
         this.EnemyGroupIndex = 0;
         this.m_CreateEnemyCount = 0;
-        this.DestoryEnemyCount = 0;
+        this.destoryEnemyCount = 0;
         this.m_ActionEnemyCount = 0;
         this.IsBuild = false;
         this.destoryTimer = 0f;

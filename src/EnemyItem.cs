@@ -105,7 +105,7 @@ public class EnemyItem : MonoBehaviour
         }
         else
         {
-            GameObject effect2 = EffectMgr.Instance.ShowEffectOut("blast", this.gameObject, Vector3.zero, m_EffectColor[UnityEngine.Random.Range(0, m_EffectColor.Length - 1)], false);
+            GameObject effect2 = EffectMgr.Instance.ShowEffectOut("blast", this.gameObject, Vector3.zero, m_EffectColor[UnityEngine.Random.Range(0, m_EffectColor.Length)], false);
             effect2.transform.localScale = new Vector3(m_EnemyLevel * 0.5f + 1, m_EnemyLevel * 0.5f + 1, m_EnemyLevel * 0.5f + 1) * 6;
         }
 
@@ -113,14 +113,14 @@ public class EnemyItem : MonoBehaviour
         {
             EnemyEffect enemyEffect = Gutil.InstanceGameObject("Effect/EnemyEffect", Singleton.Instance.m_GameMgr.m_Wall.gameObject).AddComponent<EnemyEffect>();
             enemyEffect.transform.position = transform.position;
-            enemyEffect.Init(m_EffectColor[UnityEngine.Random.Range(0, m_EffectColor.Length - 1)]);
+            enemyEffect.Init(m_EffectColor[UnityEngine.Random.Range(0, m_EffectColor.Length)]);
             enemyEffect.transform.localScale = new Vector3(m_EnemyLevel * 0.2f + 1, m_EnemyLevel * 0.2f + 1, m_EnemyLevel * 0.2f + 1);
         }
     }
 
     private void InitBombEffect()
     {
-        GameObject effect = EffectMgr.Instance.ShowEffectOut("ExplosionRoundFire", this.gameObject, Vector3.zero, m_EffectColor[UnityEngine.Random.Range(0, m_EffectColor.Length - 1)], false);
+        GameObject effect = EffectMgr.Instance.ShowEffectOut("ExplosionRoundFire", this.gameObject, Vector3.zero, m_EffectColor[UnityEngine.Random.Range(0, m_EffectColor.Length)], false);
         effect.transform.localScale = new Vector3(m_EnemyLevel * 0.5f + 1, m_EnemyLevel * 0.5f + 1, m_EnemyLevel * 0.5f + 1) * 1f;
     }
     Color[] m_EffectColor = new Color[]{
@@ -234,7 +234,7 @@ public class EnemyItem : MonoBehaviour
         {
             return 5;
         }
-        else if (persent >= 0.75f && persent < 1f)
+        else if (persent >= 0.75f && persent <= 1f)
         {
             return 4;
         }
@@ -493,7 +493,7 @@ public class EnemyItem : MonoBehaviour
 
         if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
         {
-            if (transform.localPosition.y > 2)
+            if (transform.localPosition.y > 2 && !m_Rigibody2d.isKinematic)
             {
                 Pause();
             }

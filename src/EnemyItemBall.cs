@@ -111,7 +111,7 @@ public class EnemyItemBall : MonoBehaviour
 
         if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
         {
-            if (transform.localPosition.y > 2f)
+            if (transform.localPosition.y > 2f && !m_Rigibody2d.isKinematic)
             {
                 Pause();
             }
@@ -172,13 +172,13 @@ public class EnemyItemBall : MonoBehaviour
     {
         if (Singleton.Instance.m_GameMgr.m_Wall.m_skin.SkinId != 1007)
         {
-            GameObject effect01 = EffectMgr.Instance.ShowEffectOut("blast02", this.gameObject, Vector3.zero, m_EffectColor[Random.Range(0, m_EffectColor.Length - 1)], false);
+            GameObject effect01 = EffectMgr.Instance.ShowEffectOut("blast02", this.gameObject, Vector3.zero, m_EffectColor[Random.Range(0, m_EffectColor.Length)], false);
             effect01.transform.localScale = new Vector3(m_EnemyLevel * 0.5f + 1f, m_EnemyLevel * 0.5f + 1f, m_EnemyLevel * 0.5f + 1f) * 3;
         }
 
         else
         {
-            GameObject effect01 = EffectMgr.Instance.ShowEffectOut("blast", this.gameObject, Vector3.zero, m_EffectColor[Random.Range(0, m_EffectColor.Length - 1)], false);
+            GameObject effect01 = EffectMgr.Instance.ShowEffectOut("blast", this.gameObject, Vector3.zero, m_EffectColor[Random.Range(0, m_EffectColor.Length)], false);
             effect01.transform.localScale = new Vector3(m_EnemyLevel * 0.5f + 1f, m_EnemyLevel * 0.5f + 1f, m_EnemyLevel * 0.5f + 1f) * 6;
         }
 
@@ -186,7 +186,7 @@ public class EnemyItemBall : MonoBehaviour
         {
             EnemyEffect effect2 = Gutil.InstanceGameObject("Effect/EnemyEffect", Singleton.Instance.m_GameMgr.m_Wall.gameObject).AddComponent<EnemyEffect>();
             effect2.transform.position = transform.position;
-            effect2.Init(m_EffectColor[Random.Range(0, m_EffectColor.Length-1)]);
+            effect2.Init(m_EffectColor[Random.Range(0, m_EffectColor.Length)]);
             effect2.transform.localScale = new Vector3(m_EnemyLevel * 0.2f + 1f, m_EnemyLevel * 0.2f + 1f, m_EnemyLevel * 0.2f + 1f);
         }
     }

@@ -79,6 +79,9 @@ public class GameWall : MonoBehaviour
             }
             else if (m_skin.SkinId == 1014)
             {
+                m_Floor.color = new Color(1f, 1f, 1f, 0f);
+                if (m_SnowEffect != null)
+                    Destroy(m_SnowEffect);
                 m_SnowEffect = EffectMgr.Instance.ShowEffectLocal("Weather_Snow", this.gameObject, Vector3.zero, true);
             }                                                                    
             else

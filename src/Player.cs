@@ -112,6 +112,11 @@ public class Player : MonoBehaviour
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdatePlayer, UpdateSkinCallBack);
     }
 
+    private void OnDestroy()
+    {
+        Singleton.Instance.m_EventMgr.RemoveEvent(EventName.UpdatePlayer, UpdateSkinCallBack);
+    }
+
     private void UpdateSkinCallBack(int id, object param)
     {
         this.UpdateSkin();

@@ -106,6 +106,7 @@ public class PlayerSkin : MonoBehaviour
             {
                 images[i].color = new Color(1, 1, 1, 1);
             }
+            manScale = 0.8f;
         }
     }
 }
