@@ -39,9 +39,12 @@ public class BulletControl : MonoBehaviour {
         {
             for (int i = 0; i < listBullet.Count; i++)
             {
-                if (listBullet[i] != null)
+                BulletItem bullet = listBullet[i];
+                if (bullet != null)
                 {
-                    listBullet[i].OnUpdate();
+                    bullet.OnUpdate();
+                    if (i < listBullet.Count && listBullet[i] != bullet)
+                        i--;
                 }
             }
         }

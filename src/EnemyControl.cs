@@ -273,7 +273,7 @@ public class EnemyControl : MonoBehaviour
             this.m_CreateEnemyCount += num2;
         }
         this.EnemyGroupIndex++;
-        if (this.EnemyGroupIndex >= this.m_ListActionEnemy.Count - 1)
+        if (this.EnemyGroupIndex >= this.m_ListActionEnemy.Count)
         {
             this.EnemyGroupIndex = 0;
         }
@@ -349,7 +349,7 @@ public class EnemyControl : MonoBehaviour
                 }
             case GameModel.Infinite:
                 {
-                    this.InfiniteTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
+                    this.destoryTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
                     if ((this.m_ListEnemy.Count < 1 || this.IsActionRefresh()) && !this.IsBuild)
                     {
                         this.IsBuild = true;

@@ -73,12 +73,12 @@ public class ItemInfiniteTests
         Assert.Contains("btn_Up: [button]", screens[1]);
         Assert.Contains("btn_Pause: [button]", screens[2]);
         Assert.DoesNotContain("Slider_Progress", screens[2]);
-        Assert.Contains("lbl_Score: \"236\"", screens[3]);
-        Assert.Contains("lbl_BestScore: \"Best 236\"", screens[3]);
-        Assert.Contains("lbl_Rank: \"New record! Rank 51\"", screens[3]);
-        Assert.Contains("lbl_Reward: \"55\"", screens[3]);
-        Assert.Contains("lbl_Coin: \"275\"", screens[4]);
-        Assert.Equal(236, session.PrefInt("infiniteHighScore"));
+        Assert.Contains("lbl_Score: \"214\"", screens[3]);
+        Assert.Contains("lbl_BestScore: \"Best 214\"", screens[3]);
+        Assert.Contains("lbl_Rank: \"New record! Rank 53\"", screens[3]);
+        Assert.Contains("lbl_Reward: \"71\"", screens[3]);
+        Assert.Contains("lbl_Coin: \"355\"", screens[4]);
+        Assert.Equal(214, session.PrefInt("infiniteHighScore"));
 
         string again = session.Run("wait 1\nshow\nquit\n");
         Assert.DoesNotContain("lbl_UnLock", again);
