@@ -185,7 +185,7 @@ public class EnemyControl : MonoBehaviour
         {
             this.coefficien = 0.4f;
         }
-        else if (num > 0.4f)
+        else if (num >= 0.4f)
         {
             this.coefficien = 1f;
         }
@@ -273,7 +273,7 @@ public class EnemyControl : MonoBehaviour
             this.m_CreateEnemyCount += num2;
         }
         this.EnemyGroupIndex++;
-        if (this.EnemyGroupIndex >= this.m_ListActionEnemy.Count - 1)
+        if (this.EnemyGroupIndex >= this.m_ListActionEnemy.Count)
         {
             this.EnemyGroupIndex = 0;
         }
@@ -316,7 +316,7 @@ public class EnemyControl : MonoBehaviour
         {
             num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.maxScore);
         }
-        else if (num2 > 0.4f)
+        else if (num2 >= 0.4f)
         {
             num = UnityEngine.Random.Range(this.minScore, this.maxScore);
         }
@@ -349,7 +349,7 @@ public class EnemyControl : MonoBehaviour
                 }
             case GameModel.Infinite:
                 {
-                    this.InfiniteTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
+                    this.destoryTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
                     if ((this.m_ListEnemy.Count < 1 || this.IsActionRefresh()) && !this.IsBuild)
                     {
                         this.IsBuild = true;
@@ -432,7 +432,7 @@ public class EnemyControl : MonoBehaviour
                 this.BuildEnmey();
             }
         }
-        else if (enemyItem.m_EnemyLevel < 1 && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Infinite)
+        else if (enemyItem.m_EnemyLevel < 1 && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Infinite && Singleton.Instance.m_GameMgr.m_GameState == GameState.Gaming)
         {
             this.destoryTimer = 0f;
             if (this.GetCurEnemyCount() <= 5)
@@ -455,7 +455,7 @@ public class EnemyControl : MonoBehaviour
         this.m_ListActionEnemy.Clear();
         this.EnemyGroupIndex = 0;
         this.m_CreateEnemyCount = 0;
-        this.DestoryEnemyCount = 0;
+        this.destoryEnemyCount = 0;
         this.m_ActionEnemyCount = 0;
         this.IsBuild = false;
         this.destoryTimer = 0f;
