@@ -23,10 +23,10 @@ public class BulletItem : MonoBehaviour {
 
     private void Awake()
     {
-        m_Rock = Gutil.FindChirdInParent("Rock",this.transform);
+        m_Rock = Gutil.FindChildInParent("Rock",this.transform);
         m_BoxCollider = GetComponent<BoxCollider2D>();
-        spr_Bullet = Gutil.FindChirdInParent("Image", this.transform).GetComponent<SpriteRenderer>();
-        m_RockEffect = Gutil.FindChirdInParent("RockEffect",this.transform).GetComponent<TrailRenderer>();
+        spr_Bullet = Gutil.FindChildInParent("Image", this.transform).GetComponent<SpriteRenderer>();
+        m_RockEffect = Gutil.FindChildInParent("RockEffect",this.transform).GetComponent<TrailRenderer>();
     }
 
     public void OnUpdate()

@@ -13,12 +13,12 @@ public class ChangeNameUI : MonoBehaviour
 
     private void Awake()
     {
-        spr_Icon = Gutil.FindChirdInParent("spr_Icon", transform).GetComponent<Image>();
-        btn_Close = Gutil.FindChirdInParent("btn_Close", transform).GetComponent<Button>();
+        spr_Icon = Gutil.FindChildInParent("spr_Icon", transform).GetComponent<Image>();
+        btn_Close = Gutil.FindChildInParent("btn_Close", transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
-        btn_Ok = Gutil.FindChirdInParent("btn_Ok", transform).GetComponent<Button>();
+        btn_Ok = Gutil.FindChildInParent("btn_Ok", transform).GetComponent<Button>();
         btn_Ok.onClick.AddListener(OnClickOk);
-        Input_UserName = Gutil.FindChirdInParent("Input_UserName", transform).GetComponent<InputField>();
+        Input_UserName = Gutil.FindChildInParent("Input_UserName", transform).GetComponent<InputField>();
     }
 
     public void Init(RankView rankview)

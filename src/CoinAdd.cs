@@ -11,7 +11,7 @@ public class CoinAdd : MonoBehaviour {
 
     private void Awake()
     {
-        lbl_Coin = Gutil.FindChirdInParent("lbl_Coin", this.transform).GetComponent<Text>();
+        lbl_Coin = Gutil.FindChildInParent("lbl_Coin", this.transform).GetComponent<Text>();
         targetPos = this.transform.localPosition + new Vector3(0, 5, 0);
     }
 

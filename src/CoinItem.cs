@@ -53,7 +53,7 @@ public class CoinItem : MonoBehaviour {
 
     private void Awake()
     {
-        spr_Coin = Gutil.FindChirdInParent("spr_Coin", this.transform).GetComponent<SpriteRenderer>();
+        spr_Coin = Gutil.FindChildInParent("spr_Coin", this.transform).GetComponent<SpriteRenderer>();
         m_RigidBody = GetComponent<Rigidbody2D>();
         m_Collier2d = GetComponent<CircleCollider2D>();
         GameView gameView =(GameView) Singleton.Instance.m_UIMgr.GetView(ViewName.GamePlay);

@@ -31,10 +31,10 @@ public class CoinUI : MonoBehaviour
 
     void Awake ()
     {
-        m_Coin = Gutil.FindChirdInParent("Coin", transform);
-        lbl_Coin = Gutil.FindChirdInParent("lbl_Coin", transform).GetComponent<Text>();
-        spr_Coin = Gutil.FindChirdInParent("spr_Coin", transform).GetComponent<Image>();
-        spr_CoinBg = Gutil.FindChirdInParent("spr_CoinBg", transform).GetComponent<Image>();
+        m_Coin = Gutil.FindChildInParent("Coin", transform);
+        lbl_Coin = Gutil.FindChildInParent("lbl_Coin", transform).GetComponent<Text>();
+        spr_Coin = Gutil.FindChildInParent("spr_Coin", transform).GetComponent<Image>();
+        spr_CoinBg = Gutil.FindChildInParent("spr_CoinBg", transform).GetComponent<Image>();
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdateCoin, UpdateCoinCallBack);
         m_TweenScale = m_Coin.AddComponent<TweenScale>();
         m_TweenScale.begin = Vector3.one;

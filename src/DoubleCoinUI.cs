@@ -9,7 +9,7 @@ public class DoubleCoinUI : MonoBehaviour {
 
     private Text lbl_Time;
     void Start () {
-        lbl_Time = Gutil.FindChirdInParent("lbl_Time", transform).GetComponent<Text>();
+        lbl_Time = Gutil.FindChildInParent("lbl_Time", transform).GetComponent<Text>();
         if(!Singleton.Instance.m_GSdk.AdAvailable("DoubleCoin", 0))
         {
             // While no DoubleCoin ad is available, this checks again every five seconds and stops

@@ -29,17 +29,17 @@ public class DoubleCoinView : ViewBase {
         // The panel is parented to the canvas, and every widget below is looked up by child name
         // inside it.
         m_DoubleCoinUI = Gutil.InstanceGameObject("UI/DoubleCoinUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject).AddComponent<DoubleCoinUI>();
-        lbl_Time = Gutil.FindChirdInParent("lbl_Time", m_DoubleCoinUI.transform).GetComponent<Text>();
+        lbl_Time = Gutil.FindChildInParent("lbl_Time", m_DoubleCoinUI.transform).GetComponent<Text>();
        
-        btn_DoubleCoinAd = Gutil.FindChirdInParent("btn_DoubleCoinAd", m_DoubleCoinUI.transform).GetComponent<Button>();
+        btn_DoubleCoinAd = Gutil.FindChildInParent("btn_DoubleCoinAd", m_DoubleCoinUI.transform).GetComponent<Button>();
         btn_DoubleCoinAd.onClick.AddListener(OnClickDoubleCoinAd);
         
-        lbl_AddTime = Gutil.FindChirdInParent("lbl_AddTime", m_DoubleCoinUI.transform).GetComponent<Text>();
-        btn_DoubleCoinBuy = Gutil.FindChirdInParent("btn_DoubleCoinBuy", m_DoubleCoinUI.transform).GetComponent<Button>();
+        lbl_AddTime = Gutil.FindChildInParent("lbl_AddTime", m_DoubleCoinUI.transform).GetComponent<Text>();
+        btn_DoubleCoinBuy = Gutil.FindChildInParent("btn_DoubleCoinBuy", m_DoubleCoinUI.transform).GetComponent<Button>();
         btn_DoubleCoinBuy.onClick.AddListener(OnClickDoubleCoinBuy);
-        lbl_Price = Gutil.FindChirdInParent("lbl_Price", m_DoubleCoinUI.transform).GetComponent<Text>();
+        lbl_Price = Gutil.FindChildInParent("lbl_Price", m_DoubleCoinUI.transform).GetComponent<Text>();
 
-        btn_Close = Gutil.FindChirdInParent("btn_Close", m_DoubleCoinUI.transform).GetComponent<Button>();
+        btn_Close = Gutil.FindChildInParent("btn_Close", m_DoubleCoinUI.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
 
         // The ad button is enabled only when an ad is ready for the DoubleCoin site at index 0.

@@ -276,9 +276,9 @@ public class EnemyItem : MonoBehaviour
     private float endColor = 360;
     private void Awake()
     {
-        spr_EnemyItem = Gutil.FindChirdInParent("spr_EnemyItem", transform).GetComponent<SpriteRenderer>();
-        lbl_EnemyLife = Gutil.FindChirdInParent("lbl_EnemyLife", transform).GetComponent<TextMeshProUGUI>();
-        spr_EnemyIce = Gutil.FindChirdInParent("spr_EnemyIce", transform).GetComponent<SpriteRenderer>();
+        spr_EnemyItem = Gutil.FindChildInParent("spr_EnemyItem", transform).GetComponent<SpriteRenderer>();
+        lbl_EnemyLife = Gutil.FindChildInParent("lbl_EnemyLife", transform).GetComponent<TextMeshProUGUI>();
+        spr_EnemyIce = Gutil.FindChildInParent("spr_EnemyIce", transform).GetComponent<SpriteRenderer>();
         m_Rigibody2d = GetComponent<Rigidbody2D>();
         m_TweenScale = spr_EnemyItem.gameObject.AddComponent<TweenScale>();
         m_TweenScale.IsLoop = false;
@@ -286,12 +286,12 @@ public class EnemyItem : MonoBehaviour
         m_TweenScale.end = Vector3.one;
         m_TweenScale.costTime = 0.1f;
         aniHit = spr_EnemyItem.GetComponent<Animation>();
-        EffectPosParent = Gutil.FindChirdInParent("EffectPosParent", transform);
-        EffectPos = Gutil.FindChirdInParent("EffectPos", transform);
-        m_Canvas = Gutil.FindChirdInParent("Canvas", transform).GetComponent<Canvas>();
+        EffectPosParent = Gutil.FindChildInParent("EffectPosParent", transform);
+        EffectPos = Gutil.FindChildInParent("EffectPos", transform);
+        m_Canvas = Gutil.FindChildInParent("Canvas", transform).GetComponent<Canvas>();
 
-        m_Rotate = Gutil.FindChirdInParent("Rotate", transform);
-        spr_EnemyLight = Gutil.FindChirdInParent("spr_EnemyLight", transform);
+        m_Rotate = Gutil.FindChildInParent("Rotate", transform);
+        spr_EnemyLight = Gutil.FindChildInParent("spr_EnemyLight", transform);
 
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdateIce, UpdateIceCallback);
         Singleton.Instance.m_EventMgr.AddEvent(EventName.ChangeEnemyLife, ChangeEnemyLife);

@@ -35,13 +35,13 @@ public class EnemyItemBall : MonoBehaviour
     void Awake()
     {
         m_Rigibody2d = GetComponent<Rigidbody2D>();
-        spr_Item = Gutil.FindChirdInParent("spr_Item", transform).GetComponent<SpriteRenderer>();
-        spr_EnemyIce = Gutil.FindChirdInParent("spr_EnemyIce", transform).GetComponent<SpriteRenderer>();
+        spr_Item = Gutil.FindChildInParent("spr_Item", transform).GetComponent<SpriteRenderer>();
+        spr_EnemyIce = Gutil.FindChildInParent("spr_EnemyIce", transform).GetComponent<SpriteRenderer>();
 
         transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
         spr_Item.material.color = Color.white;
 
-        m_Rock = Gutil.FindChirdInParent("Rock", transform).GetComponent<Animation>();
+        m_Rock = Gutil.FindChildInParent("Rock", transform).GetComponent<Animation>();
         m_TweenScale = spr_Item.gameObject.AddComponent<TweenScale>();
         m_TweenScale.IsLoop = false;
         m_TweenScale.begin = Vector3.one;

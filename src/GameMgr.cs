@@ -95,12 +95,12 @@ public class GameMgr : MonoBehaviour
         m_GameCamera = GameObject.Find("GameCamera");
         Invoke("InitCamera", 0.1f);
 
-        m_Camera = Gutil.FindChirdInParent("MainCamera", m_GameCamera.transform).GetComponent<Camera>();
+        m_Camera = Gutil.FindChildInParent("MainCamera", m_GameCamera.transform).GetComponent<Camera>();
         beginCameraPos = m_Camera.transform.localPosition;
         endCameraPos = new Vector3(0, 3.5f, -2.87f);
 
-        m_EZCameraShaker = Gutil.FindChirdInParent("CameraShake", m_GameCamera.transform).AddComponent<EZCameraShake.CameraShaker>();
-        m_CameraShake = Gutil.FindChirdInParent("CameraShake", m_GameCamera.transform).AddComponent<CameraShake>();
+        m_EZCameraShaker = Gutil.FindChildInParent("CameraShake", m_GameCamera.transform).AddComponent<EZCameraShake.CameraShaker>();
+        m_CameraShake = Gutil.FindChildInParent("CameraShake", m_GameCamera.transform).AddComponent<CameraShake>();
 
         m_EZCameraShaker.DefaultPosInfluence = new Vector3(0.3f, 0.3f, 0f);
         m_EZCameraShaker.DefaultRotInfluence = Vector3.zero;

@@ -13,8 +13,8 @@ public class GameTimeBar : MonoBehaviour
 
 	private void Awake ()
 	{
-		spr_Time = Gutil.FindChirdInParent ("spr_Time", transform).GetComponent<Image> ();
-		spr_Item = Gutil.FindChirdInParent ("spr_Item", transform).GetComponent<Image> ();
+		spr_Time = Gutil.FindChildInParent ("spr_Time", transform).GetComponent<Image> ();
+		spr_Item = Gutil.FindChildInParent ("spr_Item", transform).GetComponent<Image> ();
 	}
 
 	public void Init (string sprName)

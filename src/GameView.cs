@@ -18,15 +18,15 @@ public class GameView : ViewBase
     {
         m_GameUI = Gutil.InstanceGameObject("UI/GameUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
 
-        m_ItemTimeGrid = Gutil.FindChirdInParent("ItemTimeGrid", m_GameUI.transform).GetComponent<GridLayoutGroup>();
-        lbl_Score = Gutil.FindChirdInParent("lbl_Score", m_GameUI.transform).GetComponent<Text>();
-        btn_Pause = Gutil.FindChirdInParent("btn_Pause", m_GameUI.transform).GetComponent<Button>();
+        m_ItemTimeGrid = Gutil.FindChildInParent("ItemTimeGrid", m_GameUI.transform).GetComponent<GridLayoutGroup>();
+        lbl_Score = Gutil.FindChildInParent("lbl_Score", m_GameUI.transform).GetComponent<Text>();
+        btn_Pause = Gutil.FindChildInParent("btn_Pause", m_GameUI.transform).GetComponent<Button>();
         btn_Pause.onClick.AddListener(OnClickPause);
-        m_Progress = Gutil.FindChirdInParent("Progress", m_GameUI.transform);
-        lbl_CurLevel = Gutil.FindChirdInParent("lbl_CurLevel", m_GameUI.transform).GetComponent<Text>();
-        lbl_NextLevel = Gutil.FindChirdInParent("lbl_NextLevel", m_GameUI.transform).GetComponent<Text>();
+        m_Progress = Gutil.FindChildInParent("Progress", m_GameUI.transform);
+        lbl_CurLevel = Gutil.FindChildInParent("lbl_CurLevel", m_GameUI.transform).GetComponent<Text>();
+        lbl_NextLevel = Gutil.FindChildInParent("lbl_NextLevel", m_GameUI.transform).GetComponent<Text>();
 
-        Slider_Progress = Gutil.FindChirdInParent("Slider_Progress", m_GameUI.transform).GetComponent<Slider>();
+        Slider_Progress = Gutil.FindChildInParent("Slider_Progress", m_GameUI.transform).GetComponent<Slider>();
 
 
 

@@ -13,10 +13,10 @@ public class GameWall : MonoBehaviour
 
     void Awake()
     {
-        bgPos = Gutil.FindChirdInParent("BgPos", transform);
-        spr_Down = Gutil.FindChirdInParent("spr_Down", transform).GetComponent<SpriteRenderer>();
-        m_Floor = Gutil.FindChirdInParent("Floor", transform).GetComponent<SpriteRenderer>();
-        spr_Ice = Gutil.FindChirdInParent("spr_Ice", transform).GetComponent<SpriteRenderer>();
+        bgPos = Gutil.FindChildInParent("BgPos", transform);
+        spr_Down = Gutil.FindChildInParent("spr_Down", transform).GetComponent<SpriteRenderer>();
+        m_Floor = Gutil.FindChildInParent("Floor", transform).GetComponent<SpriteRenderer>();
+        spr_Ice = Gutil.FindChildInParent("spr_Ice", transform).GetComponent<SpriteRenderer>();
 
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdateBg, UpdateBg);
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdateIce, UpdateIceCallback);

@@ -24,18 +24,18 @@ public class GdprView : ViewBase
     {
         m_GdprUI = Gutil.InstanceGameObject("UI/GdprUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
 
-        m_Page1 = Gutil.FindChirdInParent("Page1", m_GdprUI.transform);
-        toggle_ProvacyPolicy = Gutil.FindChirdInParent("toggle_ProvacyPolicy", m_Page1.transform).GetComponent<Toggle>();
+        m_Page1 = Gutil.FindChildInParent("Page1", m_GdprUI.transform);
+        toggle_ProvacyPolicy = Gutil.FindChildInParent("toggle_ProvacyPolicy", m_Page1.transform).GetComponent<Toggle>();
         toggle_ProvacyPolicy.onValueChanged.AddListener(OnProvacyPolicyChange);
-        btn_PrivacyPolicy = Gutil.FindChirdInParent("btn_PrivacyPolicy", m_Page1.transform).GetComponent<Button>();
+        btn_PrivacyPolicy = Gutil.FindChildInParent("btn_PrivacyPolicy", m_Page1.transform).GetComponent<Button>();
         btn_PrivacyPolicy.onClick.AddListener(OnClickPrivacyPolicy);
-        toggle_Data = Gutil.FindChirdInParent("toggle_Data", m_Page1.transform).GetComponent<Toggle>();
+        toggle_Data = Gutil.FindChildInParent("toggle_Data", m_Page1.transform).GetComponent<Toggle>();
         toggle_Data.onValueChanged.AddListener(OnDataChange);
-        btn_Play = Gutil.FindChirdInParent("btn_Play", m_Page1.transform).GetComponent<Button>();
+        btn_Play = Gutil.FindChildInParent("btn_Play", m_Page1.transform).GetComponent<Button>();
         btn_Play.onClick.AddListener(OnClickPlay);
 
-        m_Page2 = Gutil.FindChirdInParent("Page2", m_GdprUI.transform);
-        btn_Back = Gutil.FindChirdInParent("btn_Back", m_GdprUI.transform).GetComponent<Button>();
+        m_Page2 = Gutil.FindChildInParent("Page2", m_GdprUI.transform);
+        btn_Back = Gutil.FindChildInParent("btn_Back", m_GdprUI.transform).GetComponent<Button>();
         btn_Back.onClick.AddListener(OnClickBack);
     }
 

@@ -35,7 +35,7 @@ public class Gutil : MonoBehaviour
     /// <param name="name">子对象</param>
     /// <param name="parent">父对象</param>
     /// <returns></returns>
-    public static GameObject FindChirdInParent(string name, Transform parent)
+    public static GameObject FindChildInParent(string name, Transform parent)
     {
         for (int i = 0; i < parent.childCount; i++)
         {
@@ -43,7 +43,7 @@ public class Gutil : MonoBehaviour
             {
                 return parent.GetChild(i).gameObject;
             }
-            GameObject returnObj = FindChirdInParent(name, parent.GetChild(i));
+            GameObject returnObj = FindChildInParent(name, parent.GetChild(i));
             if (returnObj != null)
             {
                 return returnObj;

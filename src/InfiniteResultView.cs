@@ -19,20 +19,20 @@ public class InfiniteResultView : ViewBase
     public override void Init()
     {
         m_ResultUI = Gutil.InstanceGameObject("UI/Rank/InfiniteResultUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        m_Score = Gutil.FindChirdInParent("Score", m_ResultUI.transform);
-        lbl_Score = Gutil.FindChirdInParent("lbl_Score", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
-        lbl_BestScore = Gutil.FindChirdInParent("lbl_BestScore", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
-        lbl_Rank = Gutil.FindChirdInParent("lbl_Rank", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
+        m_Score = Gutil.FindChildInParent("Score", m_ResultUI.transform);
+        lbl_Score = Gutil.FindChildInParent("lbl_Score", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
+        lbl_BestScore = Gutil.FindChildInParent("lbl_BestScore", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
+        lbl_Rank = Gutil.FindChildInParent("lbl_Rank", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
 
-        lbl_DoubleCount = Gutil.FindChirdInParent("lbl_DoubleCount", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
-        btn_TapToContinue = Gutil.FindChirdInParent("btn_TapToContinue", m_ResultUI.transform).GetComponent<UnityEngine.UI.Button>();
+        lbl_DoubleCount = Gutil.FindChildInParent("lbl_DoubleCount", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
+        btn_TapToContinue = Gutil.FindChildInParent("btn_TapToContinue", m_ResultUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_TapToContinue.onClick.AddListener(OnClickTapToContinue);
-        lbl_TapToContinue = Gutil.FindChirdInParent("lbl_TapToContinue", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
+        lbl_TapToContinue = Gutil.FindChildInParent("lbl_TapToContinue", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
 
-        btn_DoubleReward = Gutil.FindChirdInParent("btn_DoubleReward", m_ResultUI.transform).GetComponent<UnityEngine.UI.Button>();
+        btn_DoubleReward = Gutil.FindChildInParent("btn_DoubleReward", m_ResultUI.transform).GetComponent<UnityEngine.UI.Button>();
         btn_DoubleReward.onClick.AddListener(OnClickDoubleReward);
-        RewardCoin = Gutil.FindChirdInParent("RewardCoin", m_ResultUI.transform).GetComponent<Animation>();
-        lbl_Reward = Gutil.FindChirdInParent("lbl_Reward", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
+        RewardCoin = Gutil.FindChildInParent("RewardCoin", m_ResultUI.transform).GetComponent<Animation>();
+        lbl_Reward = Gutil.FindChildInParent("lbl_Reward", m_ResultUI.transform).GetComponent<UnityEngine.UI.Text>();
 
         GameObject go = EffectMgr.Instance.ShowEffectLocal("ConfettiBlastRainbow", Singleton.Instance.m_GameMgr.m_Camera.gameObject, new Vector3(0, 5, 2));
         go.transform.localScale = new Vector3(5, 5, 5);

@@ -178,7 +178,7 @@ public class ItemControl : MonoBehaviour
         }
         m_MaxItemTime = Gutil.GetItemTime(10f);
         m_ItemTime = m_MaxItemTime;
-        GameObject grid = Gutil.FindChirdInParent("ItemTimeGrid", Singleton.Instance.m_UIMgr.GetCanvas().transform);
+        GameObject grid = Gutil.FindChildInParent("ItemTimeGrid", Singleton.Instance.m_UIMgr.GetCanvas().transform);
         m_TimeBar = Gutil.InstanceGameObject("UI/GameTimeBar", grid).AddComponent<GameTimeBar>();
         m_TimeBar.Init(item.Icon);
     }

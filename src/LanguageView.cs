@@ -28,22 +28,22 @@ public class LanguageView : ViewBase
     public override void Init()
     {
         m_LanguageUI = Gutil.InstanceGameObject("UI/LanguageUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        btn_Close = Gutil.FindChirdInParent("btn_Close", m_LanguageUI.transform).GetComponent<Button>();
+        btn_Close = Gutil.FindChildInParent("btn_Close", m_LanguageUI.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
-        btn_Ok = Gutil.FindChirdInParent("btn_Ok", m_LanguageUI.transform).GetComponent<Button>();
+        btn_Ok = Gutil.FindChildInParent("btn_Ok", m_LanguageUI.transform).GetComponent<Button>();
         btn_Ok.onClick.AddListener(OnClickOk);
 
 
-        toggle_Cn = Gutil.FindChirdInParent("toggle_Cn", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_En = Gutil.FindChirdInParent("toggle_En", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_NL = Gutil.FindChirdInParent("toggle_NL", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_FR = Gutil.FindChirdInParent("toggle_FR", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_DE = Gutil.FindChirdInParent("toggle_DE", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_IT = Gutil.FindChirdInParent("toggle_IT", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_ML = Gutil.FindChirdInParent("toggle_ML", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_PT = Gutil.FindChirdInParent("toggle_PT", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_XB = Gutil.FindChirdInParent("toggle_XB", m_LanguageUI.transform).GetComponent<Toggle>();
-        toggle_TW = Gutil.FindChirdInParent("toggle_TW", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_Cn = Gutil.FindChildInParent("toggle_Cn", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_En = Gutil.FindChildInParent("toggle_En", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_NL = Gutil.FindChildInParent("toggle_NL", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_FR = Gutil.FindChildInParent("toggle_FR", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_DE = Gutil.FindChildInParent("toggle_DE", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_IT = Gutil.FindChildInParent("toggle_IT", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_ML = Gutil.FindChildInParent("toggle_ML", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_PT = Gutil.FindChildInParent("toggle_PT", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_XB = Gutil.FindChildInParent("toggle_XB", m_LanguageUI.transform).GetComponent<Toggle>();
+        toggle_TW = Gutil.FindChildInParent("toggle_TW", m_LanguageUI.transform).GetComponent<Toggle>();
 
         toggle_Cn.onValueChanged.AddListener(OnValueChange);
         toggle_En.onValueChanged.AddListener(OnValueChange);
@@ -56,8 +56,8 @@ public class LanguageView : ViewBase
         toggle_XB.onValueChanged.AddListener(OnValueChange);
         toggle_TW.onValueChanged.AddListener(OnValueChange);
 
-        lbl_Title = Gutil.FindChirdInParent("lbl_Title", m_LanguageUI.transform).GetComponent<Text>();
-        lbl_Ok = Gutil.FindChirdInParent("lbl_Ok", m_LanguageUI.transform).GetComponent<Text>();
+        lbl_Title = Gutil.FindChildInParent("lbl_Title", m_LanguageUI.transform).GetComponent<Text>();
+        lbl_Ok = Gutil.FindChildInParent("lbl_Ok", m_LanguageUI.transform).GetComponent<Text>();
 
         switch (Singleton.Instance.m_GameLanguage.m_Language)
         {

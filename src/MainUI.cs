@@ -23,13 +23,13 @@ public class MainUI : MonoBehaviour
     void Awake()
     {
 
-        m_ActionModel = Gutil.FindChirdInParent("ActionModel", this.transform);
-        m_InfiniteModel = Gutil.FindChirdInParent("InfiniteModel", this.transform);
+        m_ActionModel = Gutil.FindChildInParent("ActionModel", this.transform);
+        m_InfiniteModel = Gutil.FindChildInParent("InfiniteModel", this.transform);
 
-        btn_Up = Gutil.FindChirdInParent("btn_Up", this.transform).GetComponent<Button>();
+        btn_Up = Gutil.FindChildInParent("btn_Up", this.transform).GetComponent<Button>();
         btn_Up.onClick.AddListener(OnClickUp);
 
-        btn_Down = Gutil.FindChirdInParent("btn_Down", this.transform).GetComponent<Button>();
+        btn_Down = Gutil.FindChildInParent("btn_Down", this.transform).GetComponent<Button>();
         btn_Down.onClick.AddListener(OnClickDown);
 
         if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
@@ -43,11 +43,11 @@ public class MainUI : MonoBehaviour
             m_InfiniteModel.transform.localPosition = new Vector3(0, 0, 0);
         }
 
-        btn_DoubleCoin = Gutil.FindChirdInParent("btn_DoubleCoin", this.transform).GetComponent<Button>();
+        btn_DoubleCoin = Gutil.FindChildInParent("btn_DoubleCoin", this.transform).GetComponent<Button>();
         btn_DoubleCoin.onClick.AddListener(OnClickDoubleCoin);
-        m_Coin = Gutil.FindChirdInParent("Coin", btn_DoubleCoin.transform);
-        m_Time = Gutil.FindChirdInParent("Time", btn_DoubleCoin.transform);
-        lbl_Time = Gutil.FindChirdInParent("lbl_Time", m_Time.transform).GetComponent<Text>();
+        m_Coin = Gutil.FindChildInParent("Coin", btn_DoubleCoin.transform);
+        m_Time = Gutil.FindChildInParent("Time", btn_DoubleCoin.transform);
+        lbl_Time = Gutil.FindChildInParent("lbl_Time", m_Time.transform).GetComponent<Text>();
     }
 
     private void OnClickUp()

@@ -81,10 +81,10 @@ public class MainView : ViewBase{
     public override void Init(){
         m_MainUI = Gutil.InstanceGameObject ("UI/MainUI", Singleton.Instance.m_UIMgr.GetCanvas ().gameObject).AddComponent<MainUI>();
 
-        btn_SwipeToBegin = Gutil.FindChirdInParent ("btn_SwipeToBegin", m_MainUI.transform).GetComponent<Button> ();
-        lbl_SwipeToBegin = Gutil.FindChirdInParent ("lbl_SwipeToBegin", btn_SwipeToBegin.transform).GetComponent<Text> ();
+        btn_SwipeToBegin = Gutil.FindChildInParent ("btn_SwipeToBegin", m_MainUI.transform).GetComponent<Button> ();
+        lbl_SwipeToBegin = Gutil.FindChildInParent ("lbl_SwipeToBegin", btn_SwipeToBegin.transform).GetComponent<Text> ();
         btn_SwipeToBegin.onClick.AddListener (OnClickSwipeToBegin);
-        SelectGameModel = Gutil.FindChirdInParent("SelectGameModel", m_MainUI.transform);
+        SelectGameModel = Gutil.FindChildInParent("SelectGameModel", m_MainUI.transform);
         EventTrigger trigger = btn_SwipeToBegin.gameObject.AddComponent<EventTrigger> ();
         EventTrigger.Entry entry = new EventTrigger.Entry ();
         entry.eventID = EventTriggerType.BeginDrag;
@@ -92,91 +92,91 @@ public class MainView : ViewBase{
         entry.callback.AddListener (OnClickSwipeToBegin);
         trigger.triggers.Add (entry);
 
-        spr_Mask = Gutil.FindChirdInParent ("spr_Mask", m_MainUI.transform).GetComponent<Image> ();
-        toggle_Speed =Gutil.FindChirdInParent ("toggle_Speed", m_MainUI.transform).GetComponent<Toggle> ();
+        spr_Mask = Gutil.FindChildInParent ("spr_Mask", m_MainUI.transform).GetComponent<Image> ();
+        toggle_Speed =Gutil.FindChildInParent ("toggle_Speed", m_MainUI.transform).GetComponent<Toggle> ();
         toggle_Speed.onValueChanged.AddListener (OnToggleValueChange);
-        toggle_Power =Gutil.FindChirdInParent ("toggle_Power", m_MainUI.transform).GetComponent<Toggle> ();
+        toggle_Power =Gutil.FindChildInParent ("toggle_Power", m_MainUI.transform).GetComponent<Toggle> ();
         toggle_Power.onValueChanged.AddListener (OnToggleValueChange);
-        toggle_Time =Gutil.FindChirdInParent ("toggle_Time", m_MainUI.transform).GetComponent<Toggle> ();
+        toggle_Time =Gutil.FindChildInParent ("toggle_Time", m_MainUI.transform).GetComponent<Toggle> ();
         toggle_Time.onValueChanged.AddListener (OnToggleValueChange);
-        toggle_Coin =Gutil.FindChirdInParent ("toggle_Coin", m_MainUI.transform).GetComponent<Toggle> ();
+        toggle_Coin =Gutil.FindChildInParent ("toggle_Coin", m_MainUI.transform).GetComponent<Toggle> ();
         toggle_Coin.onValueChanged.AddListener (OnToggleValueChange);
-        toggle_OffTime =Gutil.FindChirdInParent ("toggle_OffTime", m_MainUI.transform).GetComponent<Toggle> ();
+        toggle_OffTime =Gutil.FindChildInParent ("toggle_OffTime", m_MainUI.transform).GetComponent<Toggle> ();
         toggle_OffTime.onValueChanged.AddListener (OnToggleValueChange);
 
-        blink_Speed =Gutil.FindChirdInParent ("blink_Speed", m_MainUI.transform);
-        blink_Power =Gutil.FindChirdInParent ("blink_Power", m_MainUI.transform);
-        blink_Coin =Gutil.FindChirdInParent ("blink_Coin", m_MainUI.transform);
-        blink_OffTime =Gutil.FindChirdInParent ("blink_OffTime", m_MainUI.transform);
+        blink_Speed =Gutil.FindChildInParent ("blink_Speed", m_MainUI.transform);
+        blink_Power =Gutil.FindChildInParent ("blink_Power", m_MainUI.transform);
+        blink_Coin =Gutil.FindChildInParent ("blink_Coin", m_MainUI.transform);
+        blink_OffTime =Gutil.FindChildInParent ("blink_OffTime", m_MainUI.transform);
 
-        m_Down = Gutil.FindChirdInParent ("Down", m_MainUI.transform).GetComponent<Animation> ();
+        m_Down = Gutil.FindChildInParent ("Down", m_MainUI.transform).GetComponent<Animation> ();
 
-        spr_Bg = Gutil.FindChirdInParent ("spr_Bg", m_MainUI.transform).GetComponent<Image> ();
-        spr_BgTitle = Gutil.FindChirdInParent ("spr_BgTitle", m_MainUI.transform).GetComponent<Image> ();
-        lbl_AttributeUpgradeTitle = Gutil.FindChirdInParent ("lbl_AttributeUpgradeTitle", m_MainUI.transform).GetComponent<Text> ();
-        lbl_AttributeUpgrade = Gutil.FindChirdInParent ("lbl_AttributeUpgrade", m_MainUI.transform).GetComponent<Text> ();
+        spr_Bg = Gutil.FindChildInParent ("spr_Bg", m_MainUI.transform).GetComponent<Image> ();
+        spr_BgTitle = Gutil.FindChildInParent ("spr_BgTitle", m_MainUI.transform).GetComponent<Image> ();
+        lbl_AttributeUpgradeTitle = Gutil.FindChildInParent ("lbl_AttributeUpgradeTitle", m_MainUI.transform).GetComponent<Text> ();
+        lbl_AttributeUpgrade = Gutil.FindChildInParent ("lbl_AttributeUpgrade", m_MainUI.transform).GetComponent<Text> ();
 
-        btn_Upgrade = Gutil.FindChirdInParent ("btn_Upgrade", m_MainUI.transform).GetComponent<Button> ();
+        btn_Upgrade = Gutil.FindChildInParent ("btn_Upgrade", m_MainUI.transform).GetComponent<Button> ();
         btn_Upgrade.onClick.AddListener (OnClickUpgrade);
         spr_Upgrade = btn_Upgrade.GetComponent<Image> ();
-        lbl_Upgrade = Gutil.FindChirdInParent ("lbl_Upgrade", m_MainUI.transform).GetComponent<Text> ();
-        lbl_Cost = Gutil.FindChirdInParent ("lbl_Cost", m_MainUI.transform).GetComponent<Text> ();
+        lbl_Upgrade = Gutil.FindChildInParent ("lbl_Upgrade", m_MainUI.transform).GetComponent<Text> ();
+        lbl_Cost = Gutil.FindChildInParent ("lbl_Cost", m_MainUI.transform).GetComponent<Text> ();
 
-        btn_Free = Gutil.FindChirdInParent ("btn_Free", m_MainUI.transform).GetComponent<Button> ();
+        btn_Free = Gutil.FindChildInParent ("btn_Free", m_MainUI.transform).GetComponent<Button> ();
         btn_Free.onClick.AddListener (OnClickFree);
         spr_Free = btn_Free.GetComponent<Image> ();
 
-        lbl_Max = Gutil.FindChirdInParent ("lbl_Max", m_MainUI.transform).GetComponent<Text> ();
+        lbl_Max = Gutil.FindChildInParent ("lbl_Max", m_MainUI.transform).GetComponent<Text> ();
 
         toggle_Speed.isOn = true;
         OnToggleValueChange (true);
 
-        btn_Skin = Gutil.FindChirdInParent ("btn_Skin", m_MainUI.transform).GetComponent<Button> ();
+        btn_Skin = Gutil.FindChildInParent ("btn_Skin", m_MainUI.transform).GetComponent<Button> ();
         btn_Skin.onClick.AddListener (OnClickSkin);
-        skinNew = Gutil.FindChirdInParent ("SkinNew", btn_Skin.transform);
+        skinNew = Gutil.FindChildInParent ("SkinNew", btn_Skin.transform);
 
-        btn_Weapon = Gutil.FindChirdInParent ("btn_Weapon", m_MainUI.transform).GetComponent<Button> ();
+        btn_Weapon = Gutil.FindChildInParent ("btn_Weapon", m_MainUI.transform).GetComponent<Button> ();
         btn_Weapon.onClick.AddListener (OnClickWeapon);
-        btn_NoAds = Gutil.FindChirdInParent ("btn_NoAds", m_MainUI.transform).GetComponent<Button> ();
+        btn_NoAds = Gutil.FindChildInParent ("btn_NoAds", m_MainUI.transform).GetComponent<Button> ();
         btn_NoAds.onClick.AddListener (OnClickNoAds);
 
-        btn_SettingOut = Gutil.FindChirdInParent ("btn_SettingOut", m_MainUI.transform).GetComponent<Button> ();
+        btn_SettingOut = Gutil.FindChildInParent ("btn_SettingOut", m_MainUI.transform).GetComponent<Button> ();
         btn_SettingOut.onClick.AddListener (OnClickSetting);
 
-        btn_Rank = Gutil.FindChirdInParent ("btn_Rank", m_MainUI.transform).GetComponent<Button> ();
+        btn_Rank = Gutil.FindChildInParent ("btn_Rank", m_MainUI.transform).GetComponent<Button> ();
         btn_Rank.onClick.AddListener (OnClickRank);
 
-        btn_Setting = Gutil.FindChirdInParent ("btn_Setting", m_MainUI.transform).GetComponent<Button> ();
+        btn_Setting = Gutil.FindChildInParent ("btn_Setting", m_MainUI.transform).GetComponent<Button> ();
         btn_Setting.onClick.AddListener (OnClickSetting);
-        btn_Language = Gutil.FindChirdInParent ("btn_Language", m_MainUI.transform).GetComponent<Button> ();
+        btn_Language = Gutil.FindChildInParent ("btn_Language", m_MainUI.transform).GetComponent<Button> ();
         btn_Language.onClick.AddListener (OnClickLanguage);
-        btn_Gdpr = Gutil.FindChirdInParent ("btn_Gdpr", m_MainUI.transform).GetComponent<Button> ();
+        btn_Gdpr = Gutil.FindChildInParent ("btn_Gdpr", m_MainUI.transform).GetComponent<Button> ();
         btn_Gdpr.onClick.AddListener (OnClickGdpr);
-        btn_MobleShake = Gutil.FindChirdInParent ("btn_MobleShake", m_MainUI.transform).GetComponent<Button> ();
+        btn_MobleShake = Gutil.FindChildInParent ("btn_MobleShake", m_MainUI.transform).GetComponent<Button> ();
         btn_MobleShake.onClick.AddListener (OnClickMobleShake);
-        btn_Sound = Gutil.FindChirdInParent ("btn_Sound", m_MainUI.transform).GetComponent<Button> ();
+        btn_Sound = Gutil.FindChildInParent ("btn_Sound", m_MainUI.transform).GetComponent<Button> ();
         btn_Sound.onClick.AddListener (OnClickSound);
-        btn_Music = Gutil.FindChirdInParent ("btn_Music", m_MainUI.transform).GetComponent<Button> ();
+        btn_Music = Gutil.FindChildInParent ("btn_Music", m_MainUI.transform).GetComponent<Button> ();
         btn_Music.onClick.AddListener (OnClickMusic);
-        btn_Restore = Gutil.FindChirdInParent ("btn_Restore", m_MainUI.transform).GetComponent<Button> ();
+        btn_Restore = Gutil.FindChildInParent ("btn_Restore", m_MainUI.transform).GetComponent<Button> ();
         btn_Restore.onClick.AddListener (OnClickRestore);
-        m_Setting = Gutil.FindChirdInParent ("Setting", m_MainUI.transform).GetComponent<TweenPosition> ();
+        m_Setting = Gutil.FindChildInParent ("Setting", m_MainUI.transform).GetComponent<TweenPosition> ();
 
 
 
-        m_Title = Gutil.FindChirdInParent ("Title", m_MainUI.transform);
-        m_TopLeft = Gutil.FindChirdInParent ("TopLeft", m_MainUI.transform);
-        m_TopRight = Gutil.FindChirdInParent ("TopRight", m_MainUI.transform);
-        m_Sucess = Gutil.FindChirdInParent ("Sucess", m_MainUI.transform);
-        lbl_Score = Gutil.FindChirdInParent ("lbl_Score", m_MainUI.transform).GetComponent<Text> ();
-        lbl_CurLevel = Gutil.FindChirdInParent ("lbl_CurLevel", m_MainUI.transform).GetComponent<Text> ();
-        lbl_NextLevel = Gutil.FindChirdInParent ("lbl_NextLevel", m_MainUI.transform).GetComponent<Text> ();
-        lbl_Progress = Gutil.FindChirdInParent ("lbl_Progress", m_MainUI.transform).GetComponent<Text> ();
-        Slider_Progress = Gutil.FindChirdInParent ("Slider_Progress", m_MainUI.transform).GetComponent<Slider> ();
+        m_Title = Gutil.FindChildInParent ("Title", m_MainUI.transform);
+        m_TopLeft = Gutil.FindChildInParent ("TopLeft", m_MainUI.transform);
+        m_TopRight = Gutil.FindChildInParent ("TopRight", m_MainUI.transform);
+        m_Sucess = Gutil.FindChildInParent ("Sucess", m_MainUI.transform);
+        lbl_Score = Gutil.FindChildInParent ("lbl_Score", m_MainUI.transform).GetComponent<Text> ();
+        lbl_CurLevel = Gutil.FindChildInParent ("lbl_CurLevel", m_MainUI.transform).GetComponent<Text> ();
+        lbl_NextLevel = Gutil.FindChildInParent ("lbl_NextLevel", m_MainUI.transform).GetComponent<Text> ();
+        lbl_Progress = Gutil.FindChildInParent ("lbl_Progress", m_MainUI.transform).GetComponent<Text> ();
+        Slider_Progress = Gutil.FindChildInParent ("Slider_Progress", m_MainUI.transform).GetComponent<Slider> ();
 
-        btn_TapToContinue = Gutil.FindChirdInParent ("btn_TapToContinue", m_MainUI.transform).GetComponent<Button> ();
+        btn_TapToContinue = Gutil.FindChildInParent ("btn_TapToContinue", m_MainUI.transform).GetComponent<Button> ();
         btn_TapToContinue.onClick.AddListener (OnClickTapToContinue);
-        lbl_TapToContinue = Gutil.FindChirdInParent ("lbl_TapToContinue", m_MainUI.transform).GetComponent<Text> ();
+        lbl_TapToContinue = Gutil.FindChildInParent ("lbl_TapToContinue", m_MainUI.transform).GetComponent<Text> ();
 
 
         InitOffLine ();

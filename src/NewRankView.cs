@@ -24,17 +24,17 @@ public class RankView:ViewBase
     public override void Init()
     {
         RankUI = Gutil.InstanceGameObject("UI/Rank/RankUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        Icon_Me = Gutil.FindChirdInParent("Icon_Me", RankUI.transform).GetComponent<Image>();
-        lbl_MeName = Gutil.FindChirdInParent("lbl_MeName", RankUI.transform).GetComponent<Text>();
-        lbl_MeScore = Gutil.FindChirdInParent("lbl_MeScore", RankUI.transform).GetComponent<Text>();
-        lbl_MeRanking = Gutil.FindChirdInParent("lbl_MeRanking", RankUI.transform).GetComponent<Text>();
-        btn_ChangeName = Gutil.FindChirdInParent("btn_ChangeName", RankUI.transform).GetComponent<Button>();
+        Icon_Me = Gutil.FindChildInParent("Icon_Me", RankUI.transform).GetComponent<Image>();
+        lbl_MeName = Gutil.FindChildInParent("lbl_MeName", RankUI.transform).GetComponent<Text>();
+        lbl_MeScore = Gutil.FindChildInParent("lbl_MeScore", RankUI.transform).GetComponent<Text>();
+        lbl_MeRanking = Gutil.FindChildInParent("lbl_MeRanking", RankUI.transform).GetComponent<Text>();
+        btn_ChangeName = Gutil.FindChildInParent("btn_ChangeName", RankUI.transform).GetComponent<Button>();
         btn_ChangeName.onClick.AddListener(OnClickChangeName);
-        btn_Back = Gutil.FindChirdInParent("btn_Back", RankUI.transform).GetComponent<Button>();
+        btn_Back = Gutil.FindChildInParent("btn_Back", RankUI.transform).GetComponent<Button>();
         btn_Back.onClick.AddListener(OnClickBack);
 
-        m_ScrollRect = Gutil.FindChirdInParent("Scroll View", RankUI.transform).GetComponent<ScrollRect>();
-        m_Viewport = Gutil.FindChirdInParent("Viewport", RankUI.transform);
+        m_ScrollRect = Gutil.FindChildInParent("Scroll View", RankUI.transform).GetComponent<ScrollRect>();
+        m_Viewport = Gutil.FindChildInParent("Viewport", RankUI.transform);
 
 
         m_UILoopList = m_Viewport.AddComponent<UILoopList>();

@@ -22,7 +22,7 @@ public class OffLineCoin : MonoBehaviour
 
     private void Awake()
     {
-        spr_Coin = Gutil.FindChirdInParent("spr_Coin", transform).GetComponent<Image>();
+        spr_Coin = Gutil.FindChildInParent("spr_Coin", transform).GetComponent<Image>();
         int index = Random.Range(0, colorIndex.Length);
 
         spr_Coin.sprite = Gutil.GetUISpriteByPath("Sprite/Coin/" + dicCoinSpr[colorIndex[index]]);

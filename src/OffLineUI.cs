@@ -15,13 +15,13 @@ public class OffLineUI : ViewBase
         m_OffLineUI = Gutil.InstanceGameObject("UI/OffLine/OffLineUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject).AddComponent<OffLineMono>();
         m_OffLineUI.Init(this);
 
-        lbl_EarnCoin = Gutil.FindChirdInParent("lbl_EarnCoin", m_OffLineUI.transform).GetComponent<Text>();
-        btn_Collect = Gutil.FindChirdInParent("btn_Collect", m_OffLineUI.transform).GetComponent<Button>();
+        lbl_EarnCoin = Gutil.FindChildInParent("lbl_EarnCoin", m_OffLineUI.transform).GetComponent<Text>();
+        btn_Collect = Gutil.FindChildInParent("btn_Collect", m_OffLineUI.transform).GetComponent<Button>();
         btn_Collect.onClick.AddListener(OnClickCollect);
-        btn_DoubleCollect = Gutil.FindChirdInParent("btn_DoubleCollect", m_OffLineUI.transform).GetComponent<Button>();
+        btn_DoubleCollect = Gutil.FindChildInParent("btn_DoubleCollect", m_OffLineUI.transform).GetComponent<Button>();
         btn_DoubleCollect.onClick.AddListener(OnClickDoubleCollect);
-        spr_Loading = Gutil.FindChirdInParent("spr_Loading", m_OffLineUI.transform).GetComponent<Image>();
-        spr_Ad = Gutil.FindChirdInParent("spr_Ad", m_OffLineUI.transform).GetComponent<Image>();
+        spr_Loading = Gutil.FindChildInParent("spr_Loading", m_OffLineUI.transform).GetComponent<Image>();
+        spr_Ad = Gutil.FindChildInParent("spr_Ad", m_OffLineUI.transform).GetComponent<Image>();
         InitData();
 
         if (Singleton.Instance.m_GSdk.AdAvailable("DoubleOffline", 0))

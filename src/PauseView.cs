@@ -8,7 +8,7 @@ public class PauseView : ViewBase
     public override void Init()
     {
         m_PauseUI = Gutil.InstanceGameObject("UI/PauseUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        btn_Tap = Gutil.FindChirdInParent("btn_Tap", m_PauseUI.transform).GetComponent<Button>();
+        btn_Tap = Gutil.FindChildInParent("btn_Tap", m_PauseUI.transform).GetComponent<Button>();
         btn_Tap.onClick.AddListener(OnClickTap);
         Time.timeScale = 0f;
     }

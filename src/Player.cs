@@ -106,9 +106,9 @@ public class Player : MonoBehaviour
 
     private void Awake()
     {
-        this.m_SkinPos = Gutil.FindChirdInParent("skin", transform).GetComponent<Transform>();
-        this.m_Left = Gutil.FindChirdInParent("Left", transform).GetComponent<Transform>();
-        this.m_Right = Gutil.FindChirdInParent("Right", transform).GetComponent<Transform>();
+        this.m_SkinPos = Gutil.FindChildInParent("skin", transform).GetComponent<Transform>();
+        this.m_Left = Gutil.FindChildInParent("Left", transform).GetComponent<Transform>();
+        this.m_Right = Gutil.FindChildInParent("Right", transform).GetComponent<Transform>();
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdatePlayer, UpdateSkinCallBack);
     }
 

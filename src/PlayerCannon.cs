@@ -16,17 +16,17 @@ public class PlayerCannon : MonoBehaviour {
     private int tankIndex = 0;
     private void Awake()
     {
-        this.m_GunMove = Gutil.FindChirdInParent("GunMove", transform).GetComponent<Animation>();
-        this.spr_Gun = Gutil.FindChirdInParent("spr_Gun", transform).GetComponent<SpriteRenderer>();
-        this.WheelLeft = Gutil.FindChirdInParent("Wheel_Left", transform).GetComponent<SpriteRenderer>();
-        this.WheelRight = Gutil.FindChirdInParent("Wheel_Right", transform).GetComponent<SpriteRenderer>();
-        GameObject wt = Gutil.FindChirdInParent("spr_Wheel_Tank", transform);
+        this.m_GunMove = Gutil.FindChildInParent("GunMove", transform).GetComponent<Animation>();
+        this.spr_Gun = Gutil.FindChildInParent("spr_Gun", transform).GetComponent<SpriteRenderer>();
+        this.WheelLeft = Gutil.FindChildInParent("Wheel_Left", transform).GetComponent<SpriteRenderer>();
+        this.WheelRight = Gutil.FindChildInParent("Wheel_Right", transform).GetComponent<SpriteRenderer>();
+        GameObject wt = Gutil.FindChildInParent("spr_Wheel_Tank", transform);
         if (wt != null)
         {
             this.spr_Wheel_Tank = wt.GetComponent<SpriteRenderer>();
         }
-        this.WheelTank = Gutil.FindChirdInParent("Wheel_Tank", transform);
-        this.BulletPos = Gutil.FindChirdInParent("BulletPos", transform);
+        this.WheelTank = Gutil.FindChildInParent("Wheel_Tank", transform);
+        this.BulletPos = Gutil.FindChildInParent("BulletPos", transform);
         this.images = this.GetComponentsInChildren<SpriteRenderer>();
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdateBullet, UpdateBulletCallBack);
     }

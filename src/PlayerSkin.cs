@@ -24,21 +24,21 @@ public class PlayerSkin : MonoBehaviour
     public float manScale = 0.8f;//人的比例
     private void Awake()
     {
-        this.Up = Gutil.FindChirdInParent("Up", transform);
-        this.Down = Gutil.FindChirdInParent("Down", transform);
-        this.GunPos = Gutil.FindChirdInParent("GunPos", transform);
+        this.Up = Gutil.FindChildInParent("Up", transform);
+        this.Down = Gutil.FindChildInParent("Down", transform);
+        this.GunPos = Gutil.FindChildInParent("GunPos", transform);
 
-        this.Arm_Left = Gutil.FindChirdInParent("Arm_Left", transform).GetComponent<SpriteRenderer>();
-        this.Arm_Right = Gutil.FindChirdInParent("Arm_Right", transform).GetComponent<SpriteRenderer>();
-        this.Leg_Right = Gutil.FindChirdInParent("Leg_Right", transform).GetComponent<SpriteRenderer>();
-        this.Leg_Left = Gutil.FindChirdInParent("Leg_Left", transform).GetComponent<SpriteRenderer>();
-        this.Arm_RightRot = Gutil.FindChirdInParent("Arm_RightRot", transform);
-        this.Body = Gutil.FindChirdInParent("Body", transform).GetComponent<SpriteRenderer>();
-        this.Gun = Gutil.FindChirdInParent("Gun", transform).GetComponent<SpriteRenderer>();
-        this.Leg_LeftRot = Gutil.FindChirdInParent("Leg_LeftRot", transform);
-        this.Leg_RightRot = Gutil.FindChirdInParent("Leg_RightRot", transform);
+        this.Arm_Left = Gutil.FindChildInParent("Arm_Left", transform).GetComponent<SpriteRenderer>();
+        this.Arm_Right = Gutil.FindChildInParent("Arm_Right", transform).GetComponent<SpriteRenderer>();
+        this.Leg_Right = Gutil.FindChildInParent("Leg_Right", transform).GetComponent<SpriteRenderer>();
+        this.Leg_Left = Gutil.FindChildInParent("Leg_Left", transform).GetComponent<SpriteRenderer>();
+        this.Arm_RightRot = Gutil.FindChildInParent("Arm_RightRot", transform);
+        this.Body = Gutil.FindChildInParent("Body", transform).GetComponent<SpriteRenderer>();
+        this.Gun = Gutil.FindChildInParent("Gun", transform).GetComponent<SpriteRenderer>();
+        this.Leg_LeftRot = Gutil.FindChildInParent("Leg_LeftRot", transform);
+        this.Leg_RightRot = Gutil.FindChildInParent("Leg_RightRot", transform);
         this.images = this.GetComponentsInChildren<SpriteRenderer>();
-        this.BulletPos = Gutil.FindChirdInParent("BulletPos", transform);
+        this.BulletPos = Gutil.FindChildInParent("BulletPos", transform);
         Singleton.Instance.m_EventMgr.AddEvent(EventName.UpdateBullet, UpdateBulletCallBack);
     }
 

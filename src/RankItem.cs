@@ -9,13 +9,13 @@ public class RankItem : UILoopItem
 
     private void Awake()
     {
-        spr_Icon = Gutil.FindChirdInParent("spr_Icon", transform).GetComponent<Image>();
-        lbl_Ranking = Gutil.FindChirdInParent("lbl_Ranking", transform).GetComponent<Text>();
-        lbl_Name = Gutil.FindChirdInParent("lbl_Name", transform).GetComponent<Text>();
-        lbl_Score = Gutil.FindChirdInParent("lbl_Score", transform).GetComponent<Text>();
+        spr_Icon = Gutil.FindChildInParent("spr_Icon", transform).GetComponent<Image>();
+        lbl_Ranking = Gutil.FindChildInParent("lbl_Ranking", transform).GetComponent<Text>();
+        lbl_Name = Gutil.FindChildInParent("lbl_Name", transform).GetComponent<Text>();
+        lbl_Score = Gutil.FindChildInParent("lbl_Score", transform).GetComponent<Text>();
 
-        Spr_Rank = Gutil.FindChirdInParent("Spr_Rank", transform).GetComponent<Image>();
-        Bg_Item = Gutil.FindChirdInParent("Bg_Item", transform).GetComponent<Image>();
+        Spr_Rank = Gutil.FindChildInParent("Spr_Rank", transform).GetComponent<Image>();
+        Bg_Item = Gutil.FindChildInParent("Bg_Item", transform).GetComponent<Image>();
     }
 
     public override void Data(object data)

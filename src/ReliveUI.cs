@@ -11,10 +11,10 @@ public class ReliveUI : MonoBehaviour
     private Text lbl_Restart;
     void Awake()
     {
-        btn_ReStart = Gutil.FindChirdInParent("btn_ReStart", transform).GetComponent<Button>();
+        btn_ReStart = Gutil.FindChildInParent("btn_ReStart", transform).GetComponent<Button>();
         Invoke("ShowRestart",2f);
-        restartBg = Gutil.FindChirdInParent("restartBg", transform).GetComponent<Image>();
-        lbl_Restart = Gutil.FindChirdInParent("lbl_Restart", transform).GetComponent<Text>();
+        restartBg = Gutil.FindChildInParent("restartBg", transform).GetComponent<Image>();
+        lbl_Restart = Gutil.FindChildInParent("lbl_Restart", transform).GetComponent<Text>();
     }
 
     void RefreshUI()

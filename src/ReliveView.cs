@@ -25,17 +25,17 @@ public class ReliveView :ViewBase
     public override void Init()
     {
         reliveUI = Gutil.InstanceGameObject("UI/ReliveUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject).AddComponent<ReliveUI>();
-        btn_Revive= Gutil.FindChirdInParent("btn_Revive",reliveUI.transform).GetComponent<Button>();
+        btn_Revive= Gutil.FindChildInParent("btn_Revive",reliveUI.transform).GetComponent<Button>();
         btn_Revive.onClick.AddListener(OnClickRevive);
-        btn_BuyLife = Gutil.FindChirdInParent("btn_BuyLife", reliveUI.transform).GetComponent<Button>();
+        btn_BuyLife = Gutil.FindChildInParent("btn_BuyLife", reliveUI.transform).GetComponent<Button>();
         btn_BuyLife.onClick.AddListener(OnClickBuyLife);
-        btn_Restart= Gutil.FindChirdInParent("btn_ReStart", reliveUI.transform).GetComponent<Button>();
+        btn_Restart= Gutil.FindChildInParent("btn_ReStart", reliveUI.transform).GetComponent<Button>();
         btn_Restart.onClick.AddListener(OnClickRestart);
-        m_Buy = Gutil.FindChirdInParent("Buy", reliveUI.transform);
-        spr_Buy = Gutil.FindChirdInParent("spr_Buy", reliveUI.transform).GetComponent<Image>();
-        m_Have = Gutil.FindChirdInParent("Have", reliveUI.transform);
-        lbl_HeartNum = Gutil.FindChirdInParent("lbl_HeartNum", reliveUI.transform).GetComponent<Text>();
-        AddOneLifeBg = Gutil.FindChirdInParent("AddOneLifeBg", reliveUI.transform).GetComponent<Image>();
+        m_Buy = Gutil.FindChildInParent("Buy", reliveUI.transform);
+        spr_Buy = Gutil.FindChildInParent("spr_Buy", reliveUI.transform).GetComponent<Image>();
+        m_Have = Gutil.FindChildInParent("Have", reliveUI.transform);
+        lbl_HeartNum = Gutil.FindChildInParent("lbl_HeartNum", reliveUI.transform).GetComponent<Text>();
+        AddOneLifeBg = Gutil.FindChildInParent("AddOneLifeBg", reliveUI.transform).GetComponent<Image>();
 
         if(Singleton.Instance.m_GameDataMgr.m_HeartNUm > 0)
         {

@@ -36,32 +36,32 @@ public class ResultView : ViewBase
     {
 
         m_ResultUI = Gutil.InstanceGameObject("UI/ResultUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject).AddComponent<ResultUI>();
-        m_Score = Gutil.FindChirdInParent("Score", m_ResultUI.transform);
-        lbl_Score = Gutil.FindChirdInParent("lbl_Score", m_ResultUI.transform).GetComponent<Text>();
-        lbl_BestScore = Gutil.FindChirdInParent("lbl_BestScore", m_ResultUI.transform).GetComponent<Text>();
-        lbl_DoubleCount= Gutil.FindChirdInParent("lbl_DoubleCount", m_ResultUI.transform).GetComponent<Text>();
+        m_Score = Gutil.FindChildInParent("Score", m_ResultUI.transform);
+        lbl_Score = Gutil.FindChildInParent("lbl_Score", m_ResultUI.transform).GetComponent<Text>();
+        lbl_BestScore = Gutil.FindChildInParent("lbl_BestScore", m_ResultUI.transform).GetComponent<Text>();
+        lbl_DoubleCount= Gutil.FindChildInParent("lbl_DoubleCount", m_ResultUI.transform).GetComponent<Text>();
 
-        m_Progress =  Gutil.FindChirdInParent("Progress", m_ResultUI.transform);
-        lbl_Progress = Gutil.FindChirdInParent("lbl_Progress", m_ResultUI.transform).GetComponent<Text>();
-        Slider_Progress =  Gutil.FindChirdInParent("Slider_Progress", m_ResultUI.transform).GetComponent<Slider>();
+        m_Progress =  Gutil.FindChildInParent("Progress", m_ResultUI.transform);
+        lbl_Progress = Gutil.FindChildInParent("lbl_Progress", m_ResultUI.transform).GetComponent<Text>();
+        Slider_Progress =  Gutil.FindChildInParent("Slider_Progress", m_ResultUI.transform).GetComponent<Slider>();
 
-        m_CurLevel = Gutil.FindChirdInParent("CurLevel", m_ResultUI.transform);
-        lbl_CurLevel = Gutil.FindChirdInParent("lbl_CurLevel", m_ResultUI.transform).GetComponent<Text>();
-        m_NextLevel = Gutil.FindChirdInParent("NextLevel", m_ResultUI.transform);
-        lbl_NextLevel = Gutil.FindChirdInParent("lbl_NextLevel", m_ResultUI.transform).GetComponent<Text>();
+        m_CurLevel = Gutil.FindChildInParent("CurLevel", m_ResultUI.transform);
+        lbl_CurLevel = Gutil.FindChildInParent("lbl_CurLevel", m_ResultUI.transform).GetComponent<Text>();
+        m_NextLevel = Gutil.FindChildInParent("NextLevel", m_ResultUI.transform);
+        lbl_NextLevel = Gutil.FindChildInParent("lbl_NextLevel", m_ResultUI.transform).GetComponent<Text>();
 
 
-        btn_TapToContinue = Gutil.FindChirdInParent("btn_TapToContinue", m_ResultUI.transform).GetComponent<Button>();
+        btn_TapToContinue = Gutil.FindChildInParent("btn_TapToContinue", m_ResultUI.transform).GetComponent<Button>();
         btn_TapToContinue.onClick.AddListener(OnClickTapToContinue);
-        lbl_TapToContinue = Gutil.FindChirdInParent("lbl_TapToContinue", m_ResultUI.transform).GetComponent<Text>();
+        lbl_TapToContinue = Gutil.FindChildInParent("lbl_TapToContinue", m_ResultUI.transform).GetComponent<Text>();
 
 
-        btn_DoubleReward = Gutil.FindChirdInParent("btn_DoubleReward", m_ResultUI.transform).GetComponent<Button>();
+        btn_DoubleReward = Gutil.FindChildInParent("btn_DoubleReward", m_ResultUI.transform).GetComponent<Button>();
         btn_DoubleReward.onClick.AddListener(OnClickDoubleReward);
 
 
-        RewardCoin = Gutil.FindChirdInParent("RewardCoin", m_ResultUI.transform).GetComponent<Animation>();
-        lbl_Reward= Gutil.FindChirdInParent("lbl_Reward", m_ResultUI.transform).GetComponent<Text>();
+        RewardCoin = Gutil.FindChildInParent("RewardCoin", m_ResultUI.transform).GetComponent<Animation>();
+        lbl_Reward= Gutil.FindChildInParent("lbl_Reward", m_ResultUI.transform).GetComponent<Text>();
 
         GameObject effObj=EffectMgr.Instance.ShowEffectLocal("ConfettiBlastRainbow", Singleton.Instance.m_GameMgr.m_Camera.gameObject, new Vector3(0, 5, 2));
         effObj.transform.localScale = new Vector3(5, 5, 5);

@@ -21,19 +21,19 @@ public class SdkView : ViewBase
         // The buttons and the label are found by child name, so renaming them in the prefab
         // affects this lookup.
         m_SdkView = Gutil.InstanceGameObject("UI/SdkTest", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-        btn_GetAd = Gutil.FindChirdInParent("btn_GetAds", m_SdkView.transform).GetComponent<Button>();
+        btn_GetAd = Gutil.FindChildInParent("btn_GetAds", m_SdkView.transform).GetComponent<Button>();
         btn_GetAd.onClick.AddListener(OnClickGetAd);
-        btn_GetAdsbyJo = Gutil.FindChirdInParent("btn_GetAdsbyJo", m_SdkView.transform).GetComponent<Button>();
+        btn_GetAdsbyJo = Gutil.FindChildInParent("btn_GetAdsbyJo", m_SdkView.transform).GetComponent<Button>();
         btn_GetAdsbyJo.onClick.AddListener(OnClickGetAdByJo);
-        btn_ShowAd = Gutil.FindChirdInParent("btn_ShowAd", m_SdkView.transform).GetComponent<Button>();
+        btn_ShowAd = Gutil.FindChildInParent("btn_ShowAd", m_SdkView.transform).GetComponent<Button>();
         btn_ShowAd.onClick.AddListener(OnClickShowAd);
 
 
-        btn_IsHaveAds = Gutil.FindChirdInParent("btn_IsHaveAds", m_SdkView.transform).GetComponent<Button>();
+        btn_IsHaveAds = Gutil.FindChildInParent("btn_IsHaveAds", m_SdkView.transform).GetComponent<Button>();
         btn_IsHaveAds.onClick.AddListener(OnClickIsHaveAds);
-        btn_Close = Gutil.FindChirdInParent("btn_Close", m_SdkView.transform).GetComponent<Button>();
+        btn_Close = Gutil.FindChildInParent("btn_Close", m_SdkView.transform).GetComponent<Button>();
         btn_Close.onClick.AddListener(OnClickClose);
-        lbl_Param = Gutil.FindChirdInParent("lbl_Ads", m_SdkView.transform).GetComponent<Text>();
+        lbl_Param = Gutil.FindChildInParent("lbl_Ads", m_SdkView.transform).GetComponent<Text>();
         // Matched by the RemoveEvent call in Exit, which OnClickClose also runs.
         Singleton.Instance.m_EventMgr.AddEvent(EventName.AdMoiveEnd, SdkCallBack);
 

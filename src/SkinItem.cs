@@ -16,12 +16,12 @@ public class SkinItem : MonoBehaviour
 
     void Awake()
     {
-        spr_Skin = Gutil.FindChirdInParent("spr_Skin", transform).GetComponent<Image>();
-        spr_Select = Gutil.FindChirdInParent("spr_Select", transform).GetComponent<Image>();
-        m_Lock = Gutil.FindChirdInParent("Lock",transform);
-        m_Skin= Gutil.FindChirdInParent("Skin", transform);
-        m_Random= Gutil.FindChirdInParent("Random", transform);
-        m_New = Gutil.FindChirdInParent("New", transform);
+        spr_Skin = Gutil.FindChildInParent("spr_Skin", transform).GetComponent<Image>();
+        spr_Select = Gutil.FindChildInParent("spr_Select", transform).GetComponent<Image>();
+        m_Lock = Gutil.FindChildInParent("Lock",transform);
+        m_Skin= Gutil.FindChildInParent("Skin", transform);
+        m_Random= Gutil.FindChildInParent("Random", transform);
+        m_New = Gutil.FindChildInParent("New", transform);
         btn = GetComponent<Button>();
         btn.onClick.AddListener(OnClickItem);
     }

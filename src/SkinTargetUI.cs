@@ -19,13 +19,13 @@ public class SkinTargetUI : MonoBehaviour
 
 	private void Awake()
 	{
-		spr_Icon = Gutil.FindChirdInParent (nameof (spr_Icon), transform).GetComponent<Image> ();
-		lbl_TargetDes = Gutil.FindChirdInParent (nameof (lbl_TargetDes), transform).GetComponent<Text> ();
-		lbl_TargetNum = Gutil.FindChirdInParent (nameof (lbl_TargetNum), transform).GetComponent<Text> ();
-		slider_Target = Gutil.FindChirdInParent (nameof (slider_Target), transform).GetComponent<Slider> ();
-		btn_Ok = Gutil.FindChirdInParent (nameof (btn_Ok), transform).GetComponent<Button> ();
+		spr_Icon = Gutil.FindChildInParent (nameof (spr_Icon), transform).GetComponent<Image> ();
+		lbl_TargetDes = Gutil.FindChildInParent (nameof (lbl_TargetDes), transform).GetComponent<Text> ();
+		lbl_TargetNum = Gutil.FindChildInParent (nameof (lbl_TargetNum), transform).GetComponent<Text> ();
+		slider_Target = Gutil.FindChildInParent (nameof (slider_Target), transform).GetComponent<Slider> ();
+		btn_Ok = Gutil.FindChildInParent (nameof (btn_Ok), transform).GetComponent<Button> ();
 		btn_Ok.onClick.AddListener (OnClickOk);
-		lbl_New = Gutil.FindChirdInParent (nameof (lbl_New), transform).GetComponent<Text> ();
+		lbl_New = Gutil.FindChildInParent (nameof (lbl_New), transform).GetComponent<Text> ();
 	}
 
 	public void Init(Td_Skin.Param tdSkin,bool isNew = false)

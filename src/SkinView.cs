@@ -46,14 +46,14 @@ public class SkinView : ViewBase
 	public override void Init ()
 	{
 		m_SkinUI = Gutil.InstanceGameObject ("UI/Skin/SkinUI",Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-		toggle_Random = Gutil.FindChirdInParent (nameof (toggle_Random), m_SkinUI.transform).GetComponent<Toggle> ();
-		btn_Ok = Gutil.FindChirdInParent (nameof(btn_Ok), m_SkinUI.transform).GetComponent<Button>();
+		toggle_Random = Gutil.FindChildInParent (nameof (toggle_Random), m_SkinUI.transform).GetComponent<Toggle> ();
+		btn_Ok = Gutil.FindChildInParent (nameof(btn_Ok), m_SkinUI.transform).GetComponent<Button>();
 		btn_Ok.onClick.AddListener (OnClickOk);
-		btn_Info = Gutil.FindChirdInParent (nameof (btn_Info), m_SkinUI.transform).GetComponent<Button> ();
+		btn_Info = Gutil.FindChildInParent (nameof (btn_Info), m_SkinUI.transform).GetComponent<Button> ();
 		btn_Info.onClick.AddListener (OnClickInfo);
-		ScrollView = Gutil.FindChirdInParent (nameof(ScrollView), m_SkinUI.transform).GetComponent<ScrollRect>();
-		m_Grid = Gutil.FindChirdInParent ("Grid", m_SkinUI.transform).GetComponent<GridLayoutGroup>();
-		lbl_UnLockNum = Gutil.FindChirdInParent (nameof (lbl_UnLockNum), m_SkinUI.transform).GetComponent<Text> ();      
+		ScrollView = Gutil.FindChildInParent (nameof(ScrollView), m_SkinUI.transform).GetComponent<ScrollRect>();
+		m_Grid = Gutil.FindChildInParent ("Grid", m_SkinUI.transform).GetComponent<GridLayoutGroup>();
+		lbl_UnLockNum = Gutil.FindChildInParent (nameof (lbl_UnLockNum), m_SkinUI.transform).GetComponent<Text> ();      
 		InitData ();
 		m_CenterOnChild = ScrollView.gameObject.AddComponent<CenterOnChild> ();
 		SelectItem (m_SelectItem.gameObject);

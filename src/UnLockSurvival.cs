@@ -10,7 +10,7 @@ public class UnLockSurvival : MonoBehaviour
 
 	private void Awake()
 	{
-		btn_Ok = Gutil.FindChirdInParent ("btn_Ok", transform).GetComponent<Button> ();
+		btn_Ok = Gutil.FindChildInParent ("btn_Ok", transform).GetComponent<Button> ();
 		btn_Ok.onClick.AddListener (OnClickOk);
 	}
 

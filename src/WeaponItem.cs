@@ -20,11 +20,11 @@ public class WeaponItem : MonoBehaviour
 
 	private void Awake()
 	{
-		spr_Skin = Gutil.FindChirdInParent (nameof (spr_Skin), transform).GetComponent<Image> ();
-		spr_Select = Gutil.FindChirdInParent (nameof (spr_Select), transform).GetComponent<Image> ();
-		m_Lock = Gutil.FindChirdInParent ("Lock", transform).gameObject;
-		m_Weapon = Gutil.FindChirdInParent ("Weapon", transform).gameObject;
-		m_Random = Gutil.FindChirdInParent ("Random", transform).gameObject;
+		spr_Skin = Gutil.FindChildInParent (nameof (spr_Skin), transform).GetComponent<Image> ();
+		spr_Select = Gutil.FindChildInParent (nameof (spr_Select), transform).GetComponent<Image> ();
+		m_Lock = Gutil.FindChildInParent ("Lock", transform).gameObject;
+		m_Weapon = Gutil.FindChildInParent ("Weapon", transform).gameObject;
+		m_Random = Gutil.FindChildInParent ("Random", transform).gameObject;
 		btn = GetComponent<Button> ();
 		btn.onClick.AddListener (OnClickItem);
 	}

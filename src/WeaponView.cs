@@ -52,15 +52,15 @@ public class WeaponView : ViewBase
 	public override void Init ()
 	{
 		m_WeaponUI = Gutil.InstanceGameObject ("UI/Weapon/WeaponUI",Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
-		toggle_Random = Gutil.FindChirdInParent (nameof (toggle_Random), m_WeaponUI.transform).GetComponent<Toggle> ();
-		btn_Ok = Gutil.FindChirdInParent (nameof(btn_Ok), m_WeaponUI.transform).GetComponent<Button>();
+		toggle_Random = Gutil.FindChildInParent (nameof (toggle_Random), m_WeaponUI.transform).GetComponent<Toggle> ();
+		btn_Ok = Gutil.FindChildInParent (nameof(btn_Ok), m_WeaponUI.transform).GetComponent<Button>();
 		btn_Ok.onClick.AddListener (OnClickOk);
-		btn_UnLock = Gutil.FindChirdInParent (nameof(btn_UnLock), m_WeaponUI.transform).GetComponent<Button>();
+		btn_UnLock = Gutil.FindChildInParent (nameof(btn_UnLock), m_WeaponUI.transform).GetComponent<Button>();
 		btn_UnLock.onClick.AddListener (OnClickUnLock);
-		lbl_Coin = Gutil.FindChirdInParent(nameof(lbl_Coin),m_WeaponUI.transform).GetComponent<Text>();
-		ScrollView = Gutil.FindChirdInParent (nameof(ScrollView), m_WeaponUI.transform).GetComponent<ScrollRect>();
-		m_Grid = Gutil.FindChirdInParent ("Grid", m_WeaponUI.transform).GetComponent<GridLayoutGroup>();
-		lbl_UnLockNum = Gutil.FindChirdInParent (nameof (lbl_UnLockNum), m_WeaponUI.transform).GetComponent<Text> ();        
+		lbl_Coin = Gutil.FindChildInParent(nameof(lbl_Coin),m_WeaponUI.transform).GetComponent<Text>();
+		ScrollView = Gutil.FindChildInParent (nameof(ScrollView), m_WeaponUI.transform).GetComponent<ScrollRect>();
+		m_Grid = Gutil.FindChildInParent ("Grid", m_WeaponUI.transform).GetComponent<GridLayoutGroup>();
+		lbl_UnLockNum = Gutil.FindChildInParent (nameof (lbl_UnLockNum), m_WeaponUI.transform).GetComponent<Text> ();        
 		InitData ();
 		m_CenterOnChild = ScrollView.gameObject.AddComponent<CenterOnChild> ();
 		SelectItem (m_SelectItem.gameObject);

@@ -21,7 +21,7 @@ public class MenuScreenTests
     /// <summary>A click on a view's own button, then one frame.</summary>
     static void Click(GameObject root, string name)
     {
-        Assert.True(Gutil.FindChirdInParent(name, root.transform).GetComponent<Button>().Click(), "cannot click " + name);
+        Assert.True(Gutil.FindChildInParent(name, root.transform).GetComponent<Button>().Click(), "cannot click " + name);
         StandInEngine.RunFrame();
     }
 
@@ -44,7 +44,7 @@ public class MenuScreenTests
         string popup = StandInHost.Screen();
         Assert.Contains("lbl_TargetDes: \"Reach level\"", popup);
         Assert.Matches("lbl_TargetNum: \"\\d+/20\"", popup);
-        Click(Gutil.FindChirdInParent("SkinTargetUI", view.m_SkinUI.transform), "btn_Ok");
+        Click(Gutil.FindChildInParent("SkinTargetUI", view.m_SkinUI.transform), "btn_Ok");
         Click(view.m_SkinUI, "btn_Ok");
         Assert.NotEqual(1016, PlayerPrefs.GetInt("Skin"));
         Assert.Equal(before, game.m_GameMgr.m_Camera.backgroundColor);
