@@ -79,7 +79,7 @@ public class DoubleCoinView : ViewBase {
         // The event payload is a JSON string, and only events for the DoubleCoin site are acted
         // on.
         string jsonStr = (string)param;
-        AdsitData data = JsonUtility.FromJson<AdsitData>(jsonStr);
+        AdSiteData data = JsonUtility.FromJson<AdSiteData>(jsonStr);
         if (data != null && data.adSite == "DoubleCoin")
         {
             btn_DoubleCoinAd.interactable = true;
@@ -101,7 +101,7 @@ public class DoubleCoinView : ViewBase {
     void AdRequestCallBack(int id, object param)
     {
         string jsonStr = (string)param;
-        AdsitData data = JsonUtility.FromJson<AdsitData>(jsonStr);
+        AdSiteData data = JsonUtility.FromJson<AdSiteData>(jsonStr);
         if (data != null && data.adSite == "DoubleCoin")
         {
             btn_DoubleCoinAd.interactable = true;
@@ -111,7 +111,7 @@ public class DoubleCoinView : ViewBase {
     public void AdCloseCallBack(int id, object param)
     {
         string jsonStr = (string)param;
-        AdsitData data = JsonUtility.FromJson<AdsitData>(jsonStr);
+        AdSiteData data = JsonUtility.FromJson<AdSiteData>(jsonStr);
         // When a DoubleCoin ad is closed, the button becomes usable again, just as it does after a
         // finished ad.
         if (data != null && data.adSite == "DoubleCoin")

@@ -98,7 +98,7 @@ public class GSdk : MonoBehaviour
     private void onAdAvailable(string param)
     {
         Debug.Log("onAdAvailable---" + param);
-        // The payload is a JSON string that Singleton parses as AdsitData.
+        // The payload is a JSON string that Singleton parses as AdSiteData.
         Singleton.Instance.m_EventMgr.DisEvent(EventName.AdRequestCallBack, param);
     }
 

@@ -159,7 +159,7 @@ public class InfiniteResultView : ViewBase
     {
 
         string info = (string)param;
-        AdsitData sitdata = JsonUtility.FromJson<AdsitData>(info);
+        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
         if (sitdata != null && sitdata.adSite == "DoubleReward")
         {
             Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * 4;
@@ -170,7 +170,7 @@ public class InfiniteResultView : ViewBase
     void AdRequestCallBack(int id, object param)
     {
         string info = (string)param;
-        AdsitData sitdata = JsonUtility.FromJson<AdsitData>(info);
+        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
         if (sitdata != null)
         {
             if (sitdata.adSite == "DoubleReward")
@@ -193,7 +193,7 @@ public class InfiniteResultView : ViewBase
     public void AdCloseCallBack(int id, object param)
     {
         string info = (string)param;
-        AdsitData sitdata = JsonUtility.FromJson<AdsitData>(info);
+        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
         if (sitdata != null && sitdata.adSite == "DoubleReward")
         {
         }

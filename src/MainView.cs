@@ -725,7 +725,7 @@ public class MainView : ViewBase{
 
     void AdMoiveEndCallBack(int id,object param){
         string json=(string)param;
-        AdsitData data=JsonUtility.FromJson<AdsitData> (json);
+        AdSiteData data=JsonUtility.FromJson<AdSiteData> (json);
         if (data != null) {
             if (data.adSite == "Upgrade") {
                 AdIndex = -1;
@@ -738,7 +738,7 @@ public class MainView : ViewBase{
 
     void AdRequestCallBack(int id,object param){
         string json=(string)param;
-        AdsitData data=JsonUtility.FromJson<AdsitData> (json);
+        AdSiteData data=JsonUtility.FromJson<AdSiteData> (json);
         if (data != null) {
             if (data.adSite == "Upgrade") {
                 AdIndex = UnityEngine.Random.Range (0, 2);
@@ -758,7 +758,7 @@ public class MainView : ViewBase{
 
     public void AdCloseCallBack(int id,object param){
         string json=(string)param;
-        AdsitData data=JsonUtility.FromJson<AdsitData> (json);
+        AdSiteData data=JsonUtility.FromJson<AdSiteData> (json);
         if (data != null) {
             if (data.adSite == "Upgrade") {
             }

@@ -68,7 +68,7 @@ public class OffLineUI : ViewBase
     void AdMoiveEndCallBack(int id, object param)
     {
         string info = (string)param;
-        AdsitData sitdata = JsonUtility.FromJson<AdsitData>(info);
+        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
         if (sitdata != null && sitdata.adSite == "DoubleOffline")
         {
             m_offLineCoin = m_offLineCoin * 2;
@@ -79,7 +79,7 @@ public class OffLineUI : ViewBase
     void AdRequestCallBack(int id, object param)
     {
         string info = (string)param;
-        AdsitData sitdata = JsonUtility.FromJson<AdsitData>(info);
+        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
         if (sitdata != null)
         {
             if (sitdata.adSite == "DoubleOffline")
@@ -100,7 +100,7 @@ public class OffLineUI : ViewBase
     public void AdCloseCallBack(int id, object param)
     {
         string info = (string)param;
-        AdsitData sitdata = JsonUtility.FromJson<AdsitData>(info);
+        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
         if (sitdata != null && sitdata.adSite == "DoubleOffline")
         {
             btn_DoubleCollect.interactable = true;

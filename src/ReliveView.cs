@@ -84,8 +84,8 @@ public class ReliveView :ViewBase
     private void AdMoiveEndCallBack(int id, object param)
     {
         string json = (string)param;
-        AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null && adsitData.adSite == "Revive")
+        AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
+        if (adSiteData != null && adSiteData.adSite == "Revive")
         {
             Singleton.Instance.m_GameMgr.m_GameState = GameState.Relive;
             Singleton.Instance.m_UIMgr.CloseView(ViewName.Relife);
@@ -96,8 +96,8 @@ public class ReliveView :ViewBase
     private void AdRequestCallBack(int id, object param)
     {
         string json = (string)param;
-        AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null && adsitData.adSite == "Revive" && adsitData.adReqTime == ReviveTimer)
+        AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
+        if (adSiteData != null && adSiteData.adSite == "Revive" && adSiteData.adReqTime == ReviveTimer)
         {
             btn_Revive.interactable = true;
             Singleton.Instance.m_GSdk.DisplayAd("Revive", ReviveTimer);
@@ -109,8 +109,8 @@ public class ReliveView :ViewBase
     {
     
         string json = (string)param;
-        AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null && adsitData.adSite == "Revive")
+        AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
+        if (adSiteData != null && adSiteData.adSite == "Revive")
         {
             btn_Revive.interactable = true;
         }

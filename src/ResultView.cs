@@ -196,8 +196,8 @@ public class ResultView : ViewBase
     private void AdMoiveEndCallBack(int id, object param)
     {
         string json = (string)param;
-        AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null && adsitData.adSite == "DoubleReward" && !isDoubleRewarded)
+        AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
+        if (adSiteData != null && adSiteData.adSite == "DoubleReward" && !isDoubleRewarded)
         {
             Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * 4;
             isDoubleRewarded = true;
@@ -209,20 +209,20 @@ public class ResultView : ViewBase
     private void AdRequestCallBack(int id, object param)
     {
         string json = (string)param;
-        AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null)
+        AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
+        if (adSiteData != null)
         {
-            if (adsitData.adSite == "DoubleReward" && !isDoubleRewarded)
+            if (adSiteData.adSite == "DoubleReward" && !isDoubleRewarded)
             {
                 RewardCoin.Play("ResultLeftRight");
                 btn_DoubleReward.interactable = true;
                 btn_DoubleReward.GetComponent<Image>().material = null;
             }
-            if (adsitData.adSite == "DoubleReward" && adsitData.adReqTime == doubleRewardTimer)
+            if (adSiteData.adSite == "DoubleReward" && adSiteData.adReqTime == doubleRewardTimer)
             {
                 Singleton.Instance.m_GSdk.DisplayAd("DoubleReward", doubleRewardTimer);
             }
-            if (adsitData.adSite == "PerLevel" && adsitData.adReqTime == perLevelTimer)
+            if (adSiteData.adSite == "PerLevel" && adSiteData.adReqTime == perLevelTimer)
             {
                 Singleton.Instance.m_GSdk.DisplayAd("PerLevel", perLevelTimer);
             }
@@ -234,8 +234,8 @@ public class ResultView : ViewBase
     {
 
         string json = (string)param;
-        AdsitData adsitData = JsonUtility.FromJson<AdsitData>(json);
-        if (adsitData != null && adsitData.adSite == "DoubleReward"  )
+        AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
+        if (adSiteData != null && adSiteData.adSite == "DoubleReward"  )
         {
            
            

@@ -102,18 +102,18 @@ public class Singleton : MonoBehaviour
         }
     }
 
-    private AndroidMoble androidMoble = null;
-    public AndroidMoble m_AndroidMoble
+    private AndroidMobile androidMobile = null;
+    public AndroidMobile m_AndroidMobile
     {
         get
         {
-            if (androidMoble == null)
+            if (androidMobile == null)
             {
-                GameObject ga = new GameObject("AndroidMoble");
+                GameObject ga = new GameObject("AndroidMobile");
                 ga.transform.parent = this.transform;
-                androidMoble = ga.AddComponent<AndroidMoble>();
+                androidMobile = ga.AddComponent<AndroidMobile>();
             }
-            return androidMoble;
+            return androidMobile;
         }
     }
 
@@ -250,21 +250,21 @@ public class Singleton : MonoBehaviour
     private void AdRequestCallBack(int id, object param)
     {
         string prarmeStr = (string)param;
-        var prarme = JsonUtility.FromJson<AdsitData>(prarmeStr);
+        var prarme = JsonUtility.FromJson<AdSiteData>(prarmeStr);
         if (prarme != null)
         {
-            if (prarme.adSite == Adsit.Launch)
+            if (prarme.adSite == AdSite.Launch)
             {
                 if (prarme.adReqTime == launchTimer)
                 {
                 }
 
             }
-            if (prarme.adSite == Adsit.Banner)
+            if (prarme.adSite == AdSite.Banner)
             {
                 if (prarme.adReqTime == bannerTimer)
                 {
-                    m_GSdk.DisplayAd(Adsit.Banner, bannerTimer);
+                    m_GSdk.DisplayAd(AdSite.Banner, bannerTimer);
                 }
             }
         }
@@ -282,9 +282,9 @@ public class Singleton : MonoBehaviour
         bannerTimer = TimeUtil.GetNowTimeFrom1970();
         // An available banner is shown at once; GSdk.AdAvailable does not pass the stamp on to the
         // native side.
-        if (m_GSdk.AdAvailable(Adsit.Banner, bannerTimer))
+        if (m_GSdk.AdAvailable(AdSite.Banner, bannerTimer))
         {
-            m_GSdk.DisplayAd(Adsit.Banner, bannerTimer);
+            m_GSdk.DisplayAd(AdSite.Banner, bannerTimer);
         }
     }
     #endregion

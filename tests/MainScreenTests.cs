@@ -198,13 +198,13 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void AndroidMobleSharesAndShakesThroughTheActivity()
+    public void AndroidMobileSharesAndShakesThroughTheActivity()
     {
         Singleton game = GameBoot.Ensure();
         string log = GameBoot.Logged(() =>
         {
-            game.m_AndroidMoble.Share("score");
-            game.m_AndroidMoble.Shake(30, 2);
+            game.m_AndroidMobile.Share("score");
+            game.m_AndroidMobile.Shake(30, 2);
         });
         Assert.Contains("Share: this is my title / this is my content", log);
         Assert.Contains("Vibrate: 30 ms, power 2", log);

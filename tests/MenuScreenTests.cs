@@ -210,7 +210,7 @@ public class MenuScreenTests
         list.m_Cell = cell.GetComponent<RectTransform>();
         list.m_Page = new Vector2(5, 1);
         list.direction = UILoopList.Direction.Vertical;
-        var demo = new GameObject("Demo").AddComponent<UILoopListEzample>();
+        var demo = new GameObject("Demo").AddComponent<UILoopListExample>();
         demo.uiList = list;
 
         string first = GameBoot.Logged(() => { StandInEngine.RunFrame(); Tap("Cell"); });

@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-public class AndroidMoble : MonoBehaviour
+public class AndroidMobile : MonoBehaviour
 {
     AndroidJavaClass jc;
     AndroidJavaObject jo;

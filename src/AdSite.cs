@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 
-public class Adsit
+public class AdSite
 {
     public const string Launch = "Launch";
     public const string PerLevel = "PerLevel";

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UILoopListEzample : MonoBehaviour {
+public class UILoopListExample : MonoBehaviour {
     public UILoopList uiList;
     void Start () {
         uiList.onSelectedEvent = OnSelectedEventHandler;

@@ -3,7 +3,7 @@
  */
 using UnityEngine;
 
-public class AdsitData
+public class AdSiteData
 {
     public string adSite;
     public long adReqTime;
