@@ -11,13 +11,13 @@ public class BulletControl : MonoBehaviour {
 
     private float bulletTimer;
     List<BulletItem> listBullet = new List<BulletItem>();//发射的子弹集合
-    List<BulletItem> listBulletCatch = new List<BulletItem>();//缓存子弹
+    List<BulletItem> listBulletCache = new List<BulletItem>();//缓存子弹
 
     List<BulletItem> listBulletRock = new List<BulletItem>();//发射的子弹集合
-    List<BulletItem> listBulletRockCatch = new List<BulletItem>();//缓存子弹
+    List<BulletItem> listBulletRockCache = new List<BulletItem>();//缓存子弹
 
     private int bulletMaxLine = 20;//子弹一行最大个数
-    public float bulletAngler = 3;//子弹之间间隔多少度
+    public float bulletAngle = 3;//子弹之间间隔多少度
     BulletItem removeBullet;
     public BulletControl() { 
     }
@@ -105,7 +105,7 @@ public class BulletControl : MonoBehaviour {
         {
             return;
         }
-        bulletAngler = 10;
+        bulletAngle = 10;
         int bulletRowNum = 1;
         if (Singleton.Instance.m_GameMgr.m_BulletRepeatTimes < bulletMaxLine)
         {
@@ -140,12 +140,12 @@ public class BulletControl : MonoBehaviour {
             int index = bulletRow / 2;
             if (i < index)
             {
-                bulletEulerAngle = -bulletAngler * (i + 1) + bulletAngler / 2;
+                bulletEulerAngle = -bulletAngle * (i + 1) + bulletAngle / 2;
                 //左边的扇形
             }
             else
             {
-                bulletEulerAngle = bulletAngler * (i - index + 1) - bulletAngler / 2;
+                bulletEulerAngle = bulletAngle * (i - index + 1) - bulletAngle / 2;
                 //右边的扇形
             }
         }
@@ -154,7 +154,7 @@ public class BulletControl : MonoBehaviour {
             int index = Mathf.FloorToInt(bulletRow / 2f);
             if (i < index)
             {
-                bulletEulerAngle = -bulletAngler * (i + 1);
+                bulletEulerAngle = -bulletAngle * (i + 1);
                 //左边的扇形
             }
             else if (i == index)
@@ -164,7 +164,7 @@ public class BulletControl : MonoBehaviour {
             }
             else
             {
-                bulletEulerAngle = bulletAngler * (i - index);
+                bulletEulerAngle = bulletAngle * (i - index);
                 //右边的扇形
             }
         }
@@ -178,7 +178,7 @@ public class BulletControl : MonoBehaviour {
     /// </summary>
     public void BuildScattering()
     {
-        bulletAngler = 10;
+        bulletAngle = 10;
         int multiple = Mathf.CeilToInt(Singleton.Instance.m_GameMgr.m_BulletRepeatTimes / bulletMaxLine);
         int bulletRowNum = 5;
         for (int i = 0; i < bulletRowNum + multiple - 1; i++)
@@ -194,7 +194,7 @@ public class BulletControl : MonoBehaviour {
     /// </summary>
     public void BuildFollow()
     {
-        bulletAngler = 3;
+        bulletAngle = 3;
         int bulletRowNum = 1;
         if (Singleton.Instance.m_GameMgr.m_BulletRepeatTimes < bulletMaxLine)
         {
@@ -225,10 +225,10 @@ public class BulletControl : MonoBehaviour {
     public BulletItem GetBullet()
     {
         BulletItem bullet = null;
-        if (listBulletCatch.Count > 0)
+        if (listBulletCache.Count > 0)
         {
-            bullet = listBulletCatch[0];
-            listBulletCatch.RemoveAt(0);
+            bullet = listBulletCache[0];
+            listBulletCache.RemoveAt(0);
         }
         else
         {
@@ -260,7 +260,7 @@ public class BulletControl : MonoBehaviour {
             return;
         }
         listBullet.Remove(bulletItem);
-        listBulletCatch.Add(bulletItem);
+        listBulletCache.Add(bulletItem);
         bulletItem.gameObject.SetActive(false);
         bulletItem.transform.localPosition = new Vector3(10000,0,0);
         removeBullet = null;

@@ -19,7 +19,7 @@ public class CameraControl : MonoBehaviour
     private Vector3 m_PlayerBeginPos;
     private GameObject m_Player;
 
-    private bool IsGameCamrea;//是否镜头拉近
+    private bool IsGameCamera;//是否镜头拉近
     private float gameTimer;
 
 
@@ -50,7 +50,7 @@ public class CameraControl : MonoBehaviour
     public void GameCamera()
     {
         gameTimer = 0;
-        IsGameCamrea = true;
+        IsGameCamera = true;
         isNeedDamping = false;
     }
 
@@ -67,13 +67,13 @@ public class CameraControl : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (IsGameCamrea)
+        if (IsGameCamera)
         {
             gameTimer += Time.deltaTime*0.5f;
             mX =Mathf.Lerp(180f, 0,gameTimer);
             if (gameTimer >= 1)
             {
-                IsGameCamrea = false;
+                IsGameCamera = false;
                 isNeedDamping = true;
                 InitCamera(gameCameraData);
             }        

@@ -37,7 +37,7 @@ public class ChangeNameUI : MonoBehaviour
             Destroy(gameObject);
             return;
         }
-        Singleton.Instance.m_GameDataMgr.m_UsetName = Input_UserName.text;
+        Singleton.Instance.m_GameDataMgr.m_UserName = Input_UserName.text;
         rankview.InitMe();
 
 

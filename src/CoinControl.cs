@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CoinControl : MonoBehaviour {
     List<CoinItem> listCoinItem = new List<CoinItem>();//金币集合
-    List<CoinItem> listCoinItemCatch = new List<CoinItem>();//缓存金币集合
+    List<CoinItem> listCoinItemCache = new List<CoinItem>();//缓存金币集合
     int[] coinNums = new int[5] { 1, 2, 5, 10, 20 };
     bool SuctionCoinState;//吸铁状态
 
@@ -91,10 +91,10 @@ public class CoinControl : MonoBehaviour {
     CoinItem GetCoinItem()
     {
         CoinItem coinItem = null;
-        if (listCoinItemCatch.Count > 0)
+        if (listCoinItemCache.Count > 0)
         {
-            coinItem = listCoinItemCatch[0];
-            listCoinItemCatch.RemoveAt(0);
+            coinItem = listCoinItemCache[0];
+            listCoinItemCache.RemoveAt(0);
         }
         else
         {
@@ -124,7 +124,7 @@ public class CoinControl : MonoBehaviour {
         coinItem.m_RigidBody.isKinematic = true;
         coinItem.transform.localPosition = new Vector3(10000,0,0);
         coinItem.gameObject.SetActive(false);
-        listCoinItemCatch.Add(coinItem);
+        listCoinItemCache.Add(coinItem);
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ public class CoinItem : MonoBehaviour {
     private SpriteRenderer spr_Coin;
     private Text lbl_Coin;
     public Rigidbody2D m_RigidBody { get; set; }
-    public CircleCollider2D m_Collier2d { get; set; }
+    public CircleCollider2D m_Collider2d { get; set; }
 
     float stayTime;
     bool isMoveToCoin;
@@ -55,7 +55,7 @@ public class CoinItem : MonoBehaviour {
     {
         spr_Coin = Gutil.FindChildInParent("spr_Coin", this.transform).GetComponent<SpriteRenderer>();
         m_RigidBody = GetComponent<Rigidbody2D>();
-        m_Collier2d = GetComponent<CircleCollider2D>();
+        m_Collider2d = GetComponent<CircleCollider2D>();
         GameView gameView =(GameView) Singleton.Instance.m_UIMgr.GetView(ViewName.GamePlay);
         if (gameView!=null)
         {
@@ -79,7 +79,7 @@ public class CoinItem : MonoBehaviour {
     /// <param name="coinNum"></param>
     public void Init(int coinNum)
     {
-        m_Collier2d.enabled = true;
+        m_Collider2d.enabled = true;
         spr_Coin.sprite = Gutil.GetUISpriteByPath("Sprite/Coin/" + dicCoinSpr[coinNum]);
         this.m_CoinNum = coinNum;
         this.stayTime = 3;
@@ -113,7 +113,7 @@ public class CoinItem : MonoBehaviour {
         if (collision.tag == "Player")
         {
             m_RigidBody.isKinematic = true;
-            m_Collier2d.enabled = false;
+            m_Collider2d.enabled = false;
             GameObject coin = Gutil.InstanceGameObject("GameSprite/Coin/CoinAdd", this.transform.parent.gameObject);
             coin.transform.localPosition = Singleton.Instance.m_GameMgr.m_Player.transform.localPosition;
             coin.AddComponent<CoinAdd>().Init(this.m_CoinNum);

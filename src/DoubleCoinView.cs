@@ -55,7 +55,7 @@ public class DoubleCoinView : ViewBase {
         }
 
          
-        InidData();
+        InitData();
 
     }
 
@@ -123,7 +123,7 @@ public class DoubleCoinView : ViewBase {
     /// <summary>
     /// 初始化界面文本信息
     /// </summary>
-    private void InidData()
+    private void InitData()
     {
         // Fixed label for two hours, the same time a finished ad adds.
         lbl_AddTime.text = "+" + 2.ToString() + "h";

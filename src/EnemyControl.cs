@@ -6,55 +6,55 @@ public class EnemyControl : MonoBehaviour
 {
     private int EnemyGroupIndex;
     private Td_EnemyAction.Param m_TdEnemyAction;
-    private int destoryEnemyCount;
-    private bool isSucess;
+    private int destroyEnemyCount;
+    private bool isSuccess;
     public float midScore;
-    private float coefficien;
+    private float coefficient;
     private int infiniteCreateNum;
     private float InfiniteTimer;
     private bool IsBuild;
     public List<EnemyItem> m_ListEnemy = new List<EnemyItem>();
-    private List<EnemyItem> m_ListEnemyCatch = new List<EnemyItem>();
+    private List<EnemyItem> m_ListEnemyCache = new List<EnemyItem>();
     private List<List<int>> m_ListActionEnemy = new List<List<int>>();
-    private float destoryTimer;
+    private float destroyTimer;
     private int m_InfiniteActionLevel = 1;
     private int enemyIndex;
-    public int DestoryEnemyCount
+    public int DestroyEnemyCount
     {
         get
         {
-            return this.destoryEnemyCount;
+            return this.destroyEnemyCount;
         }
         set
         {
-            this.destoryEnemyCount = value;
+            this.destroyEnemyCount = value;
             if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
             {
-                if (this.destoryEnemyCount >= this.m_ActionEnemyCount && !this.isSucess)
+                if (this.destroyEnemyCount >= this.m_ActionEnemyCount && !this.isSuccess)
                 {
-                    this.isSucess = true;
-                    base.Invoke("Sucess", 0.5f);
+                    this.isSuccess = true;
+                    base.Invoke("Success", 0.5f);
                 }
                 Singleton.Instance.m_EventMgr.DisEvent(EventName.UpdateActionProgress, null);
             }
             else
             {
-                if (this.destoryEnemyCount >= this.m_TdEnemyAction.Ballnumber)
+                if (this.destroyEnemyCount >= this.m_TdEnemyAction.Ballnumber)
                 {
-                    this.destoryEnemyCount = 0;
+                    this.destroyEnemyCount = 0;
                     this.m_InfiniteActionLevel++;
                     this.InitInfiniteData();
                 }
-                if (this.destoryEnemyCount % (this.m_TdEnemyAction.Ballnumber / 4d) == 0d)
+                if (this.destroyEnemyCount % (this.m_TdEnemyAction.Ballnumber / 4d) == 0d)
                 {
                     Singleton.Instance.m_GameMgr.m_ItemControl.BuildInfiniteActionItem();
                 }
             }
         }
     }
-    private void Sucess()
+    private void Success()
     {
-        this.isSucess = false;
+        this.isSuccess = false;
         Singleton.Instance.m_GameMgr.m_GameState = GameState.Sucess;
     }
     public int m_CreateEnemyCount
@@ -110,7 +110,7 @@ public class EnemyControl : MonoBehaviour
         {
             this.maxScore = this.m_TdEnemyAction.MaxLife;
         }
-        this.InitCoefficien();
+        this.InitCoefficient();
     }
     private void InitAction()
     {
@@ -165,31 +165,31 @@ public class EnemyControl : MonoBehaviour
         }
         return list;
     }
-    public void RefreshCoefficien()
+    public void RefreshCoefficient()
     {
-        this.InitCoefficien();
-        this.midScore = this.maxScore * 1.5f * this.coefficien;
+        this.InitCoefficient();
+        this.midScore = this.maxScore * 1.5f * this.coefficient;
     }
-    private void InitCoefficien()
+    private void InitCoefficient()
     {
         if (this.m_ActionEnemyCount <= 0)
         {
             return;
         }
-        float num = (float)this.DestoryEnemyCount / (float)this.m_ActionEnemyCount;
+        float num = (float)this.DestroyEnemyCount / (float)this.m_ActionEnemyCount;
         if (num < 0.25f)
         {
-            this.coefficien = 0.25f;
+            this.coefficient = 0.25f;
         }
         else if (num >= 0.25f && num < 0.4f)
         {
-            this.coefficien = 0.4f;
+            this.coefficient = 0.4f;
         }
         else if (num >= 0.4f)
         {
-            this.coefficien = 1f;
+            this.coefficient = 1f;
         }
-        this.midScore = this.maxScore * 1.5f * this.coefficien;
+        this.midScore = this.maxScore * 1.5f * this.coefficient;
     }
     private void InitInfiniteModel()
     {
@@ -212,9 +212,9 @@ public class EnemyControl : MonoBehaviour
         {
             this.maxScore = this.m_TdEnemyAction.MaxLife;
         }
-        this.InitCoefficien();
+        this.InitCoefficient();
     }
-    public float GetCurEnmeyNum()
+    public float GetCurEnemyNum()
     {
         float num = 0f;
         for (int i = 0; i < this.m_ListEnemy.Count; i++)
@@ -236,7 +236,7 @@ public class EnemyControl : MonoBehaviour
         }
         return num;
     }
-    public void BuildEnmey()
+    public void BuildEnemy()
     {
         if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action && this.m_CreateEnemyCount >= this.m_ActionEnemyCount)
         {
@@ -279,7 +279,7 @@ public class EnemyControl : MonoBehaviour
         }
         this.IsBuild = false;
     }
-    public void BuileSplitEnemy(int level, int life, EnemyItem enemyItem)
+    public void BuildSplitEnemy(int level, int life, EnemyItem enemyItem)
     {
         if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
         {
@@ -298,16 +298,16 @@ public class EnemyControl : MonoBehaviour
         EnemyItem enemyItem2 = this.GetEnemyItem();
         enemyItem2.transform.localPosition = enemyItem.transform.localPosition + new Vector3(0.4f, 0.4f);
         enemyItem2.Init(level, life, true, false);
-        enemyItem2.m_Rigibody2d.AddForce(new Vector2(100f, 200f) / ((float)level * 0.5f + 1f));
+        enemyItem2.m_Rigidbody2d.AddForce(new Vector2(100f, 200f) / ((float)level * 0.5f + 1f));
         EnemyItem enemyItem3 = this.GetEnemyItem();
         enemyItem3.transform.localPosition = enemyItem.transform.localPosition + new Vector3(-0.4f, 0.4f);
         enemyItem3.Init(level, life, true, false);
-        enemyItem3.m_Rigibody2d.AddForce(new Vector2(-100f, 200f) / ((float)level * 0.5f + 1f));
+        enemyItem3.m_Rigidbody2d.AddForce(new Vector2(-100f, 200f) / ((float)level * 0.5f + 1f));
     }
     private int GetEnemyLife()
     {
         float num = 0f;
-        float num2 = (float)this.DestoryEnemyCount / (float)this.m_ActionEnemyCount;
+        float num2 = (float)this.DestroyEnemyCount / (float)this.m_ActionEnemyCount;
         if (num2 < 0.25f)
         {
             num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.minScore);
@@ -339,17 +339,17 @@ public class EnemyControl : MonoBehaviour
         {
             case GameModel.Action:
                 {
-                    this.destoryTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
+                    this.destroyTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
                     if ((this.m_ListEnemy.Count < 1 || this.IsActionRefresh()) && this.m_CreateEnemyCount < this.m_ActionEnemyCount && !this.IsBuild)
                     {
                         this.IsBuild = true;
-                        this.BuildEnmey();
+                        this.BuildEnemy();
                     }
                     return;
                 }
             case GameModel.Infinite:
                 {
-                    this.destoryTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
+                    this.destroyTimer += Singleton.Instance.m_GameMgr.m_DeltaTime;
                     if ((this.m_ListEnemy.Count < 1 || this.IsActionRefresh()) && !this.IsBuild)
                     {
                         this.IsBuild = true;
@@ -370,7 +370,7 @@ public class EnemyControl : MonoBehaviour
         }
         if (curEnemyCount < 5 && curEnemyCount > 2)
         {
-            if (this.destoryTimer >= 10f)
+            if (this.destroyTimer >= 10f)
             {
                 return true;
             }
@@ -378,7 +378,7 @@ public class EnemyControl : MonoBehaviour
         }
         else
         {
-            if (this.destoryTimer >= 5f)
+            if (this.destroyTimer >= 5f)
             {
                 return true;
             }
@@ -398,10 +398,10 @@ public class EnemyControl : MonoBehaviour
     public EnemyItem GetEnemyItem()
     {
         EnemyItem enemyItem = null;
-        if (this.m_ListEnemyCatch.Count > 0)
+        if (this.m_ListEnemyCache.Count > 0)
         {
-            enemyItem = this.m_ListEnemyCatch[0];
-            this.m_ListEnemyCatch.RemoveAt(0);
+            enemyItem = this.m_ListEnemyCache[0];
+            this.m_ListEnemyCache.RemoveAt(0);
         }
         else
         {
@@ -426,15 +426,15 @@ public class EnemyControl : MonoBehaviour
     {
         if (enemyItem.m_EnemyLevel < 1 && this.m_CreateEnemyCount < this.m_ActionEnemyCount && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
         {
-            this.destoryTimer = 0f;
+            this.destroyTimer = 0f;
             if (this.GetCurEnemyCount() <= 5)
             {
-                this.BuildEnmey();
+                this.BuildEnemy();
             }
         }
         else if (enemyItem.m_EnemyLevel < 1 && Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Infinite && Singleton.Instance.m_GameMgr.m_GameState == GameState.Gaming)
         {
-            this.destoryTimer = 0f;
+            this.destroyTimer = 0f;
             if (this.GetCurEnemyCount() <= 5)
             {
                 this.BuildInfiniteEnemy();
@@ -442,8 +442,8 @@ public class EnemyControl : MonoBehaviour
         }
         this.m_ListEnemy.Remove(enemyItem);
         enemyItem.gameObject.SetActive(false);
-        enemyItem.m_Rigibody2d.velocity = Vector2.zero;
-        enemyItem.m_Rigibody2d.isKinematic = true;
+        enemyItem.m_Rigidbody2d.velocity = Vector2.zero;
+        enemyItem.m_Rigidbody2d.isKinematic = true;
         UnityEngine.Object.Destroy(enemyItem.gameObject);
     }
     public void Reset()
@@ -455,10 +455,10 @@ public class EnemyControl : MonoBehaviour
         this.m_ListActionEnemy.Clear();
         this.EnemyGroupIndex = 0;
         this.m_CreateEnemyCount = 0;
-        this.destoryEnemyCount = 0;
+        this.destroyEnemyCount = 0;
         this.m_ActionEnemyCount = 0;
         this.IsBuild = false;
-        this.destoryTimer = 0f;
+        this.destroyTimer = 0f;
         this.enemyIndex = 0;
     }
     public void Pause()

@@ -43,7 +43,7 @@ public class EnemyItem : MonoBehaviour
 
             if (life < 1)
             {
-                if (Singleton.Instance.m_GameDataMgr.m_MobleOpen)
+                if (Singleton.Instance.m_GameDataMgr.m_MobileOpen)
                 {
                     Singleton.Instance.m_GSdk.Shake(20, 1);
                 }
@@ -59,7 +59,7 @@ public class EnemyItem : MonoBehaviour
                     }
 
                     int level = m_EnemyLevel - 1;
-                    Singleton.Instance.m_GameMgr.m_EnemyControl.BuileSplitEnemy(level, deptLife, this);
+                    Singleton.Instance.m_GameMgr.m_EnemyControl.BuildSplitEnemy(level, deptLife, this);
                 }
                 else
                 {
@@ -68,7 +68,7 @@ public class EnemyItem : MonoBehaviour
                     {
                         Singleton.Instance.m_GameMgr.m_CoinControl.BuildCoin(this);
                     }
-                    Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount++;
+                    Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount++;
                 }
                 Singleton.Instance.m_GameMgr.m_EnemyControl.RemoveItem(this);
 
@@ -156,7 +156,7 @@ public class EnemyItem : MonoBehaviour
             endColor = 360;
         }
 
-        float hpPersent = hp / (Singleton.Instance.m_GameMgr.m_EnemyControl.maxScore * 0.9f);
+        float hpPercent = hp / (Singleton.Instance.m_GameMgr.m_EnemyControl.maxScore * 0.9f);
         float num = 0;
         if (hp < 2)
         {
@@ -164,7 +164,7 @@ public class EnemyItem : MonoBehaviour
         }
         else
         {
-            num = hpPersent * (endColor - beginColor) + beginColor;
+            num = hpPercent * (endColor - beginColor) + beginColor;
         }
 
         if (num > endColor)
@@ -175,8 +175,8 @@ public class EnemyItem : MonoBehaviour
         Color outColor = Color.white;
         if (Singleton.Instance.m_GameMgr.m_Wall.m_skin.SkinId == 1015)
         {
-            float saturation = hpPersent * 95 + 160;
-            float luminance = hpPersent * 10; ;
+            float saturation = hpPercent * 95 + 160;
+            float luminance = hpPercent * 10; ;
 
             if (hp < 2)
             {
@@ -186,7 +186,7 @@ public class EnemyItem : MonoBehaviour
             }
             else
             {
-                spr_EnemyItem.sprite = Gutil.GetUISpriteByPath(Singleton.Instance.m_GameMgr.m_Wall.m_skin.BallSkin + "_" + GetPersentNum(hpPersent));
+                spr_EnemyItem.sprite = Gutil.GetUISpriteByPath(Singleton.Instance.m_GameMgr.m_Wall.m_skin.BallSkin + "_" + GetPercentNum(hpPercent));
             }
 
             outColor = Color.HSVToRGB((50 - luminance) / 360, saturation / 255, 1);
@@ -209,7 +209,7 @@ public class EnemyItem : MonoBehaviour
             }
             else
             {
-                spr_EnemyItem.sprite = Gutil.GetUISpriteByPath(Singleton.Instance.m_GameMgr.m_Wall.m_skin.BallSkin + "_" + GetPersentNum(hpPersent));
+                spr_EnemyItem.sprite = Gutil.GetUISpriteByPath(Singleton.Instance.m_GameMgr.m_Wall.m_skin.BallSkin + "_" + GetPercentNum(hpPercent));
             }
 
             lbl_EnemyLife.transform.localPosition = new Vector3(0, 0.36f, 0);
@@ -228,21 +228,21 @@ public class EnemyItem : MonoBehaviour
         return outColor;
     }
 
-    private int GetPersentNum(float persent)
+    private int GetPercentNum(float percent)
     {
-        if (persent > 1)
+        if (percent > 1)
         {
             return 5;
         }
-        else if (persent >= 0.75f && persent <= 1f)
+        else if (percent >= 0.75f && percent <= 1f)
         {
             return 4;
         }
-        else if (persent >= 0.50f && persent < 0.75f)
+        else if (percent >= 0.50f && percent < 0.75f)
         {
             return 3;
         }
-        else if (persent >= 0.25f && persent < 0.50f)
+        else if (percent >= 0.25f && percent < 0.50f)
         {
             return 2;
         }
@@ -258,7 +258,7 @@ public class EnemyItem : MonoBehaviour
     private SpriteRenderer spr_EnemyItem;
     public TextMeshProUGUI lbl_EnemyLife;
     private SpriteRenderer spr_EnemyIce;
-    public Rigidbody2D m_Rigibody2d;
+    public Rigidbody2D m_Rigidbody2d;
     private bool IsInGame;
     private TweenScale m_TweenScale;
     private Animation aniHit;
@@ -279,7 +279,7 @@ public class EnemyItem : MonoBehaviour
         spr_EnemyItem = Gutil.FindChildInParent("spr_EnemyItem", transform).GetComponent<SpriteRenderer>();
         lbl_EnemyLife = Gutil.FindChildInParent("lbl_EnemyLife", transform).GetComponent<TextMeshProUGUI>();
         spr_EnemyIce = Gutil.FindChildInParent("spr_EnemyIce", transform).GetComponent<SpriteRenderer>();
-        m_Rigibody2d = GetComponent<Rigidbody2D>();
+        m_Rigidbody2d = GetComponent<Rigidbody2D>();
         m_TweenScale = spr_EnemyItem.gameObject.AddComponent<TweenScale>();
         m_TweenScale.IsLoop = false;
         m_TweenScale.begin = Vector3.one;
@@ -340,7 +340,7 @@ public class EnemyItem : MonoBehaviour
     private void BombCallBack(int id, object param)
     {
         InitBombEffect();
-        Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount += (int)Mathf.Pow(2, m_EnemyLevel);
+        Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount += (int)Mathf.Pow(2, m_EnemyLevel);
         Singleton.Instance.m_GameMgr.m_GameScore += m_Life;
         Singleton.Instance.m_GameMgr.m_GameScore += m_MaxLife * m_EnemyLevel;
         Singleton.Instance.m_GameMgr.m_EnemyControl.RemoveItem(this);
@@ -378,40 +378,40 @@ public class EnemyItem : MonoBehaviour
         {
             GoOn();
             rotateSpeed = 1f;
-            if (m_Rigibody2d.velocity == Vector2.zero)
+            if (m_Rigidbody2d.velocity == Vector2.zero)
             {
                 if (m_IsClock)
                 {
                     if (transform.localPosition.x < -GetMoveOutDis())
                     {
-                        m_Rigibody2d.velocity = Vector2.zero;
+                        m_Rigidbody2d.velocity = Vector2.zero;
                         IsInGame = false;
-                        m_Rigibody2d.simulated = true;
-                        m_Rigibody2d.AddForce(new Vector2(100, 0));
+                        m_Rigidbody2d.simulated = true;
+                        m_Rigidbody2d.AddForce(new Vector2(100, 0));
                     }
                     else
                     {
-                        m_Rigibody2d.velocity = Vector2.zero;
+                        m_Rigidbody2d.velocity = Vector2.zero;
                         IsInGame = false;
-                        m_Rigibody2d.simulated = true;
-                        m_Rigibody2d.AddForce(new Vector2(-100, 0));
+                        m_Rigidbody2d.simulated = true;
+                        m_Rigidbody2d.AddForce(new Vector2(-100, 0));
                     }
                 }
                 if (!m_IsClock)
                 {
                     if (transform.localPosition.x > -GetMoveOutDis())
                     {
-                        m_Rigibody2d.velocity = Vector2.zero;
+                        m_Rigidbody2d.velocity = Vector2.zero;
                         IsInGame = false;
-                        m_Rigibody2d.simulated = true;
-                        m_Rigibody2d.AddForce(new Vector2(-100, 0));
+                        m_Rigidbody2d.simulated = true;
+                        m_Rigidbody2d.AddForce(new Vector2(-100, 0));
                     }
                     else
                     {
-                        m_Rigibody2d.velocity = Vector2.zero;
+                        m_Rigidbody2d.velocity = Vector2.zero;
                         IsInGame = false;
-                        m_Rigibody2d.simulated = true;
-                        m_Rigibody2d.AddForce(new Vector2(100, 0));
+                        m_Rigidbody2d.simulated = true;
+                        m_Rigidbody2d.AddForce(new Vector2(100, 0));
                     }
                 }
             }
@@ -428,7 +428,7 @@ public class EnemyItem : MonoBehaviour
         m_EnemyLevel = enemyLevel;
         IsInGame = isInGame;
         m_IsClock = isClock;
-        m_Rigibody2d.isKinematic = false;
+        m_Rigidbody2d.isKinematic = false;
         if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
         {
             spr_EnemyIce.gameObject.SetActive(true);
@@ -442,7 +442,7 @@ public class EnemyItem : MonoBehaviour
         }
         if (IsInGame)
         {
-            m_Rigibody2d.gravityScale = 0;
+            m_Rigidbody2d.gravityScale = 0;
         transform.localPosition = new Vector3(m_IsClock?-6:6, UnityEngine.Random.Range(5f,12f));
         }
     }
@@ -460,40 +460,40 @@ public class EnemyItem : MonoBehaviour
         if (IsInGame)
         {
             transform.Translate(m_IsClock ?new Vector3(moveSpeed,0,0): new Vector3(-moveSpeed, 0, 0), Space.Self);
-            m_Rigibody2d.velocity = Vector2.zero;
+            m_Rigidbody2d.velocity = Vector2.zero;
             //右
             if ((transform.localPosition.x > GetMoveOutDis())&& m_IsClock)
             {
-                m_Rigibody2d.velocity = Vector2.zero;
+                m_Rigidbody2d.velocity = Vector2.zero;
                 IsInGame = false;
-                m_Rigibody2d.simulated = true;
-                m_Rigibody2d.AddForce(new Vector2(100, 0));
+                m_Rigidbody2d.simulated = true;
+                m_Rigidbody2d.AddForce(new Vector2(100, 0));
             }
             if ((transform.localPosition.x < GetMoveOutDis())&& !m_IsClock)
             {
 
-                m_Rigibody2d.velocity = Vector2.zero;
+                m_Rigidbody2d.velocity = Vector2.zero;
                 IsInGame = false;
-                m_Rigibody2d.simulated = true;
-                m_Rigibody2d.AddForce(new Vector2(-100, 0));
+                m_Rigidbody2d.simulated = true;
+                m_Rigidbody2d.AddForce(new Vector2(-100, 0));
             }
         }
         else
         {
-            m_Rigibody2d.gravityScale = 1;
+            m_Rigidbody2d.gravityScale = 1;
             m_Rotate.transform.Rotate(m_IsClock ? new Vector3(0,0,rotateSpeed) : new Vector3(0,0,-rotateSpeed));
             if (transform.localPosition.y < -30 || transform.localPosition.x < -10
                 || transform.localPosition.x > 10)
             {
                 Debug.LogError("Error -- " + gameObject.name);
                 Singleton.Instance.m_GameMgr.m_EnemyControl.RemoveItem(this);
-                Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount += (int)Mathf.Pow(2, m_EnemyLevel);
+                Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount += (int)Mathf.Pow(2, m_EnemyLevel);
             }
         }
 
         if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
         {
-            if (transform.localPosition.y > 2 && !m_Rigibody2d.isKinematic)
+            if (transform.localPosition.y > 2 && !m_Rigidbody2d.isKinematic)
             {
                 Pause();
             }
@@ -519,8 +519,8 @@ public class EnemyItem : MonoBehaviour
         if (transform.localPosition.y < GetDownPos())
         {
             Debug.Log("<color=#00FF2C>OnFixedUpdate --</color> -- ");
-            m_Rigibody2d.velocity = new Vector2(m_Rigibody2d.velocity.x, 0);
-            m_Rigibody2d.AddForce(new Vector2(0, 260f) * m_EnemySize);
+            m_Rigidbody2d.velocity = new Vector2(m_Rigidbody2d.velocity.x, 0);
+            m_Rigidbody2d.AddForce(new Vector2(0, 260f) * m_EnemySize);
         }
     }
 
@@ -595,15 +595,15 @@ public class EnemyItem : MonoBehaviour
     private float shakeLevel = 0;
     public void Pause()
     {
-        m_Velocity = m_Rigibody2d.velocity;
-        m_Rigibody2d.isKinematic = true;
-        m_Rigibody2d.velocity = Vector3.zero;
+        m_Velocity = m_Rigidbody2d.velocity;
+        m_Rigidbody2d.isKinematic = true;
+        m_Rigidbody2d.velocity = Vector3.zero;
     }
 
     public void GoOn()
     {
-        m_Rigibody2d.isKinematic = false;
-        m_Rigibody2d.velocity = m_Velocity;
+        m_Rigidbody2d.isKinematic = false;
+        m_Rigidbody2d.velocity = m_Velocity;
 
     }
 }

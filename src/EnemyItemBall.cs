@@ -8,7 +8,7 @@ public class EnemyItemBall : MonoBehaviour
     private TweenScale m_TweenScale;
 
     private float hitPoint = 0f;
-    private Rigidbody2D m_Rigibody2d;
+    private Rigidbody2D m_Rigidbody2d;
     private Animation m_Rock;
 
     private bool m_IsClock = false;
@@ -34,7 +34,7 @@ public class EnemyItemBall : MonoBehaviour
     };
     void Awake()
     {
-        m_Rigibody2d = GetComponent<Rigidbody2D>();
+        m_Rigidbody2d = GetComponent<Rigidbody2D>();
         spr_Item = Gutil.FindChildInParent("spr_Item", transform).GetComponent<SpriteRenderer>();
         spr_EnemyIce = Gutil.FindChildInParent("spr_EnemyIce", transform).GetComponent<SpriteRenderer>();
 
@@ -56,7 +56,7 @@ public class EnemyItemBall : MonoBehaviour
     }
     public void Init()
     {
-        m_Rigibody2d.gravityScale = 0f;
+        m_Rigidbody2d.gravityScale = 0f;
         m_IsClock = Random.Range(0f, 1f) > 0.5f;
         IsInGame = true;
         transform.localPosition = new Vector3(m_IsClock ? -6f : 6f, Random.Range(5f, 12f));
@@ -80,38 +80,38 @@ public class EnemyItemBall : MonoBehaviour
         {
             transform.Translate(m_IsClock ? new Vector3(moveSpeed, 0, 0) : new Vector3(-moveSpeed, 0, 0));
 
-            m_Rigibody2d.velocity = Vector2.zero;
+            m_Rigidbody2d.velocity = Vector2.zero;
 
             if (transform.localPosition.x > -4.5f && m_IsClock)
             {
 
-                m_Rigibody2d.velocity = Vector2.zero;
+                m_Rigidbody2d.velocity = Vector2.zero;
                 IsInGame = false;
 
-                m_Rigibody2d.simulated = true;
+                m_Rigidbody2d.simulated = true;
 
-                m_Rigibody2d.AddForce(new Vector2(100f, 0));
+                m_Rigidbody2d.AddForce(new Vector2(100f, 0));
             }
             if (transform.localPosition.x < 4.5f && !m_IsClock)
             {
-                m_Rigibody2d.velocity = Vector2.zero;
+                m_Rigidbody2d.velocity = Vector2.zero;
                 IsInGame = false;
 
-                m_Rigibody2d.simulated = true;
+                m_Rigidbody2d.simulated = true;
 
-                m_Rigibody2d.AddForce(new Vector2(-100f, 0));
+                m_Rigidbody2d.AddForce(new Vector2(-100f, 0));
             }
 
         }
         else
         {
-            m_Rigibody2d.gravityScale = 1f;
+            m_Rigidbody2d.gravityScale = 1f;
             transform.Rotate(m_IsClock ?  new Vector3(0, 0, rotateSpeed) : new Vector3(0, 0, -rotateSpeed));
         }
 
         if (Singleton.Instance.m_GameMgr.m_EnemyIceState)
         {
-            if (transform.localPosition.y > 2f && !m_Rigibody2d.isKinematic)
+            if (transform.localPosition.y > 2f && !m_Rigidbody2d.isKinematic)
             {
                 Pause();
             }
@@ -144,7 +144,7 @@ public class EnemyItemBall : MonoBehaviour
 
                 Singleton.Instance.m_GameMgr.m_ItemControl.BuildItem(this);
 
-                if (Singleton.Instance.m_GameDataMgr.m_MobleOpen)
+                if (Singleton.Instance.m_GameDataMgr.m_MobileOpen)
                     Singleton.Instance.m_GSdk.Shake(20, 1);
                 InitEffect();
             }
@@ -213,16 +213,16 @@ public class EnemyItemBall : MonoBehaviour
 
     public void Pause()
     {
-        m_Velocity = m_Rigibody2d.velocity;
-        m_Rigibody2d.isKinematic = true;
-        m_Rigibody2d.velocity = Vector3.zero;
+        m_Velocity = m_Rigidbody2d.velocity;
+        m_Rigidbody2d.isKinematic = true;
+        m_Rigidbody2d.velocity = Vector3.zero;
 
     }
 
     public void GoOn()
     {
-        m_Rigibody2d.isKinematic = false;
-        m_Rigibody2d.velocity = m_Velocity;
+        m_Rigidbody2d.isKinematic = false;
+        m_Rigidbody2d.velocity = m_Velocity;
     }
 
     private void UpdateIceCallback(int id, object param)
@@ -242,25 +242,25 @@ public class EnemyItemBall : MonoBehaviour
             GoOn();
             rotateSpeed = 1f;
 
-            if (m_Rigibody2d.velocity == Vector2.zero)
+            if (m_Rigidbody2d.velocity == Vector2.zero)
             {
                 if (m_IsClock)
                 {
-                    m_Rigibody2d.velocity = Vector2.zero;
+                    m_Rigidbody2d.velocity = Vector2.zero;
                     IsInGame = false;
 
-                    m_Rigibody2d.simulated = true;
+                    m_Rigidbody2d.simulated = true;
 
-                    m_Rigibody2d.AddForce(new Vector2(100f, 0));
+                    m_Rigidbody2d.AddForce(new Vector2(100f, 0));
                 }
                 if (!m_IsClock)
                 {
-                    m_Rigibody2d.velocity = Vector2.zero;
+                    m_Rigidbody2d.velocity = Vector2.zero;
                     IsInGame = false;
 
-                    m_Rigibody2d.simulated = true;
+                    m_Rigidbody2d.simulated = true;
 
-                    m_Rigibody2d.AddForce(new Vector2(-100f, 0));
+                    m_Rigidbody2d.AddForce(new Vector2(-100f, 0));
                 }
              }
         }

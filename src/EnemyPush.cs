@@ -10,11 +10,11 @@ public class EnemyPush : MonoBehaviour
         if (collision.tag == "Enemy")
         {
             EnemyItem enemy = collision.GetComponent<EnemyItem>();
-            Rigidbody2D enemyRigibody = collision.GetComponent<Rigidbody2D>();
+            Rigidbody2D enemyRigidbody = collision.GetComponent<Rigidbody2D>();
             if (this.m_IsFloorPush)
             {
-                enemyRigibody.velocity = new Vector2(enemyRigibody.velocity.x,0f);
-                enemyRigibody.AddForce(m_Force * enemy.m_EnemySize);
+                enemyRigidbody.velocity = new Vector2(enemyRigidbody.velocity.x,0f);
+                enemyRigidbody.AddForce(m_Force * enemy.m_EnemySize);
                 switch (enemy.m_EnemyLevel)
                 {
                     case 0:
@@ -35,23 +35,23 @@ public class EnemyPush : MonoBehaviour
             }
             else
             {
-                enemyRigibody.velocity = new Vector2(0f, enemyRigibody.velocity.y);
-                enemyRigibody.AddForce(m_Force);
+                enemyRigidbody.velocity = new Vector2(0f, enemyRigidbody.velocity.y);
+                enemyRigidbody.AddForce(m_Force);
             }
         }
 
         if (collision.tag == "EnemyItemBall" || collision.tag == "Item")
         {
-            Rigidbody2D itemRigibody = collision.GetComponent<Rigidbody2D>();
+            Rigidbody2D itemRigidbody = collision.GetComponent<Rigidbody2D>();
             if (this.m_IsFloorPush)
             {
-                itemRigibody.velocity = new Vector2(itemRigibody.velocity.x, 0f);
-                itemRigibody.AddForce(m_Force * 2f);            
+                itemRigidbody.velocity = new Vector2(itemRigidbody.velocity.x, 0f);
+                itemRigidbody.AddForce(m_Force * 2f);            
             }
             else
             {
-                itemRigibody.velocity = new Vector2(0f, itemRigibody.velocity.y);
-                itemRigibody.AddForce(m_Force);
+                itemRigidbody.velocity = new Vector2(0f, itemRigidbody.velocity.y);
+                itemRigidbody.AddForce(m_Force);
             }
         }
     }    

@@ -152,7 +152,7 @@ public class GSdk : MonoBehaviour
         }
     }
 
-    public void MyEvent(string eventName, string eventType)
+    public void LogEvent(string eventName, string eventType)
     {
         // Sends an analytics event as a name and a type through the native logEvent method.
         jo.Call("logEvent", eventName, eventType);

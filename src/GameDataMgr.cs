@@ -9,7 +9,7 @@ public class GameDataMgr
 {
     private bool musicOpen = true;
     private bool soundOpen = true;
-    private bool mobleOpen = true;
+    private bool mobileOpen = true;
     private bool isGdpr = true;
     private string userName = string.Empty;
 
@@ -24,7 +24,7 @@ public class GameDataMgr
     private int offLineLevel;
     private int timeLevel;
     private int actionLevel;
-    private bool isTutorail;
+    private bool isTutorial;
     private bool isNoAds;
 
     public bool m_IsGetOffLineReward;
@@ -60,7 +60,7 @@ public class GameDataMgr
         }
     }
 
-    public int m_HeartNUm
+    public int m_HeartNum
     {
         get
         {
@@ -236,17 +236,17 @@ public class GameDataMgr
         }
     }
 
-    public bool IsTutorail
+    public bool IsTutorial
     {
         get
         {
-            isTutorail = PlayerPrefs.GetInt("IsTutorail", 0) == 1;
-            return isTutorail;
+            isTutorial = PlayerPrefs.GetInt("IsTutorail", 0) == 1;
+            return isTutorial;
         }
         set
         {
-            isTutorail = value;
-            PlayerPrefs.SetInt("IsTutorail", isTutorail ? 1 : 0);
+            isTutorial = value;
+            PlayerPrefs.SetInt("IsTutorail", isTutorial ? 1 : 0);
         }
     }
 
@@ -279,17 +279,17 @@ public class GameDataMgr
         }
     }
 
-    public bool m_MobleOpen
+    public bool m_MobileOpen
     {
         get
         {
-            mobleOpen = Singleton.Instance.m_PlayerPrefsMgr.GetPrefsInt(PrefsKey.MobelShake, 0) == 1;
-            return mobleOpen;
+            mobileOpen = Singleton.Instance.m_PlayerPrefsMgr.GetPrefsInt(PrefsKey.MobelShake, 0) == 1;
+            return mobileOpen;
         }
         set
         {
-            mobleOpen = value;
-            Singleton.Instance.m_PlayerPrefsMgr.SetPrefs(PrefsKey.MobelShake, mobleOpen ? 1 : 0);
+            mobileOpen = value;
+            Singleton.Instance.m_PlayerPrefsMgr.SetPrefs(PrefsKey.MobelShake, mobileOpen ? 1 : 0);
         }
     }
 
@@ -473,8 +473,8 @@ public class GameDataMgr
         {
             return true;
         }
-        bool isUnlokc = PlayerPrefs.GetInt("Skin" + skinId, 0) == 1;
-        return isUnlokc;
+        bool isUnlock = PlayerPrefs.GetInt("Skin" + skinId, 0) == 1;
+        return isUnlock;
     }
 
     public void SetSkinUnLock(int skinId)
@@ -528,8 +528,8 @@ public class GameDataMgr
         {
             return true;
         }
-        bool isUnlokc = PlayerPrefs.GetInt("Weapon" + weaponId, 0) == 1;
-        return isUnlokc;
+        bool isUnlock = PlayerPrefs.GetInt("Weapon" + weaponId, 0) == 1;
+        return isUnlock;
     }
 
     public void SetWeaponUnLock(int weaponId)
@@ -646,7 +646,7 @@ public class GameDataMgr
                 case 1:
                    if(Singleton.Instance.m_GameDataMgr.m_SingleScore>= skins[i].Num)
                    {
-                        Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
+                        Gutil.ShowTargetUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         this.SetSkinUnLock(skins[i].SkinId);
                                      
                    }
@@ -655,21 +655,21 @@ public class GameDataMgr
                 case 2:
                     if (Singleton.Instance.m_GameDataMgr.m_PlayAction >= skins[i].Num)
                     {
-                        Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
+                        Gutil.ShowTargetUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         this.SetSkinUnLock(skins[i].SkinId);
                     }
                     break;
                 case 3:
                     if (Singleton.Instance.m_GameDataMgr.m_ActionLevel >= skins[i].Num)
                     {
-                        Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
+                        Gutil.ShowTargetUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         SetSkinUnLock(skins[i].SkinId);
                     }
                     break;
                 case 4:
                     if (Singleton.Instance.m_GameDataMgr.m_LoginDays >= skins[i].Num)
                     {
-                        Gutil.ShowTargentUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
+                        Gutil.ShowTargetUI(Singleton.Instance.m_UIMgr.GetCanvas().gameObject, skins[i],true);
                         SetSkinUnLock(skins[i].SkinId);
                     }
                     break;
@@ -694,7 +694,7 @@ public class GameDataMgr
         PlayerPrefs.SetInt("WeaponLevelUpTimes", times + 1);
     }
 
-    public string m_UsetName
+    public string m_UserName
     {
         get
         {
@@ -747,11 +747,11 @@ public class GameDataMgr
         {
             return 1;
         }
-        int rank = BinarySerach(rankList, 1, rankList.Count - 2, Singleton.Instance.m_GameDataMgr.m_InfiniteHighScore);
+        int rank = BinarySearch(rankList, 1, rankList.Count - 2, Singleton.Instance.m_GameDataMgr.m_InfiniteHighScore);
         return rank;
     }
 
-    public int BinarySerach(List<Td_Rank.Param> list, int low, int high, int target)
+    public int BinarySearch(List<Td_Rank.Param> list, int low, int high, int target)
     {
         for (int i = 0; i < list.Count - 1; i++)
         {

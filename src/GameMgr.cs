@@ -25,7 +25,7 @@ public class GameMgr : MonoBehaviour
 
     public GameModel m_GameModel { get { return gameModel; } set { gameModel = value; } }
     public float m_GameScore { get { return gameScore; } set { gameScore = value; Singleton.Instance.m_EventMgr.DisEvent(EventName.UpdateGameScore, null); } }
-    public float m_SingleGameScore { get { return singleGameScore; } set { singleGameScore = value; m_EnemyControl.RefreshCoefficien(); } }
+    public float m_SingleGameScore { get { return singleGameScore; } set { singleGameScore = value; m_EnemyControl.RefreshCoefficient(); } }
     public float m_GameCoin { get { return gameCoin; } set { gameCoin = value; Singleton.Instance.m_EventMgr.DisEvent(EventName.UpdateGameCoin, null); } }
 
     public float m_BulletRepeatTimes { get { return m_GameModel == GameModel.Action? bulletRepeatTimes : InfiniteRepeatTimes; } set { bulletRepeatTimes = value; } }
@@ -50,7 +50,7 @@ public class GameMgr : MonoBehaviour
                     Singleton.Instance.m_UIMgr.CloseView(ViewName.GamePlay);
                     
                     Singleton.Instance.m_UIMgr.Show(ViewName.Main, new MainView(true));
-                    Sucess();
+                    Success();
                     break;
                 case GameState.Begin:
                     Reset();
@@ -161,7 +161,7 @@ public class GameMgr : MonoBehaviour
                     isInit = true;
                     m_EnemyControl.Init();
                     InitData();
-                    Singleton.Instance.m_GSdk.MyEvent(((Singleton.Instance.m_GameDataMgr.m_ActionLevel - 1) / 5 + 1) * 5 + "", "PlayAction");
+                    Singleton.Instance.m_GSdk.LogEvent(((Singleton.Instance.m_GameDataMgr.m_ActionLevel - 1) / 5 + 1) * 5 + "", "PlayAction");
                 }
                 m_GameState = GameState.Wait;
                 Singleton.Instance.m_GameDataMgr.m_GameTimes += 1;
@@ -233,7 +233,7 @@ public class GameMgr : MonoBehaviour
         Time.timeScale = 1;
     }
 
-    private void Sucess()
+    private void Success()
     {
         m_GameCoin = 0;
         m_SingleGameScore = 0;

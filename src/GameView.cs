@@ -88,6 +88,6 @@ public class GameView : ViewBase
     }
     private void UpdateActionProgressCallback(int id, object param)
     {
-        Slider_Progress.value = Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount;
+        Slider_Progress.value = Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount;
     }
 }

@@ -6,9 +6,9 @@ public class GdprView : ViewBase
 {
     GameObject m_GdprUI;
     GameObject m_Page1;
-    Toggle toggle_ProvacyPolicy;
-    Image spr_ProvacyPolicy;
-    Image spr_ProvacyPolicyBg;
+    Toggle toggle_PrivacyPolicy;
+    Image spr_PrivacyPolicy;
+    Image spr_PrivacyPolicyBg;
     Button btn_PrivacyPolicy;
 
     Toggle toggle_Data;
@@ -25,8 +25,8 @@ public class GdprView : ViewBase
         m_GdprUI = Gutil.InstanceGameObject("UI/GdprUI", Singleton.Instance.m_UIMgr.GetCanvas().gameObject);
 
         m_Page1 = Gutil.FindChildInParent("Page1", m_GdprUI.transform);
-        toggle_ProvacyPolicy = Gutil.FindChildInParent("toggle_ProvacyPolicy", m_Page1.transform).GetComponent<Toggle>();
-        toggle_ProvacyPolicy.onValueChanged.AddListener(OnProvacyPolicyChange);
+        toggle_PrivacyPolicy = Gutil.FindChildInParent("toggle_ProvacyPolicy", m_Page1.transform).GetComponent<Toggle>();
+        toggle_PrivacyPolicy.onValueChanged.AddListener(OnPrivacyPolicyChange);
         btn_PrivacyPolicy = Gutil.FindChildInParent("btn_PrivacyPolicy", m_Page1.transform).GetComponent<Button>();
         btn_PrivacyPolicy.onClick.AddListener(OnClickPrivacyPolicy);
         toggle_Data = Gutil.FindChildInParent("toggle_Data", m_Page1.transform).GetComponent<Toggle>();
@@ -47,9 +47,9 @@ public class GdprView : ViewBase
         Object.Destroy(m_GdprUI);
     }
 
-    void OnProvacyPolicyChange(bool state)
+    void OnPrivacyPolicyChange(bool state)
     {
-        if (toggle_ProvacyPolicy.isOn && toggle_Data.isOn)
+        if (toggle_PrivacyPolicy.isOn && toggle_Data.isOn)
         {
             btn_Play.interactable = true;
             btn_Play.GetComponent<Image>().material = null;
@@ -62,7 +62,7 @@ public class GdprView : ViewBase
     }
     void OnDataChange(bool state)
     {
-        if (toggle_ProvacyPolicy.isOn && toggle_Data.isOn)
+        if (toggle_PrivacyPolicy.isOn && toggle_Data.isOn)
         {
             btn_Play.interactable = true;
             btn_Play.GetComponent<Image>().material = null;

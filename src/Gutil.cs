@@ -113,7 +113,7 @@ public class Gutil : MonoBehaviour
         return convertVal;
     }
 
-    public static GameObject CreateCamerRender(GameObject parent, int offsetIndex = 0)
+    public static GameObject CreateCameraRender(GameObject parent, int offsetIndex = 0)
     {
         GameObject go = Gutil.InstanceGameObject("UI/CamerRenderTex", parent);
         go.transform.localPosition = new Vector3(10000 + offsetIndex * 2000, 0, 0);
@@ -131,16 +131,16 @@ public class Gutil : MonoBehaviour
         Vector2 temp;
         temp.x = viewportPos.x - Screen.width / 2;
         temp.y = viewportPos.y - Screen.height / 2;
-        Vector2 fianlPos;
-        fianlPos.x = temp.x / Screen.width * size.x;
-        fianlPos.y = temp.y / Screen.height * size.y;
-        return fianlPos;
+        Vector2 finalPos;
+        finalPos.x = temp.x / Screen.width * size.x;
+        finalPos.y = temp.y / Screen.height * size.y;
+        return finalPos;
     }
 
     /// <summary>
     /// 设置军衔
     /// </summary>
-    public static void ShowTargentUI(GameObject parent,Td_Skin.Param skin,bool isNew = false)
+    public static void ShowTargetUI(GameObject parent,Td_Skin.Param skin,bool isNew = false)
     {
         GameObject go = Gutil.InstanceGameObject("UI/Skin/SkinTargetUI", parent);
         go.AddComponent<SkinTargetUI>().Init(skin, isNew);

@@ -43,7 +43,7 @@ public class InfiniteResultView : ViewBase
         }
 
         Singleton.Instance.m_GameDataMgr.ShowGameAdTimes++;
-        if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
+        if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
         {
             if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
             {
@@ -129,7 +129,7 @@ public class InfiniteResultView : ViewBase
 
         if (Singleton.Instance.m_GameDataMgr.m_ActionLevel > 5)
         {
-            if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
+            if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
             {
                 if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
                 {
@@ -159,8 +159,8 @@ public class InfiniteResultView : ViewBase
     {
 
         string info = (string)param;
-        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
-        if (sitdata != null && sitdata.adSite == "DoubleReward")
+        AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
+        if (siteData != null && siteData.adSite == "DoubleReward")
         {
             Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * 4;
             RewardCoin.Play("ResultMoveOut");
@@ -170,20 +170,20 @@ public class InfiniteResultView : ViewBase
     void AdRequestCallBack(int id, object param)
     {
         string info = (string)param;
-        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
-        if (sitdata != null)
+        AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
+        if (siteData != null)
         {
-            if (sitdata.adSite == "DoubleReward")
+            if (siteData.adSite == "DoubleReward")
             {
                 RewardCoin.Play("ResultLeftRight");
             }
 
-            if (sitdata.adSite == "DoubleReward" && sitdata.adReqTime == doubleRewardTimer)
+            if (siteData.adSite == "DoubleReward" && siteData.adReqTime == doubleRewardTimer)
             {
                 Singleton.Instance.m_GSdk.DisplayAd("DoubleReward", doubleRewardTimer);
             }
 
-            if (sitdata.adSite == "PerLevel" && sitdata.adReqTime == perLevelTimer)
+            if (siteData.adSite == "PerLevel" && siteData.adReqTime == perLevelTimer)
             {
                 Singleton.Instance.m_GSdk.DisplayAd("PerLevel", perLevelTimer);
             }
@@ -193,8 +193,8 @@ public class InfiniteResultView : ViewBase
     public void AdCloseCallBack(int id, object param)
     {
         string info = (string)param;
-        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
-        if (sitdata != null && sitdata.adSite == "DoubleReward")
+        AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
+        if (siteData != null && siteData.adSite == "DoubleReward")
         {
         }
     }

@@ -10,8 +10,8 @@ public class MainUI : MonoBehaviour
     Button btn_Up;
     Button btn_Down;
     bool IsMove;
-    Vector3 actionTargent;
-    Vector3 infiniteTargent;
+    Vector3 actionTarget;
+    Vector3 infiniteTarget;
 
 
     Button btn_DoubleCoin;
@@ -60,15 +60,15 @@ public class MainUI : MonoBehaviour
         if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
         {
             m_InfiniteModel.transform.localPosition = new Vector3(700, 0, 0);
-            actionTargent = new Vector3(-700, 0, 0);
-            infiniteTargent = new Vector3(0, 0, 0);
+            actionTarget = new Vector3(-700, 0, 0);
+            infiniteTarget = new Vector3(0, 0, 0);
             Singleton.Instance.m_GameMgr.m_GameModel = GameModel.Infinite;
         }
         else
         {
             m_ActionModel.transform.localPosition = new Vector3(700, 0, 0);
-            infiniteTargent = new Vector3(-700, 0, 0);
-            actionTargent = new Vector3(0, 0, 0);
+            infiniteTarget = new Vector3(-700, 0, 0);
+            actionTarget = new Vector3(0, 0, 0);
             Singleton.Instance.m_GameMgr.m_GameModel = GameModel.Action;
         }
 
@@ -84,15 +84,15 @@ public class MainUI : MonoBehaviour
         if (Singleton.Instance.m_GameMgr.m_GameModel == GameModel.Action)
         {
             m_InfiniteModel.transform.localPosition = new Vector3(-700, 0, 0);
-            actionTargent = new Vector3(700, 0, 0);
-            infiniteTargent = new Vector3(0, 0, 0);
+            actionTarget = new Vector3(700, 0, 0);
+            infiniteTarget = new Vector3(0, 0, 0);
             Singleton.Instance.m_GameMgr.m_GameModel = GameModel.Infinite;
         }
         else
         {
             m_ActionModel.transform.localPosition = new Vector3(-700, 0, 0);
-            infiniteTargent = new Vector3(700, 0, 0);
-            actionTargent = new Vector3(0, 0, 0);
+            infiniteTarget = new Vector3(700, 0, 0);
+            actionTarget = new Vector3(0, 0, 0);
             Singleton.Instance.m_GameMgr.m_GameModel = GameModel.Action;
         }
 
@@ -107,13 +107,13 @@ public class MainUI : MonoBehaviour
             timer += Time.deltaTime * 3;
             if (timer < 1)
             {
-                m_ActionModel.transform.localPosition = Vector3.Lerp(m_ActionModel.transform.localPosition, actionTargent, timer);
-                m_InfiniteModel.transform.localPosition = Vector3.Lerp(m_InfiniteModel.transform.localPosition, infiniteTargent, timer);
+                m_ActionModel.transform.localPosition = Vector3.Lerp(m_ActionModel.transform.localPosition, actionTarget, timer);
+                m_InfiniteModel.transform.localPosition = Vector3.Lerp(m_InfiniteModel.transform.localPosition, infiniteTarget, timer);
             }
             else
             {
-                m_ActionModel.transform.localPosition = actionTargent;
-                m_InfiniteModel.transform.localPosition = infiniteTargent;
+                m_ActionModel.transform.localPosition = actionTarget;
+                m_InfiniteModel.transform.localPosition = infiniteTarget;
                 IsMove = false;
             }
         }

@@ -18,7 +18,7 @@ public class MainView : ViewBase{
     Toggle toggle_Speed, toggle_Power, toggle_Time, toggle_Coin, toggle_OffTime;
     GameObject blink_Speed, blink_Power, blink_Coin, blink_OffTime;
 
-    GameObject m_Title, m_TopLeft, m_TopRight, m_Sucess;
+    GameObject m_Title, m_TopLeft, m_TopRight, m_Success;
 
     Text lbl_Score, lbl_CurLevel, lbl_NextLevel, lbl_Progress;
     Slider Slider_Progress;
@@ -35,7 +35,7 @@ public class MainView : ViewBase{
     Text lbl_Max;
 
     Button btn_Skin,btn_Weapon, btn_NoAds, btn_SettingOut;
-    Button btn_Setting, btn_Language, btn_Gdpr, btn_MobleShake, btn_Sound, btn_Music,btn_Restore,btn_Rank;
+    Button btn_Setting, btn_Language, btn_Gdpr, btn_MobileShake, btn_Sound, btn_Music,btn_Restore,btn_Rank;
     TweenPosition m_Setting;
 
     GameObject skinNew;
@@ -43,7 +43,7 @@ public class MainView : ViewBase{
     Animation m_Down;
 
     bool IsShowSetting=true;
-    bool m_IsScuess;
+    bool m_IsSuccess;
     int AdIndex = -1;
 
     bool isClickOrDrag;
@@ -74,8 +74,8 @@ public class MainView : ViewBase{
         }
     }
 
-    public MainView(bool isSucess=false){
-        m_IsScuess = isSucess;
+    public MainView(bool isSuccess=false){
+        m_IsSuccess = isSuccess;
     }
 
     public override void Init(){
@@ -152,8 +152,8 @@ public class MainView : ViewBase{
         btn_Language.onClick.AddListener (OnClickLanguage);
         btn_Gdpr = Gutil.FindChildInParent ("btn_Gdpr", m_MainUI.transform).GetComponent<Button> ();
         btn_Gdpr.onClick.AddListener (OnClickGdpr);
-        btn_MobleShake = Gutil.FindChildInParent ("btn_MobleShake", m_MainUI.transform).GetComponent<Button> ();
-        btn_MobleShake.onClick.AddListener (OnClickMobleShake);
+        btn_MobileShake = Gutil.FindChildInParent ("btn_MobleShake", m_MainUI.transform).GetComponent<Button> ();
+        btn_MobileShake.onClick.AddListener (OnClickMobileShake);
         btn_Sound = Gutil.FindChildInParent ("btn_Sound", m_MainUI.transform).GetComponent<Button> ();
         btn_Sound.onClick.AddListener (OnClickSound);
         btn_Music = Gutil.FindChildInParent ("btn_Music", m_MainUI.transform).GetComponent<Button> ();
@@ -167,7 +167,7 @@ public class MainView : ViewBase{
         m_Title = Gutil.FindChildInParent ("Title", m_MainUI.transform);
         m_TopLeft = Gutil.FindChildInParent ("TopLeft", m_MainUI.transform);
         m_TopRight = Gutil.FindChildInParent ("TopRight", m_MainUI.transform);
-        m_Sucess = Gutil.FindChildInParent ("Sucess", m_MainUI.transform);
+        m_Success = Gutil.FindChildInParent ("Sucess", m_MainUI.transform);
         lbl_Score = Gutil.FindChildInParent ("lbl_Score", m_MainUI.transform).GetComponent<Text> ();
         lbl_CurLevel = Gutil.FindChildInParent ("lbl_CurLevel", m_MainUI.transform).GetComponent<Text> ();
         lbl_NextLevel = Gutil.FindChildInParent ("lbl_NextLevel", m_MainUI.transform).GetComponent<Text> ();
@@ -215,14 +215,14 @@ public class MainView : ViewBase{
     }
 
     void InitUIState(){
-        if (m_IsScuess) {
+        if (m_IsSuccess) {
             SelectGameModel.gameObject.SetActive (false);
             btn_SwipeToBegin.gameObject.SetActive (false);
             m_Title.SetActive (false);
             m_TopLeft.SetActive (false);
             m_TopRight.SetActive (false);
-            m_Sucess.SetActive (true);
-            InitSucess ();
+            m_Success.SetActive (true);
+            InitSuccess ();
 
             if (Singleton.Instance.m_GSdk.AdAvailable ("Upgrade")) {
                 AdIndex =UnityEngine.Random.Range (0, 2);
@@ -237,7 +237,7 @@ public class MainView : ViewBase{
              
             Singleton.Instance.m_GameDataMgr.m_PlayAction++;
             Singleton.Instance.m_GameDataMgr.CheckSkin ();
-            Singleton.Instance.m_GSdk.MyEvent(((((Singleton.Instance.m_GameDataMgr.m_ActionLevel-1)/5)+1)*5).ToString(),"WinAction");
+            Singleton.Instance.m_GSdk.LogEvent(((((Singleton.Instance.m_GameDataMgr.m_ActionLevel-1)/5)+1)*5).ToString(),"WinAction");
             Singleton.Instance.m_GameDataMgr.m_ActionLevel++;
         } else {
             if (Singleton.Instance.m_GameDataMgr.m_ActionLevel >= 12) {
@@ -545,35 +545,35 @@ public class MainView : ViewBase{
             if (Singleton.Instance.m_GameDataMgr.m_Coin >= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_SpeedLevel)) {
                 Singleton.Instance.m_GameDataMgr.m_Coin -= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_SpeedLevel);
                 Singleton.Instance.m_GameDataMgr.m_SpeedLevel++;
-                Singleton.Instance.m_GSdk.MyEvent("UpgradeSpeed","SpendCoins");
+                Singleton.Instance.m_GSdk.LogEvent("UpgradeSpeed","SpendCoins");
             }
             break;
         case UpgradeType.Power:
             if (Singleton.Instance.m_GameDataMgr.m_Coin >= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_PowerLevel)) {
                 Singleton.Instance.m_GameDataMgr.m_Coin -= GetLevelUpCoin(Singleton.Instance.m_GameDataMgr.m_PowerLevel);
                 Singleton.Instance.m_GameDataMgr.m_PowerLevel++;
-                Singleton.Instance.m_GSdk.MyEvent("UpgradePower","SpendCoins");
+                Singleton.Instance.m_GSdk.LogEvent("UpgradePower","SpendCoins");
             }
             break;
         case UpgradeType.Time:
             if (Singleton.Instance.m_GameDataMgr.m_Coin >= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_TimeLevel)) {
                 Singleton.Instance.m_GameDataMgr.m_Coin -= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_TimeLevel);
                 Singleton.Instance.m_GameDataMgr.m_TimeLevel++;
-                Singleton.Instance.m_GSdk.MyEvent("UpgradeItem","SpendCoins");
+                Singleton.Instance.m_GSdk.LogEvent("UpgradeItem","SpendCoins");
             }
             break;
         case UpgradeType.Coin:
             if (Singleton.Instance.m_GameDataMgr.m_Coin >= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_CoinLevel)) {
                 Singleton.Instance.m_GameDataMgr.m_Coin -= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_CoinLevel);
                 Singleton.Instance.m_GameDataMgr.m_CoinLevel++;
-                Singleton.Instance.m_GSdk.MyEvent("UpgradeCoin","SpendCoins");
+                Singleton.Instance.m_GSdk.LogEvent("UpgradeCoin","SpendCoins");
             }
             break;
         case UpgradeType.OffTime:
             if (Singleton.Instance.m_GameDataMgr.m_Coin >= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_OffLineLevel)) {
                 Singleton.Instance.m_GameDataMgr.m_Coin -= GetLevelUpCoin (Singleton.Instance.m_GameDataMgr.m_OffLineLevel);
                 Singleton.Instance.m_GameDataMgr.m_OffLineLevel++;
-                Singleton.Instance.m_GSdk.MyEvent("UpgradeOffLine","SpendCoins");
+                Singleton.Instance.m_GSdk.LogEvent("UpgradeOffLine","SpendCoins");
             }
             break;
         default:
@@ -630,7 +630,7 @@ public class MainView : ViewBase{
         }
     }
         
-    void InitSucess(){
+    void InitSuccess(){
         lbl_CurLevel.text = Singleton.Instance.m_GameDataMgr.m_ActionLevel.ToString ();
         lbl_NextLevel.text = (Singleton.Instance.m_GameDataMgr.m_ActionLevel + 1).ToString ();
         lbl_Progress.text = Singleton.Instance.m_GameLanguage.GetInfo (10012, lbl_Progress) + " " + Singleton.Instance.m_GameDataMgr.m_ActionLevel+" "+Singleton.Instance.m_GameLanguage.GetInfo (10013, lbl_Progress);
@@ -654,13 +654,13 @@ public class MainView : ViewBase{
     void OnClickSkin(){
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal ();
         Singleton.Instance.m_UIMgr.Show (ViewName.Skin,new SkinView());
-        Singleton.Instance.m_GSdk.MyEvent("IntoScene","IntoInterface");
+        Singleton.Instance.m_GSdk.LogEvent("IntoScene","IntoInterface");
     }
 
     void OnClickWeapon(){
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal ();
         Singleton.Instance.m_UIMgr.Show (ViewName.Weapon, new WeaponView ());
-        Singleton.Instance.m_GSdk.MyEvent("IntoPlayRole","IntoInterface");
+        Singleton.Instance.m_GSdk.LogEvent("IntoPlayRole","IntoInterface");
     }
 
 	void OnClickLanguage(){
@@ -688,11 +688,11 @@ public class MainView : ViewBase{
         Singleton.Instance.m_GameDataMgr.m_IsNoAds = true;
     }
 
-    void OnClickMobleShake(){
+    void OnClickMobileShake(){
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal ();
-        Singleton.Instance.m_GameDataMgr.m_MobleOpen =!Singleton.Instance.m_GameDataMgr.m_MobleOpen;
-        btn_MobleShake.GetComponent<Image>().sprite= Singleton.Instance.m_GameDataMgr.m_MobleOpen ? Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_on@2x") : Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_off@2x");
-        btn_MobleShake.GetComponent<Image> ().SetNativeSize ();
+        Singleton.Instance.m_GameDataMgr.m_MobileOpen =!Singleton.Instance.m_GameDataMgr.m_MobileOpen;
+        btn_MobileShake.GetComponent<Image>().sprite= Singleton.Instance.m_GameDataMgr.m_MobileOpen ? Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_on@2x") : Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_off@2x");
+        btn_MobileShake.GetComponent<Image> ().SetNativeSize ();
     }
 
     void OnClickSound(){
@@ -716,8 +716,8 @@ public class MainView : ViewBase{
     void InitSetting(){
         btn_Music.GetComponent<Image>().sprite=Singleton.Instance.m_GameDataMgr.m_MusicOpen ? Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_music_on@2x") : Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_music_off@2x");
         btn_Sound.GetComponent<Image>().sprite=Singleton.Instance.m_GameDataMgr.m_SoundOpen ? Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_sound_on@2x") : Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_sound_off@2x");
-        btn_MobleShake.GetComponent<Image>().sprite= Singleton.Instance.m_GameDataMgr.m_MobleOpen ? Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_on@2x") : Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_off@2x");
-        btn_MobleShake.GetComponent<Image> ().SetNativeSize ();
+        btn_MobileShake.GetComponent<Image>().sprite= Singleton.Instance.m_GameDataMgr.m_MobileOpen ? Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_on@2x") : Gutil.GetUISpriteByPath ("Sprite/Add/home_page_icon_vibration_off@2x");
+        btn_MobileShake.GetComponent<Image> ().SetNativeSize ();
         btn_Sound.GetComponent<Image> ().SetNativeSize ();
         btn_Music.GetComponent<Image> ().SetNativeSize ();
     }

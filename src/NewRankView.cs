@@ -55,7 +55,7 @@ public class RankView:ViewBase
         Td_Weapon.Param tdweapon = TableMgr.Instance.GetWeapon(Singleton.Instance.m_GameMgr.m_Player.playerSkin.WeaponId);
         Icon_Me.sprite = Gutil.GetUISpriteByPath(tdweapon.Icon);
         Icon_Me.SetNativeSize();
-        lbl_MeName.text = Singleton.Instance.m_GameDataMgr.m_UsetName;
+        lbl_MeName.text = Singleton.Instance.m_GameDataMgr.m_UserName;
         lbl_MeScore.text = GetNum(Singleton.Instance.m_GameDataMgr.m_InfiniteHighScore);
         lbl_MeRanking.text = Singleton.Instance.m_GameLanguage.GetInfo(60005,lbl_MeRanking) + Gutil.GetRankInfo( Singleton.Instance.m_GameDataMgr.InfiniteRank);
     }

@@ -68,8 +68,8 @@ public class OffLineUI : ViewBase
     void AdMoiveEndCallBack(int id, object param)
     {
         string info = (string)param;
-        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
-        if (sitdata != null && sitdata.adSite == "DoubleOffline")
+        AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
+        if (siteData != null && siteData.adSite == "DoubleOffline")
         {
             m_offLineCoin = m_offLineCoin * 2;
             OnClickCollect();
@@ -79,10 +79,10 @@ public class OffLineUI : ViewBase
     void AdRequestCallBack(int id, object param)
     {
         string info = (string)param;
-        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
-        if (sitdata != null)
+        AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
+        if (siteData != null)
         {
-            if (sitdata.adSite == "DoubleOffline")
+            if (siteData.adSite == "DoubleOffline")
             {
                 btn_DoubleCollect.interactable = true;
                 btn_DoubleCollect.GetComponent<Image>().material = null;
@@ -90,7 +90,7 @@ public class OffLineUI : ViewBase
                 spr_Ad.gameObject.SetActive(true);
             }
 
-            if (sitdata.adSite == "DoubleOffline" && sitdata.adReqTime == offLineTimer)
+            if (siteData.adSite == "DoubleOffline" && siteData.adReqTime == offLineTimer)
             {
                 Singleton.Instance.m_GSdk.DisplayAd("DoubleOffline", offLineTimer);
             }
@@ -100,8 +100,8 @@ public class OffLineUI : ViewBase
     public void AdCloseCallBack(int id, object param)
     {
         string info = (string)param;
-        AdSiteData sitdata = JsonUtility.FromJson<AdSiteData>(info);
-        if (sitdata != null && sitdata.adSite == "DoubleOffline")
+        AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
+        if (siteData != null && siteData.adSite == "DoubleOffline")
         {
             btn_DoubleCollect.interactable = true;
             btn_DoubleCollect.GetComponent<Image>().material = null;

@@ -39,7 +39,7 @@ public class Player : MonoBehaviour
                 Singleton.Instance.m_MusicMgr.PlayerSound("hurt");//碎玻璃声
                 Handheld.Vibrate();//手机震动
                 Singleton.Instance.m_GameMgr.m_CameraShake.ShakeOnce(2, 10, 2);//撞击震动
-                if (Singleton.Instance.m_GSdk.AdAvailable("Revive") || Singleton.Instance.m_GameDataMgr.m_HeartNUm > 0)
+                if (Singleton.Instance.m_GSdk.AdAvailable("Revive") || Singleton.Instance.m_GameDataMgr.m_HeartNum > 0)
                 {
                     Singleton.Instance.m_UIMgr.Show(ViewName.Relife, new ReliveView());
                     Singleton.Instance.m_GameMgr.m_GameState = GameState.Relife;//设置游戏状态 玩家 死亡
@@ -122,30 +122,30 @@ public class Player : MonoBehaviour
         this.UpdateSkin();
     }
 
-    private float sucessMoveTimer;//进入关卡时无敌时间
+    private float successMoveTimer;//进入关卡时无敌时间
     private bool isMoveIn;
     private bool isMoveOut;
-    private bool IsSucessMove = true;
+    private bool IsSuccessMove = true;
     public void OnUpdate()
     {
-        if (Singleton.Instance.m_GameMgr.m_GameState == GameState.Gaming || Singleton.Instance.m_GameMgr.m_GameState == GameState.Ready && IsSucessMove)
+        if (Singleton.Instance.m_GameMgr.m_GameState == GameState.Gaming || Singleton.Instance.m_GameMgr.m_GameState == GameState.Ready && IsSuccessMove)
         {
             if (Singleton.Instance.m_GameMgr.m_GameState == GameState.Ready)
             {
-                if (sucessMoveTimer < 2)
+                if (successMoveTimer < 2)
                 {
-                    IsSucessMove = true;
-                    sucessMoveTimer += Time.deltaTime;
+                    IsSuccessMove = true;
+                    successMoveTimer += Time.deltaTime;
                 }
                 else
                 {
-                    IsSucessMove = false;
-                    sucessMoveTimer = 0;
+                    IsSuccessMove = false;
+                    successMoveTimer = 0;
                 }
             }
             else
             {
-                IsSucessMove = true;
+                IsSuccessMove = true;
             }
             if (Input.touchCount > 0)//触摸移动
             {
@@ -265,7 +265,7 @@ public class Player : MonoBehaviour
                 }
             }
         }
-        else if (Singleton.Instance.m_GameMgr.m_GameState == GameState.Begin || Singleton.Instance.m_GameMgr.m_GameState == GameState.Ready && !IsSucessMove)
+        else if (Singleton.Instance.m_GameMgr.m_GameState == GameState.Begin || Singleton.Instance.m_GameMgr.m_GameState == GameState.Ready && !IsSuccessMove)
         {
             if (isback)
             {

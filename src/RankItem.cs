@@ -56,7 +56,7 @@ public class RankItem : UILoopItem
 
         if (rd.isMe)
         {
-            lbl_Name.text = Singleton.Instance.m_GameDataMgr.m_UsetName;
+            lbl_Name.text = Singleton.Instance.m_GameDataMgr.m_UserName;
             lbl_Score.text = GetNum(Singleton.Instance.m_GameDataMgr.m_InfiniteHighScore);
 
             Td_Weapon.Param info = TableMgr.Instance.GetWeapon(Singleton.Instance.m_GameMgr.m_Player.playerSkin.WeaponId);

@@ -37,7 +37,7 @@ public class ReliveView :ViewBase
         lbl_HeartNum = Gutil.FindChildInParent("lbl_HeartNum", reliveUI.transform).GetComponent<Text>();
         AddOneLifeBg = Gutil.FindChildInParent("AddOneLifeBg", reliveUI.transform).GetComponent<Image>();
 
-        if(Singleton.Instance.m_GameDataMgr.m_HeartNUm > 0)
+        if(Singleton.Instance.m_GameDataMgr.m_HeartNum > 0)
         {
             m_Buy.gameObject.SetActive(false);
             m_Have.gameObject.SetActive(true);
@@ -121,7 +121,7 @@ public class ReliveView :ViewBase
         GameObject.Destroy(reliveUI.gameObject);
     }
 
-    private bool IsMoiveEnd;
+    private bool IsMovieEnd;
     private void OnClickRevive()
     {
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
@@ -141,9 +141,9 @@ public class ReliveView :ViewBase
     {
         Singleton.Instance.m_MusicMgr.PlayerSoundNormal();
 
-        if (Singleton.Instance.m_GameDataMgr.m_HeartNUm>0)
+        if (Singleton.Instance.m_GameDataMgr.m_HeartNum>0)
         {
-            Singleton.Instance.m_GameDataMgr.m_HeartNUm--;
+            Singleton.Instance.m_GameDataMgr.m_HeartNum--;
             Singleton.Instance.m_GameMgr.m_GameState = GameState.Relive;
             Singleton.Instance.m_UIMgr.CloseView(ViewName.Relife);
         }
@@ -156,8 +156,8 @@ public class ReliveView :ViewBase
 
     private void AddLifeCallBack(int id, object param)
     {
-        Singleton.Instance.m_GameDataMgr.m_HeartNUm += 10;
-        if (Singleton.Instance.m_GameDataMgr.m_HeartNUm > 0)
+        Singleton.Instance.m_GameDataMgr.m_HeartNum += 10;
+        if (Singleton.Instance.m_GameDataMgr.m_HeartNum > 0)
         {
             m_Buy.gameObject.SetActive(false);
             m_Have.gameObject.SetActive(true);

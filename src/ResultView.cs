@@ -82,7 +82,7 @@ public class ResultView : ViewBase
 
 
         Singleton.Instance.m_GameDataMgr.ShowGameAdTimes++;
-        if((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
+        if((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
         Singleton.Instance.m_GameDataMgr.ShowGameAdTimes>=3)
         {
             if(!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
@@ -110,12 +110,12 @@ public class ResultView : ViewBase
         {
             Singleton.Instance.m_GameDataMgr.m_HighScore = (int)Singleton.Instance.m_GameMgr.m_GameScore;
         }
-        lbl_Progress.text= (((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount)*100).ToString("f1") + "% "+Singleton.Instance.m_GameLanguage.GetInfo(10010, lbl_Progress);
+        lbl_Progress.text= (((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount)*100).ToString("f1") + "% "+Singleton.Instance.m_GameLanguage.GetInfo(10010, lbl_Progress);
         lbl_Score.text = Gutil.ConvertNum( Singleton.Instance.m_GameMgr.m_GameScore);
         lbl_BestScore.text =Singleton.Instance.m_GameLanguage.GetInfo(10008,lbl_BestScore)+" "+ Gutil.ConvertNum(Singleton.Instance.m_GameDataMgr.m_HighScore);
         lbl_CurLevel.text = Singleton.Instance.m_GameDataMgr.m_ActionLevel.ToString();
         lbl_NextLevel.text = (Singleton.Instance.m_GameDataMgr.m_ActionLevel + 1).ToString() ;
-        Slider_Progress.value = ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount);
+        Slider_Progress.value = ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount);
         lbl_Reward.text =Gutil.ConvertNum( Singleton.Instance.m_GameMgr.m_GameCoin);
 
 
@@ -166,7 +166,7 @@ public class ResultView : ViewBase
 
         if (Singleton.Instance.m_GameDataMgr.m_ActionLevel>5)
         {
-            if ((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestoryEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
+            if ((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
             Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
             {
                 if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds)

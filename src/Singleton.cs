@@ -58,16 +58,16 @@ public class Singleton : MonoBehaviour
             return uiMgr;
         }
     }
-    GameDataMgr gameDateMgr = null;
+    GameDataMgr gameDataMgr = null;
     public GameDataMgr m_GameDataMgr
     {
         get
         {
-            if (gameDateMgr == null)
+            if (gameDataMgr == null)
             {
-                gameDateMgr = new GameDataMgr();
+                gameDataMgr = new GameDataMgr();
             }
-            return gameDateMgr;
+            return gameDataMgr;
         }
     }
     private MusicMgr musicMgr = null;
@@ -137,7 +137,7 @@ public class Singleton : MonoBehaviour
         {
             if (timeUtil == null)
             {
-                GameObject gsdk = new GameObject("TimeUti");
+                GameObject gsdk = new GameObject("TimeUtil");
                 gsdk.transform.parent = this.transform;
                 timeUtil = gsdk.AddComponent<TimeUtil>();
             }
@@ -201,7 +201,7 @@ public class Singleton : MonoBehaviour
         // handler is registered before it runs.
         instance.m_EventMgr.AddEvent(EventName.AdMoiveEnd, AdMoiveEndCallBack);
         instance.m_EventMgr.AddEvent(EventName.AdRequestCallBack, AdRequestCallBack);
-        m_GSdk.MyEvent("GameAction", "GameAction");
+        m_GSdk.LogEvent("GameAction", "GameAction");
     }
 
     #region 广告
@@ -218,9 +218,9 @@ public class Singleton : MonoBehaviour
         }
         if (!m_GameDataMgr.m_IsNoAds)
         {
-            // InitBlanner first runs after 1 second and then every 20 seconds; it checks the flags
+            // InitBanner first runs after 1 second and then every 20 seconds; it checks the flags
             // again itself on every tick.
-            InvokeRepeating("InitBlanner", 1f, 20f);
+            InvokeRepeating("InitBanner", 1f, 20f);
         }
     }
     //初始化开屏
@@ -249,20 +249,20 @@ public class Singleton : MonoBehaviour
     /// </summary>
     private void AdRequestCallBack(int id, object param)
     {
-        string prarmeStr = (string)param;
-        var prarme = JsonUtility.FromJson<AdSiteData>(prarmeStr);
-        if (prarme != null)
+        string paramStr = (string)param;
+        var paramData = JsonUtility.FromJson<AdSiteData>(paramStr);
+        if (paramData != null)
         {
-            if (prarme.adSite == AdSite.Launch)
+            if (paramData.adSite == AdSite.Launch)
             {
-                if (prarme.adReqTime == launchTimer)
+                if (paramData.adReqTime == launchTimer)
                 {
                 }
 
             }
-            if (prarme.adSite == AdSite.Banner)
+            if (paramData.adSite == AdSite.Banner)
             {
-                if (prarme.adReqTime == bannerTimer)
+                if (paramData.adReqTime == bannerTimer)
                 {
                     m_GSdk.DisplayAd(AdSite.Banner, bannerTimer);
                 }
@@ -270,7 +270,7 @@ public class Singleton : MonoBehaviour
         }
     }
     //初始化横幅
-    void InitBlanner()
+    void InitBanner()
     {
         Debug.Log("InitBanner");
         // Returning here leaves the repeating invoke running, so the flags are checked again on

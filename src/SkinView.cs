@@ -124,14 +124,14 @@ public class SkinView : ViewBase
 			{
 				Singleton.Instance.m_GameDataMgr.m_SkinId = selectItem.m_TdSkin.SkinId;
 				Singleton.Instance.m_EventMgr.DisEvent (EventName.UpdateBg);
-                Singleton.Instance.m_GSdk.MyEvent("SelectScene", "IntoInterface");
+                Singleton.Instance.m_GSdk.LogEvent("SelectScene", "IntoInterface");
             }
        
         }
 		else
 		{
 			Singleton.Instance.m_GameDataMgr.m_SkinId = selectItem.m_TdSkin.SkinId;
-            Singleton.Instance.m_GSdk.MyEvent("SelectRondomScene", "IntoInterface");
+            Singleton.Instance.m_GSdk.LogEvent("SelectRondomScene", "IntoInterface");
         }
         // This runs whether or not a choice was saved, so picking a locked theme simply closes the
         // view.

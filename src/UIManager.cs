@@ -23,17 +23,17 @@ public class UIManager {
     private ViewName m_Preview;
     private GameObject m_EventSystem;
 
-    private Canvas m_Cavas;
+    private Canvas m_Canvas;
     public CoinUI m_CoinUI;
     public void Init()
     {
-        m_Cavas = GameObject.Find("Canvas").GetComponent<Canvas>();
+        m_Canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
       
 
         m_EventSystem = GameObject.Find("EventSystem");
       
 
-        m_CoinUI = Gutil.InstanceGameObject("UI/CoinUI", m_Cavas.gameObject).AddComponent<CoinUI>();
+        m_CoinUI = Gutil.InstanceGameObject("UI/CoinUI", m_Canvas.gameObject).AddComponent<CoinUI>();
         m_CoinUI.GetComponent<RectTransform>().offsetMin = new Vector2(0f,0f);
         m_CoinUI.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
 
@@ -98,10 +98,10 @@ public class UIManager {
 
     public Canvas GetCanvas()
     {
-		if (m_Cavas == null) {
-			m_Cavas = GameObject.Find("Canvas").GetComponent<Canvas>();
+		if (m_Canvas == null) {
+			m_Canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
 		}
-        return m_Cavas;
+        return m_Canvas;
     }
 
 }

@@ -138,12 +138,12 @@ public class WeaponView : ViewBase
 				Singleton.Instance.m_GameDataMgr.m_WeaponId = selectItem.m_TdWeapon.Id;
 				Singleton.Instance.m_EventMgr.DisEvent (EventName.UpdatePlayer);
 			}
-            Singleton.Instance.m_GSdk.MyEvent("SelectPlayRole", "IntoInterface");
+            Singleton.Instance.m_GSdk.LogEvent("SelectPlayRole", "IntoInterface");
         }
         else
 		{
 			Singleton.Instance.m_GameDataMgr.m_WeaponId = selectItem.m_TdWeapon.Id;
-            Singleton.Instance.m_GSdk.MyEvent("SelectRondomPlayRole", "IntoInterface");
+            Singleton.Instance.m_GSdk.LogEvent("SelectRondomPlayRole", "IntoInterface");
         }
         Singleton.Instance.m_UIMgr.CloseView (ViewName.Weapon);
 	}
@@ -194,7 +194,7 @@ public class WeaponView : ViewBase
 				btn_UnLock.interactable = false;
 				Gutil.SetColorGrey (btn_UnLock.GetComponent<Image> ());
 			}
-			Singleton.Instance.m_GSdk.MyEvent("BuyPlayRole", "SpendCoins");
+			Singleton.Instance.m_GSdk.LogEvent("BuyPlayRole", "SpendCoins");
         }
 	}
 }

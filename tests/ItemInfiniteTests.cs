@@ -92,14 +92,14 @@ public class ItemInfiniteTests
         GameMgr gm = game.m_GameMgr;
         gm.m_GameModel = GameModel.Infinite;
         gm.m_EnemyControl.Init();
-        gm.m_EnemyControl.DestoryEnemyCount = 0;
+        gm.m_EnemyControl.DestroyEnemyCount = 0;
         int itemBalls = Count<EnemyItemBall>();
         float firstMax = gm.m_EnemyControl.maxScore;
         int wave = (int)TableMgr.Instance.getEnemyAction(1).Ballnumber;
 
-        for (int i = 0; i < wave; i++) gm.m_EnemyControl.DestoryEnemyCount++;
+        for (int i = 0; i < wave; i++) gm.m_EnemyControl.DestroyEnemyCount++;
 
-        Assert.Equal(0, gm.m_EnemyControl.DestoryEnemyCount);
+        Assert.Equal(0, gm.m_EnemyControl.DestroyEnemyCount);
         Assert.True(gm.m_EnemyControl.maxScore > firstMax);
         Assert.Equal(itemBalls + 4, Count<EnemyItemBall>());
         gm.m_ItemControl.Reset();
@@ -140,7 +140,7 @@ public class ItemInfiniteTests
         Singleton game = GameBoot.Ensure();
         ItemControl control = game.m_GameMgr.m_ItemControl;
         Td_BallCreat.Param row = TableMgr.Instance.GetBallCreatList().First(p => p.Action == game.m_GameDataMgr.m_ActionLevel);
-        int persent = row.Persent;
+        int percent = row.Persent;
         try
         {
             int before = Count<EnemyItemBall>();
@@ -153,7 +153,7 @@ public class ItemInfiniteTests
         }
         finally
         {
-            row.Persent = persent;
+            row.Persent = percent;
             control.Reset();
         }
     }
