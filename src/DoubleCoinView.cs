@@ -89,11 +89,11 @@ public class DoubleCoinView : ViewBase {
             // end time still ahead, so a bonus with 30 minutes left ends with 2 h 30 min.
             if(Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime < TimeUtil.GetNowTimeFrom1970())
             {
-                Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime = TimeUtil.GetNowTimeFrom1970() + 2 * 60 * 60 * 1000;
+                Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime = TimeUtil.GetNowTimeFrom1970() + GameDefine.DoubleCoinAddHour * 60 * 60 * 1000;
             }
             else
             {
-                Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime = Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime + 2 * 60 * 60 * 1000;
+                Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime = Singleton.Instance.m_GameDataMgr.m_DoubleCoinAdEndTime + GameDefine.DoubleCoinAddHour * 60 * 60 * 1000;
             }
 
         }
@@ -126,7 +126,7 @@ public class DoubleCoinView : ViewBase {
     private void InitData()
     {
         // Fixed label for two hours, the same time a finished ad adds.
-        lbl_AddTime.text = "+" + 2.ToString() + "h";
+        lbl_AddTime.text = "+" + GameDefine.DoubleCoinAddHour + "h";
     }
 
     public override void Exit()

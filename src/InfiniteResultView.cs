@@ -43,7 +43,7 @@ public class InfiniteResultView : ViewBase
         }
 
         Singleton.Instance.m_GameDataMgr.ShowGameAdTimes++;
-        if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
+        if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= GameDefine.GameShowAdsRepeatCount)
         {
             if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
             {
@@ -62,7 +62,7 @@ public class InfiniteResultView : ViewBase
 
     void InitData()
     {
-        lbl_DoubleCount.text = "x" + 4;
+        lbl_DoubleCount.text = "x" + GameDefine.DoubleCoinCount;
 
         if (Singleton.Instance.m_GameMgr.m_GameScore > Singleton.Instance.m_GameDataMgr.m_InfiniteHighScore)
         {
@@ -129,7 +129,7 @@ public class InfiniteResultView : ViewBase
 
         if (Singleton.Instance.m_GameDataMgr.m_ActionLevel > 5)
         {
-            if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
+            if ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount > 0.3f || Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= GameDefine.GameShowAdsRepeatCount)
             {
                 if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
                 {
@@ -162,7 +162,7 @@ public class InfiniteResultView : ViewBase
         AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
         if (siteData != null && siteData.adSite == "DoubleReward")
         {
-            Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * 4;
+            Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * GameDefine.DoubleCoinCount;
             RewardCoin.Play("ResultMoveOut");
         }
     }

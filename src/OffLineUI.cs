@@ -71,7 +71,7 @@ public class OffLineUI : ViewBase
         AdSiteData siteData = JsonUtility.FromJson<AdSiteData>(info);
         if (siteData != null && siteData.adSite == "DoubleOffline")
         {
-            m_offLineCoin = m_offLineCoin * 2;
+            m_offLineCoin = m_offLineCoin * GameDefine.AdDoubleCount;
             OnClickCollect();
         }
     }

@@ -82,8 +82,8 @@ public class ResultView : ViewBase
 
 
         Singleton.Instance.m_GameDataMgr.ShowGameAdTimes++;
-        if((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
-        Singleton.Instance.m_GameDataMgr.ShowGameAdTimes>=3)
+        if((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
+        Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= GameDefine.GameShowAdsRepeatCount)
         {
             if(!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
             {
@@ -105,17 +105,17 @@ public class ResultView : ViewBase
 
     private void InitData()
     {
-        lbl_DoubleCount.text = "x"+4;
+        lbl_DoubleCount.text = "x" + GameDefine.DoubleCoinCount;
         if (Singleton.Instance.m_GameMgr.m_GameScore > Singleton.Instance.m_GameDataMgr.m_HighScore)
         {
             Singleton.Instance.m_GameDataMgr.m_HighScore = (int)Singleton.Instance.m_GameMgr.m_GameScore;
         }
-        lbl_Progress.text= (((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount)*100).ToString("f1") + "% "+Singleton.Instance.m_GameLanguage.GetInfo(10010, lbl_Progress);
+        lbl_Progress.text= (((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount)*100).ToString("f1") + "% "+Singleton.Instance.m_GameLanguage.GetInfo(10010, lbl_Progress);
         lbl_Score.text = Gutil.ConvertNum( Singleton.Instance.m_GameMgr.m_GameScore);
         lbl_BestScore.text =Singleton.Instance.m_GameLanguage.GetInfo(10008,lbl_BestScore)+" "+ Gutil.ConvertNum(Singleton.Instance.m_GameDataMgr.m_HighScore);
         lbl_CurLevel.text = Singleton.Instance.m_GameDataMgr.m_ActionLevel.ToString();
         lbl_NextLevel.text = (Singleton.Instance.m_GameDataMgr.m_ActionLevel + 1).ToString() ;
-        Slider_Progress.value = ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount);
+        Slider_Progress.value = ((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount);
         lbl_Reward.text =Gutil.ConvertNum( Singleton.Instance.m_GameMgr.m_GameCoin);
 
 
@@ -166,8 +166,8 @@ public class ResultView : ViewBase
 
         if (Singleton.Instance.m_GameDataMgr.m_ActionLevel>5)
         {
-            if ((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / (float)Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
-            Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= 3)
+            if ((((float)Singleton.Instance.m_GameMgr.m_EnemyControl.DestroyEnemyCount / Singleton.Instance.m_GameMgr.m_EnemyControl.m_ActionEnemyCount) > 0.3f) ||
+            Singleton.Instance.m_GameDataMgr.ShowGameAdTimes >= GameDefine.GameShowAdsRepeatCount)
             {
                 if (!Singleton.Instance.m_GameDataMgr.m_IsNoAds)
                 {
@@ -199,7 +199,7 @@ public class ResultView : ViewBase
         AdSiteData adSiteData = JsonUtility.FromJson<AdSiteData>(json);
         if (adSiteData != null && adSiteData.adSite == "DoubleReward" && !isDoubleRewarded)
         {
-            Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * 4;
+            Singleton.Instance.m_GameDataMgr.m_Coin += (int)Singleton.Instance.m_GameMgr.m_GameCoin * GameDefine.DoubleCoinCount;
             isDoubleRewarded = true;
             RewardCoin.Play("ResultMoveOut");
         }

@@ -220,7 +220,7 @@ public class Singleton : MonoBehaviour
         {
             // InitBanner first runs after 1 second and then every 20 seconds; it checks the flags
             // again itself on every tick.
-            InvokeRepeating("InitBanner", 1f, 20f);
+            InvokeRepeating("InitBanner", 1f, GameDefine.bannerRepeatTime);
         }
     }
     //初始化开屏
