@@ -72,7 +72,7 @@ public class BulletControl : MonoBehaviour {
 
             if (m_BulletType == BulletType.Normal)
             {
-                GameObject effectFire = EffectMgr.Instance.ShowEffectLocal("Spray fire", Singleton.Instance.m_GameMgr.m_Player.playerSkin.BulletPos, Vector3.zero, false);
+                EffectMgr.Instance.ShowEffectLocal("Spray fire", Singleton.Instance.m_GameMgr.m_Player.playerSkin.BulletPos, Vector3.zero, false);
                 BuildNormalBullet(Singleton.Instance.m_GameMgr.m_Player.playerSkin.BulletPos);
             }
             else if(m_BulletType == BulletType.Scattering)

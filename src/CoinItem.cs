@@ -29,24 +29,22 @@ public class CoinItem : MonoBehaviour {
     public CoinItem() {
         stayTime = 3;
         SuctionSpeed = 5;
-        Dictionary<CoinColor, Color> temp = new Dictionary<CoinColor, Color>();
-        temp.Add(CoinColor.Yellow, Color.yellow);
-        temp.Add(CoinColor.Green, Color.green);
-        temp.Add(CoinColor.Blue, Color.blue);
-        temp.Add(CoinColor.Purpl, new Color(216 / 255f, 105 / 255f, 1, 1));
-        temp.Add(CoinColor.Red, Color.red);
-        m_DicCoinColor = temp;
+        m_DicCoinColor = new Dictionary<CoinColor, Color>();
+        m_DicCoinColor.Add(CoinColor.Yellow, Color.yellow);
+        m_DicCoinColor.Add(CoinColor.Green, Color.green);
+        m_DicCoinColor.Add(CoinColor.Blue, Color.blue);
+        m_DicCoinColor.Add(CoinColor.Purpl, new Color(216 / 255f, 105 / 255f, 1, 1));
+        m_DicCoinColor.Add(CoinColor.Red, Color.red);
 
 
-        Dictionary<int, string> tempSpr = new Dictionary<int, string>();
-        tempSpr.Add(1, "coin_1");
-        tempSpr.Add(2, "coin_2");
-        tempSpr.Add(5, "coin_5");
-        tempSpr.Add(10, "coin_10");
-        tempSpr.Add(20, "diamond_20");
-        tempSpr.Add(50, "diamond_50");
-        tempSpr.Add(100, "diamond_100");
-        dicCoinSpr = tempSpr;
+        dicCoinSpr = new Dictionary<int, string>();
+        dicCoinSpr.Add(1, "coin_1");
+        dicCoinSpr.Add(2, "coin_2");
+        dicCoinSpr.Add(5, "coin_5");
+        dicCoinSpr.Add(10, "coin_10");
+        dicCoinSpr.Add(20, "diamond_20");
+        dicCoinSpr.Add(50, "diamond_50");
+        dicCoinSpr.Add(100, "diamond_100");
 
     }
 
@@ -56,8 +54,7 @@ public class CoinItem : MonoBehaviour {
         spr_Coin = Gutil.FindChildInParent("spr_Coin", this.transform).GetComponent<SpriteRenderer>();
         m_RigidBody = GetComponent<Rigidbody2D>();
         m_Collider2d = GetComponent<CircleCollider2D>();
-        GameView gameView =(GameView) Singleton.Instance.m_UIMgr.GetView(ViewName.GamePlay);
-        if (gameView!=null)
+        if (Singleton.Instance.m_UIMgr.GetView(ViewName.GamePlay) != null)
         {
             gameUICoinPos = Singleton.Instance.m_UIMgr.m_CoinUI.m_Coin;
         }

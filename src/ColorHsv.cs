@@ -23,9 +23,7 @@ public class ColorHsv
 		float h, s, v;
 		Color.RGBToHSV(color, out h, out s, out v);
 		
-		ColorHsv colorHsv = new ColorHsv(h, s, v);
-		
-		return colorHsv;
+		return new ColorHsv(h, s, v);
 	}
 	
 	public static Color HSVToRGB(ColorHsv hsv)

@@ -190,7 +190,6 @@ public class EnemyItem : MonoBehaviour
             }
 
             outColor = Color.HSVToRGB((50 - luminance) / 360, saturation / 255, 1);
-            Texture2D onlyGradient = Resources.Load("Sprite/Scene/gradient_15") as Texture2D;
             lbl_EnemyLife.materialForRendering.SetTexture("_FaceTex", null);
             lbl_EnemyLife.transform.localPosition = new Vector3(0, 0.36f, 0);
         }
@@ -214,7 +213,6 @@ public class EnemyItem : MonoBehaviour
 
             lbl_EnemyLife.transform.localPosition = new Vector3(0, 0.36f, 0);
             outColor =  Color.white;
-            Texture2D onlyGradient = Resources.Load("Sprite/Scene/gradient_16") as Texture2D;
             lbl_EnemyLife.materialForRendering.SetTexture("_FaceTex", null);
         }
         else

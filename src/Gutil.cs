@@ -11,8 +11,7 @@ public class Gutil : MonoBehaviour
     /// <returns></returns>
     public static GameObject InstanceGameObject(string path, GameObject parent)
     {
-        GameObject obj = null;
-        obj = Instantiate(Resources.Load(path) as GameObject, parent.transform);
+        GameObject obj = Instantiate(Resources.Load(path) as GameObject, parent.transform);
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
         return obj;
@@ -71,8 +70,7 @@ public class Gutil : MonoBehaviour
     /// <returns></returns>
     public static Sprite GetUISprite(string spriteName)
     {
-        Sprite obj = null;
-        obj = Resources.Load("Sprite/UI/" + spriteName, typeof(Sprite)) as Sprite;
+        Sprite obj = Resources.Load("Sprite/UI/" + spriteName, typeof(Sprite)) as Sprite;
         if (obj == null)
         {
             Debug.Log("<color=#00FFB5>Sprite</color>" + spriteName + " Not Found!!");
@@ -82,8 +80,7 @@ public class Gutil : MonoBehaviour
 
     public static Sprite GetUISpriteByPath(string spriteName)
     {
-        Sprite obj = null;
-        obj = Resources.Load(spriteName, typeof(Sprite)) as Sprite;
+        Sprite obj = Resources.Load(spriteName, typeof(Sprite)) as Sprite;
         if (obj == null)
         {
             Debug.Log("<color=#00FFB5>Sprite</color>" + spriteName + " Not Found!!");
@@ -127,7 +124,7 @@ public class Gutil : MonoBehaviour
     {
         Canvas canvas = Singleton.Instance.m_UIMgr.GetCanvas();
         Vector2 size = canvas.GetComponent<RectTransform>().sizeDelta;
-        Vector2 viewportPos = (Vector2)Camera.main.WorldToScreenPoint(pos);
+        Vector2 viewportPos = Camera.main.WorldToScreenPoint(pos);
         Vector2 temp;
         temp.x = viewportPos.x - Screen.width / 2;
         temp.y = viewportPos.y - Screen.height / 2;

@@ -374,7 +374,6 @@ public class MainView : ViewBase{
             break;
         }
 
-        RectTransform lbl_CostTransform = lbl_Cost.GetComponent<RectTransform> ();
         InitBtnState ();
     }
 

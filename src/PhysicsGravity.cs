@@ -55,7 +55,6 @@ public class PhysicsGravity : MonoBehaviour {
 
     private float Gravity(float time)
     {
-        float result = this.gravity * Mathf.Pow(time, 2) / 2;
-        return result;
+        return this.gravity * Mathf.Pow(time, 2) / 2;
     }
 }

@@ -78,7 +78,6 @@ public class SdkView : ViewBase
     {
         // GSdk's onAdPlayCompleted sends this event with a string payload, which is what the cast
         // expects.
-        string funcName = (string)param;
-        lbl_Param.text = funcName.ToString();
+        lbl_Param.text = (string)param;
     }
 }
