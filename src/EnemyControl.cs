@@ -100,12 +100,12 @@ public class EnemyControl : MonoBehaviour
             2
         });
         this.m_ActionEnemyCount += 2;
-        this.minScore = Mathf.Pow((float)(Singleton.Instance.m_GameDataMgr.m_PowerLevel - 1 + (Singleton.Instance.m_GameDataMgr.m_SpeedLevel - 1) + Singleton.Instance.m_GameDataMgr.m_ActionLevel), this.m_TdEnemyAction.Min);
+        this.minScore = Mathf.Pow(Singleton.Instance.m_GameDataMgr.m_PowerLevel - 1 + (Singleton.Instance.m_GameDataMgr.m_SpeedLevel - 1) + Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.m_TdEnemyAction.Min);
         if (this.minScore > this.m_TdEnemyAction.MaxLife * 0.85f)
         {
             this.minScore = this.m_TdEnemyAction.MaxLife * 0.85f;
         }
-        this.maxScore = Mathf.Pow((float)(Singleton.Instance.m_GameDataMgr.m_PowerLevel - 1 + (Singleton.Instance.m_GameDataMgr.m_SpeedLevel - 1) + Singleton.Instance.m_GameDataMgr.m_ActionLevel), this.m_TdEnemyAction.Max);
+        this.maxScore = Mathf.Pow(Singleton.Instance.m_GameDataMgr.m_PowerLevel - 1 + (Singleton.Instance.m_GameDataMgr.m_SpeedLevel - 1) + Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.m_TdEnemyAction.Max);
         if (this.maxScore > this.m_TdEnemyAction.MaxLife)
         {
             this.maxScore = this.m_TdEnemyAction.MaxLife;
@@ -129,39 +129,39 @@ public class EnemyControl : MonoBehaviour
     }
     private int GetGroupId(string group)
     {
-        string[] array = group.Split(new char[]
+        string[] groupIds = group.Split(new char[]
         {
             ','
         });
-        int num = UnityEngine.Random.Range(0, array.Length);
-        if (num == group.Length)
+        int index = UnityEngine.Random.Range(0, groupIds.Length);
+        if (index == group.Length)
         {
-            num = group.Length - 1;
+            index = group.Length - 1;
         }
-        return int.Parse(array[num]);
+        return int.Parse(groupIds[index]);
     }
     private List<List<int>> GetGroupEnemy(int groupId)
     {
         List<List<int>> list = new List<List<int>>();
         Td_EnemyGroup.Param enemyGroup = TableMgr.Instance.GetEnemyGroup(groupId);
-        string[] array = enemyGroup.EnemyGroup.Split(new char[]
+        string[] waves = enemyGroup.EnemyGroup.Split(new char[]
         {
             ','
         });
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < waves.Length; i++)
         {
-            string[] array2 = array[i].Split(new char[]
+            string[] levels = waves[i].Split(new char[]
             {
                 '|'
             });
-            List<int> list2 = new List<int>();
-            for (int j = 0; j < array2.Length; j++)
+            List<int> wave = new List<int>();
+            for (int j = 0; j < levels.Length; j++)
             {
-                int num = int.Parse(array2[j]);
-                this.m_ActionEnemyCount += (int)Mathf.Pow(2f, (float)(num - 1));
-                list2.Add(num);
+                int level = int.Parse(levels[j]);
+                this.m_ActionEnemyCount += (int)Mathf.Pow(2f, level - 1);
+                wave.Add(level);
             }
-            list.Add(list2);
+            list.Add(wave);
         }
         return list;
     }
@@ -176,16 +176,16 @@ public class EnemyControl : MonoBehaviour
         {
             return;
         }
-        float num = (float)this.DestroyEnemyCount / (float)this.m_ActionEnemyCount;
-        if (num < 0.25f)
+        float ratio = (float)this.DestroyEnemyCount / this.m_ActionEnemyCount;
+        if (ratio < 0.25f)
         {
             this.coefficient = 0.25f;
         }
-        else if (num >= 0.25f && num < 0.4f)
+        else if (ratio >= 0.25f && ratio < 0.4f)
         {
             this.coefficient = 0.4f;
         }
-        else if (num >= 0.4f)
+        else if (ratio >= 0.4f)
         {
             this.coefficient = 1f;
         }
@@ -202,12 +202,12 @@ public class EnemyControl : MonoBehaviour
     private void InitInfiniteData()
     {
         this.m_TdEnemyAction = TableMgr.Instance.getEnemyAction(this.m_InfiniteActionLevel);
-        this.minScore = Mathf.Pow(Singleton.Instance.m_GameMgr.InfiniteRepeatTimes - 3f + (Singleton.Instance.m_GameMgr.InfinitePower - 2f) / 0.1f + (float)this.m_InfiniteActionLevel, this.m_TdEnemyAction.Min);
+        this.minScore = Mathf.Pow(Singleton.Instance.m_GameMgr.InfiniteRepeatTimes - 3f + (Singleton.Instance.m_GameMgr.InfinitePower - 2f) / 0.1f + this.m_InfiniteActionLevel, this.m_TdEnemyAction.Min);
         if (this.minScore > this.m_TdEnemyAction.MaxLife * 0.85f)
         {
             this.minScore = this.m_TdEnemyAction.MaxLife * 0.85f;
         }
-        this.maxScore = Mathf.Pow(Singleton.Instance.m_GameMgr.InfiniteRepeatTimes - 3f + (Singleton.Instance.m_GameMgr.InfinitePower - 2f) / 0.1f + (float)this.m_InfiniteActionLevel, this.m_TdEnemyAction.Max);
+        this.maxScore = Mathf.Pow(Singleton.Instance.m_GameMgr.InfiniteRepeatTimes - 3f + (Singleton.Instance.m_GameMgr.InfinitePower - 2f) / 0.1f + this.m_InfiniteActionLevel, this.m_TdEnemyAction.Max);
         if (this.maxScore > this.m_TdEnemyAction.MaxLife)
         {
             this.maxScore = this.m_TdEnemyAction.MaxLife;
@@ -216,25 +216,25 @@ public class EnemyControl : MonoBehaviour
     }
     public float GetCurEnemyNum()
     {
-        float num = 0f;
+        float life = 0f;
         for (int i = 0; i < this.m_ListEnemy.Count; i++)
         {
-            num += (float)this.m_ListEnemy[i].m_Life;
+            life += this.m_ListEnemy[i].m_Life;
             if (this.m_ListEnemy[i].m_EnemyLevel > 0)
             {
-                num += (float)((float)this.m_ListEnemy[i].m_EnemyLevel * this.m_ListEnemy[i].m_MaxLife);
+                life += this.m_ListEnemy[i].m_EnemyLevel * this.m_ListEnemy[i].m_MaxLife;
             }
         }
-        return num;
+        return life;
     }
     public int GetCurEnemyCount()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.m_ListEnemy.Count; i++)
         {
-            num += (int)Mathf.Pow(2f, (float)this.m_ListEnemy[i].m_EnemyLevel);
+            count += (int)Mathf.Pow(2f, this.m_ListEnemy[i].m_EnemyLevel);
         }
-        return num;
+        return count;
     }
     public void BuildEnemy()
     {
@@ -250,11 +250,11 @@ public class EnemyControl : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             EnemyItem enemyItem = this.GetEnemyItem();
-            int num = list[i] - 1;
-            int num2 = (int)Mathf.Pow(2f, (float)num);
-            int num3 = (this.EnemyGroupIndex == 0) ? Singleton.Instance.m_GameDataMgr.m_ActionLevel : this.GetEnemyLife();
-            enemyItem.Init(num, num3, UnityEngine.Random.Range(0f, 1f) > 0.5f, true);
-            this.m_CreateEnemyCount += num2;
+            int level = list[i] - 1;
+            int count = (int)Mathf.Pow(2f, level);
+            int life = (this.EnemyGroupIndex == 0) ? Singleton.Instance.m_GameDataMgr.m_ActionLevel : this.GetEnemyLife();
+            enemyItem.Init(level, life, UnityEngine.Random.Range(0f, 1f) > 0.5f, true);
+            this.m_CreateEnemyCount += count;
         }
         this.EnemyGroupIndex++;
         this.IsBuild = false;
@@ -266,11 +266,11 @@ public class EnemyControl : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             EnemyItem enemyItem = this.GetEnemyItem();
-            int num = list[i] - 1;
-            int num2 = (int)Mathf.Pow(2f, (float)num);
-            int num3 = this.GetEnemyLife();
-            enemyItem.Init(num, num3, UnityEngine.Random.Range(0f, 1f) > 0.5f, true);
-            this.m_CreateEnemyCount += num2;
+            int level = list[i] - 1;
+            int count = (int)Mathf.Pow(2f, level);
+            int life = this.GetEnemyLife();
+            enemyItem.Init(level, life, UnityEngine.Random.Range(0f, 1f) > 0.5f, true);
+            this.m_CreateEnemyCount += count;
         }
         this.EnemyGroupIndex++;
         if (this.EnemyGroupIndex >= this.m_ListActionEnemy.Count)
@@ -298,33 +298,33 @@ public class EnemyControl : MonoBehaviour
         EnemyItem enemyItem2 = this.GetEnemyItem();
         enemyItem2.transform.localPosition = enemyItem.transform.localPosition + new Vector3(0.4f, 0.4f);
         enemyItem2.Init(level, life, true, false);
-        enemyItem2.m_Rigidbody2d.AddForce(new Vector2(100f, 200f) / ((float)level * 0.5f + 1f));
+        enemyItem2.m_Rigidbody2d.AddForce(new Vector2(100f, 200f) / (level * 0.5f + 1f));
         EnemyItem enemyItem3 = this.GetEnemyItem();
         enemyItem3.transform.localPosition = enemyItem.transform.localPosition + new Vector3(-0.4f, 0.4f);
         enemyItem3.Init(level, life, true, false);
-        enemyItem3.m_Rigidbody2d.AddForce(new Vector2(-100f, 200f) / ((float)level * 0.5f + 1f));
+        enemyItem3.m_Rigidbody2d.AddForce(new Vector2(-100f, 200f) / (level * 0.5f + 1f));
     }
     private int GetEnemyLife()
     {
-        float num = 0f;
-        float num2 = (float)this.DestroyEnemyCount / (float)this.m_ActionEnemyCount;
-        if (num2 < 0.25f)
+        float life = 0f;
+        float ratio = (float)this.DestroyEnemyCount / this.m_ActionEnemyCount;
+        if (ratio < 0.25f)
         {
-            num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.minScore);
+            life = UnityEngine.Random.Range(Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.minScore);
         }
-        else if (num2 >= 0.25f && num2 < 0.4f)
+        else if (ratio >= 0.25f && ratio < 0.4f)
         {
-            num = UnityEngine.Random.Range((float)Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.maxScore);
+            life = UnityEngine.Random.Range(Singleton.Instance.m_GameDataMgr.m_ActionLevel, this.maxScore);
         }
-        else if (num2 >= 0.4f)
+        else if (ratio >= 0.4f)
         {
-            num = UnityEngine.Random.Range(this.minScore, this.maxScore);
+            life = UnityEngine.Random.Range(this.minScore, this.maxScore);
         }
-        if (num < 1f)
+        if (life < 1f)
         {
-            num = 1f;
+            life = 1f;
         }
-        return (int)num;
+        return (int)life;
     }
     public void OnUpdate()
     {
