@@ -25,22 +25,22 @@ public class Gradient : BaseMeshEffect
 		if (count == 0)
 			return;
 		
-		List<UIVertex> vertexs = new List<UIVertex>();
+		List<UIVertex> vertices = new List<UIVertex>();
 		for (var i = 0; i < count; i++)
 		{
 			UIVertex vertex = new UIVertex();
 			vh.PopulateUIVertex(ref vertex, i);
-			vertexs.Add(vertex);
+			vertices.Add(vertex);
 		}
 		
 		// Both bounds start at the first vertex, so the else-if in the loop still finds the true
 		// minimum.
-		float topY = vertexs[0].position.y;
-		float bottomY = vertexs[0].position.y;
+		float topY = vertices[0].position.y;
+		float bottomY = vertices[0].position.y;
 		
 		for (int i = 1; i < count; i ++)
 		{
-			float y = vertexs[i].position.y;
+			float y = vertices[i].position.y;
 			if (y > topY)
 			{
 				topY = y;
@@ -55,7 +55,7 @@ public class Gradient : BaseMeshEffect
 		
 		for (int i = 0; i < count; i ++)
 		{
-			UIVertex vertex = vertexs[i];
+			UIVertex vertex = vertices[i];
 			// With bottomY 0, topY 100 and center 0.5, a vertex at y 25 gets t = 0.25, which is a
 			// lerp from bottom to the midpoint colour at 0.5.
 			Color32 color = CenterColor(bottomColor, topColor, (vertex.position.y - bottomY) / uiElementHeight);

@@ -70,20 +70,20 @@ public class Player : MonoBehaviour
         if (Singleton.Instance.m_GameDataMgr.IsWeaponRandom)
         {
             List<Td_Weapon.Param> list = TableMgr.Instance.GetWeaponList();
-            List<Td_Weapon.Param> unlists = new List<Td_Weapon.Param>();
+            List<Td_Weapon.Param> unLockList = new List<Td_Weapon.Param>();
             for (int i = 0; i < list.Count; i++)
             {
                 if (Singleton.Instance.m_GameDataMgr.IsUnLockWeapon(list[i].Id))
                 {
-                    unlists.Add(list[i]);
+                    unLockList.Add(list[i]);
                 }
             }
-            int index = UnityEngine.Random.Range(1, unlists.Count);
-            if (index == unlists.Count)
+            int index = UnityEngine.Random.Range(1, unLockList.Count);
+            if (index == unLockList.Count)
             {
-                index = unlists.Count - 1;
+                index = unLockList.Count - 1;
             }
-            param = unlists[index];
+            param = unLockList[index];
 
         }
         else
